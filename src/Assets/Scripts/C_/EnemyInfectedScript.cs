@@ -1,0 +1,22 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class EnemyInfectedScript : MonoBehaviour
+{
+	public Transform enemyrunner;
+
+	public virtual void OnDestroy()
+	{
+		if (!((float)((EnemyStatsScript)((Component)this).GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
+		{
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

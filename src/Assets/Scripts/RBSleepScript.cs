@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RBSleepScript : MonoBehaviour {
+	public void Start () {
+		((Rigidbody)GetComponent (typeof(Rigidbody))).Sleep ();
+	}
+}
