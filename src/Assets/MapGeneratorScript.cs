@@ -71,6 +71,7 @@ public class MapGeneratorScript : MonoBehaviour {
 		generateEnemySpawners();
 		generateBank();
 		generateMapPortals();
+		generatePortal();
 		generateNitrogenPoints();
 		generateExplosiveBarrels();
 		generatePowerUps();

@@ -225,7 +225,7 @@ public class AIEnhancedScript : MonoBehaviour {
 		escape *= -1;			
 		escape = escape.normalized;			
 		escape = escape * 2 * (IA_VIEW_DISTANCE);			
-		goTo(escape);
+		goTo(transform.position + escape);
 	}
 
 	public void chaseTarget (Transform t) {

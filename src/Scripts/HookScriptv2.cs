@@ -56,6 +56,49 @@ public partial class HookScriptv2 : MonoBehaviour
 		Destroy(this.gameObject);
 	}
 	
+	private Rigidbody attachedbody;
+	
+	// The hook head holds the Powercube with a joint that breaks when pulled too hard.
+	public virtual void  attachTo(Transform t)
+	{
+		attachedbody = (Rigidbody) t.GetComponent(typeof(Rigidbody));
+		attachedbody.mass = ATTACH_MASS;
+		FixedJoint joint = (FixedJoint) hook.gameObject.AddComponent(typeof(FixedJoint));
+		joint.connectedBody = attachedbody;
+		joint.breakForce = ATTACH_BREAK_FORCE;
+	}
+	
+	public virtual void  detachJoint()
+	{
+		FixedJoint joint = (FixedJoint) hook.GetComponent(typeof(FixedJoint));
+		if(joint)
+			Destroy(joint);
+		if(attachedbody)
+			attachedbody.mass = DETACH_MASS;
+		attachedbody = null;
+		attached = false;
+	}
+	
+	public virtual void  Start()
+	{
+		AudioSource.PlayClipAtPoint(instantiatesound, transform.position);
+		Invoke("destroyIfNotAttached", TTL_NOT_ATTACHED);
+	}
+	
+	// Flies until it attaches; attached, the player pulls it along, no farther than HOOK_RANGE.
+	public virtual void  Update()
+	{
+		if(!attached)
+			((Rigidbody) this.GetComponent(typeof(Rigidbody))).velocity = direction;
+		else
+		{
+			((Rigidbody) this.GetComponent(typeof(Rigidbody))).velocity = Vector3.zero;
+			GameObject player = GameObject.Find("Player");
+			if(player && (transform.position - player.transform.position).magnitude > HOOK_RANGE)
+				transform.position = player.transform.position + (transform.position - player.transform.position).normalized * HOOK_RANGE;
+		}
+	}
+	
 	public virtual void  setDirection(Vector3 v)
 	{
 		if(GameObject.Find("Player"))

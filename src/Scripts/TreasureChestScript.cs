@@ -79,7 +79,7 @@ public class TreasureChestScript : UnityEngine.MonoBehaviour
 				clone.GetComponent<UnityEngine.Rigidbody>().velocity = new UnityEngine.Vector3(getRandomNumber2Range(-4f, -2f, 2f, 4f), UnityEngine.Random.Range(2f, 5f), getRandomNumber2Range(-4f, -2f, 2f, 4f));
 				int ammoreward;
 				ammoreward = UnityEngine.Random.Range(0, weaponIDs.Length);
-				if (uweapons[ammoreward])
+				if (uweapons[weaponIDs[ammoreward]])
 				{
 					clone.GetComponent<CrystalAmmoScript>().setCrystalID(weaponIDs[ammoreward]);
 				}

@@ -51,6 +51,18 @@ public partial class MissileScript : MonoBehaviour
         }
     }
 
+    public virtual void Destruction()
+    {
+        this.destroyed = true;
+        this.CancelInvoke();
+        ((MeshRenderer) this.GetComponent(typeof (MeshRenderer))).enabled = false;
+        this.travelPS.Stop();
+        this.destructionPS.Play();
+        AudioSource.PlayClipAtPoint(this.destructionsound, transform.position);
+        Transform decal = (Transform) UnityEngine.Object.Instantiate(this.explosiondecal, transform.position + new Vector3(0, 0.02f, 0), this.explosiondecal.rotation);
+        UnityEngine.Object.Destroy(decal.gameObject, EXPLOSION_DECAL_TTL);
+        UnityEngine.Object.Destroy(this.gameObject, this.destructionPS.duration);
+    }
     public virtual void setDamage(float d)
     {
         this.damage = d;

@@ -21,6 +21,10 @@ public partial class NewLevelPortalScript : MonoBehaviour
             this.CancelInvoke();
     }
 
+    private void nextLevel()
+    {
+        ((GameManagerScript) UnityEngine.GameObject.Find("GameManager").GetComponent(typeof (GameManagerScript))).continueNextLevel();
+    }
     private void showMsg()
     {
         if (((MessageSystemScript) UnityEngine.GameObject.Find("MessageSystem").GetComponent(typeof (MessageSystemScript))).isShowingMessage())

@@ -44,6 +44,16 @@ public partial class FireScript : MonoBehaviour
 		}
 	}
 
+	public virtual void disableNavMeshObstacle()
+	{
+		((NavMeshObstacle)GetComponent(typeof(NavMeshObstacle))).enabled = false;
+	}
+
+	public virtual void enableNavMeshObstacle()
+	{
+		((NavMeshObstacle)GetComponent(typeof(NavMeshObstacle))).enabled = true;
+	}
+
 	public virtual void invokeExtinguishFire(float t)
 	{
 		CancelInvoke();

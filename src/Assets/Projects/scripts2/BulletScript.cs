@@ -48,6 +48,17 @@ public partial class BulletScript : MonoBehaviour
 		}
 	}
 	
+	public virtual void Destruction()
+	{
+		destroyed = true;
+		CancelInvoke();
+		((Rigidbody)GetComponent(typeof(Rigidbody))).velocity = Vector3.zero;
+		((MeshRenderer)GetComponent(typeof(MeshRenderer))).enabled = false;
+		AudioSource.PlayClipAtPoint(destructionsound, transform.position);
+		destructionPS.Play();
+		Destroy(gameObject, destructionPS.duration);
+	}
+	
 	public virtual void setDamage(float d)
 	{
 		damage = d;

@@ -1,0 +1,50 @@
+// Stand-in for Unity's WWW and WWWForm, written for this project from the calls its scripts make; it is
+// not Unity's code. A real form POST with HttpClient, so the standard http_proxy setting applies.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
+        public void AddField(string name, int value) { AddField(name, value.ToString()); }
+    }
+
+    public class WWW : IDisposable
+    {
+        readonly Task task;
+        public string url { get; private set; }
+        public string text { get; private set; } = "";
+        public string error { get; private set; }
+        public bool isDone { get { return task.IsCompleted; } }
+
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            task = Post(url, form);
+        }
+
+        async Task Post(string url, WWWForm form)
+        {
+            try
+            {
+                using (var client = new HttpClient(new HttpClientHandler { Proxy = HttpClient.DefaultProxy, UseProxy = true }) { Timeout = TimeSpan.FromSeconds(10) })
+                using (var response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false))
+                {
+                    text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
+        }
+
+        // The loop waits here for the answer, so a coroutine that yields this WWW resumes with it.
+        internal void WaitForAnswer() { task.Wait(TimeSpan.FromSeconds(15)); }
+
+        public void Dispose() { }
+    }
+}
