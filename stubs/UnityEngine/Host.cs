@@ -219,6 +219,9 @@ namespace UnityEngine
             return ms.FirstOrDefault(m => m.GetParameters().Length == argc) ?? ms.FirstOrDefault(m => m.GetParameters().Length == 0);
         }
 
+        // Calls a script's method by name, as a UI event does: the argument is converted to the parameter's type.
+        public static void Invoke(MonoBehaviour b, string name, object[] args) { Send(b, name, args); }
+
         // Calls a script's method by name, non-public too, converting numbers to the parameter's type.
         internal static object Call(MonoBehaviour b, string name, object[] args)
         {
@@ -227,7 +230,7 @@ namespace UnityEngine
             var ps = m.GetParameters();
             var a = new object[ps.Length];
             for (int i = 0; i < ps.Length && i < args.Length; i++)
-                a[i] = args[i] is IConvertible && ps[i].ParameterType.IsPrimitive ? Convert.ChangeType(args[i], ps[i].ParameterType) : args[i];
+                a[i] = args[i] is IConvertible && (ps[i].ParameterType.IsPrimitive || ps[i].ParameterType == typeof(string)) ? Convert.ChangeType(args[i], ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : args[i];
             try { return m.Invoke(b, a); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         }

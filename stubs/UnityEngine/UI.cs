@@ -3,6 +3,7 @@
 // a Button's onClick runs its listeners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -57,9 +58,39 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         [NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        // Calls set in the editor, kept as target, method and argument, so that a copy calls its own copy.
+        public Object[] callTargets = new Object[0];
+        public string[] callMethods = new string[0];
+        public string[] callArguments = new string[0];
+
+        public void AddCall(Object target, string method, string argument = null)
+        {
+            callTargets = callTargets.Append(target).ToArray();
+            callMethods = callMethods.Append(method).ToArray();
+            callArguments = callArguments.Append(argument).ToArray();
+        }
+
+        // What the player's click does: nothing on a button that can't be clicked.
+        public void Press()
+        {
+            if (!interactable || !isActiveAndEnabled) return;
+            onClick.Invoke();
+            for (int i = 0; i < callTargets.Length; i++)
+            {
+                object[] args = callArguments[i] == null ? new object[0] : new object[] { callArguments[i] };
+                if (callTargets[i] is GameObject go) go.SetActive(bool.Parse(callArguments[i]));
+                else Host.Invoke((MonoBehaviour)callTargets[i], callMethods[i], args);
+            }
+        }
     }
 
     public class InputField : Selectable { public string text = ""; }
 
-    public class Slider : Selectable { public float value, minValue, maxValue = 1; }
+    public class Slider : Selectable
+    {
+        public float minValue, maxValue = 1;
+        [NonSerialized] public Events.UnityEvent onValueChanged = new Events.UnityEvent();
+        [SerializeField] float _value;
+        public float value { get { return _value; } set { _value = Mathf.Clamp(value, minValue, maxValue); onValueChanged.Invoke(); } }
+    }
 }

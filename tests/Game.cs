@@ -1,0 +1,76 @@
+// Test helper: starts the server stand-in once on a free loopback port, points the game's HTTP at it,
+// and starts the game the way the example does: scenes, loop, the player's input.
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+    static WebApplication server;
+    public static readonly StringWriter serverConsole = new StringWriter();
+    static int accounts;
+
+    public static void Boot(int seed = 1)
+    {
+        if (server == null)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            server = GameServer.Start(port, "YOUR_DB_HASH", serverConsole);
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        }
+        Host.Reset();
+        UnityEngine.Random.InitState(seed);
+        Scenes.Register();
+        Host.LoadScene(Scenes.MENU);
+        Host.Step();
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (var c in commands) Program.Apply(c.Split(' '));
+    }
+
+    public static string Text(string name) { return Program.TextOf(GameObject.Find(name)); }
+
+    public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
+    // Registers a new account through the register tab and comes back to the login tab.
+    public static string Register(string pass = "secret")
+    {
+        string nick = "player" + ++accounts;
+        Do("click RegisterTabButton", "type RegisterNick " + nick, "type RegisterMail " + nick + "@example.org",
+           "type RegisterPass " + pass, "type RegisterRPass " + pass, "click RegisterButton", "wait 0.1", "click RegisterBackButton");
+        return nick;
+    }
+
+    public static void Login(string nick, string pass = "secret")
+    {
+        Do("type LoginNick " + nick, "type LoginPass " + pass, "click LoginButton", "wait 0.5");
+    }
+
+    // A new account in level "lvl1" with its player spawned (difficulty 3), as a player gets there.
+    public static GameObject Play(int seed = 1)
+    {
+        Boot(seed);
+        Login(Register());
+        Do("click PlayButton", "click Difficulty3", "wait 0.5");
+        return GameObject.Find("Player");
+    }
+
+    // Moves the player (and the camera over it) to a place, as walking there would.
+    public static void Teleport(GameObject player, Vector3 position)
+    {
+        player.transform.position = position;
+        Host.Step();
+    }
+}
