@@ -406,6 +406,7 @@ public static class Scenes
         var over = Obj("GameOverPanel", menu, true).transform;
         Btn("NewLevelButton", over, manager, "startNewLevel");
         Btn("GameOverStatisticsButton", over, manager, "showStatisticsMenu", "true");
+        Btn("GameOverHighscoresButton", over, manager, "showHighscoreMenu", "true");
 
         var diff = Obj("DifficultyPanel", menu, true).transform;
         for (int i = 0; i < 6; i++)
