@@ -44,6 +44,8 @@ public static class Game
 
     public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
+    public static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+
     // Registers a new account through the register tab and comes back to the login tab.
     public static string Register(string pass = "secret")
     {
@@ -59,11 +61,11 @@ public static class Game
     }
 
     // A new account in level "lvl1" with its player spawned (difficulty 3), as a player gets there.
-    public static GameObject Play(int seed = 1)
+    public static GameObject Play(int seed = 1, int difficulty = 3)
     {
         Boot(seed);
         Login(Register());
-        Do("click PlayButton", "click Difficulty3", "wait 0.5");
+        Do("click PlayButton", "click Difficulty" + difficulty, "wait 0.5");
         return GameObject.Find("Player");
     }
 

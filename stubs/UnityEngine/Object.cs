@@ -48,9 +48,10 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go) go.transform.root.gameObject.keep = true;
         }
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Host.SceneObjects().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray();
         }
 
         // Instantiate: copies the GameObject with its children and components, serialized field values
