@@ -175,7 +175,7 @@ public static class Scenes
         pc.flashlight_trigger.tag = "PlayerFlashLight";
         Box(pc.flashlight_trigger, new Vector3(3, 1, 6), true, new Vector3(0, 0, 3));
         pc.flashlight_trigger.SetActive(false);
-        pc.deceleration = 2; pc.acceleration = 4; pc.speed = 5; pc.maxresistance = pc.resistance = 100; pc.maxspeedrunning = 2;
+        pc.deceleration = 2; pc.acceleration = 4; pc.speed = 5; pc.maxresistance = pc.resistance = 60; pc.maxspeedrunning = 1;
         pc.PSCore = PS("PSCore", t); Add<MeshRenderer>(pc.PSCore.gameObject);
         pc.PSCoreEdge = PS("PSCoreEdge", t);
         pc.trail = Child<TrailRenderer>("Trail", t);
@@ -186,7 +186,7 @@ public static class Scenes
         ps.destructionPS = PS("PlayerDestructionPS", Prefab("PlayerDestruction").transform, 2);
         ps.lightcore = lightcore;
         ps.pocketdoticon = Tex("pocketdot"); ps.healthicon = Tex("health"); ps.foodicon = Tex("food");
-        ps.food = 50; ps.maxhealth = 100;
+        ps.food = 50; ps.maxhealth = 60;
         ps.audios = pc.audios;
         ps.iconmessage = (RectTransform)icon.transform;
 
@@ -203,7 +203,7 @@ public static class Scenes
         w.nitrogendecal = decal.transform;
         w.noenergyPS = PS("NoEnergyPS", t);
         w.iconmessage = (RectTransform)icon.transform;
-        w.maxenergy = 100;
+        w.maxenergy = 60;
         var flame = Obj("Flamethrower", head);
         var ft = Add<FlamethrowerScript>(flame);
         ft.flamethrowerPS = Add<ParticleSystem>(flame);
@@ -673,6 +673,27 @@ public static class Scenes
         return t;
     }
 
+    // The first robots: AIScript chases the player it sees, else patrols.
+    static Transform RobotPrefab(string name, Transform enemy)
+    {
+        var r = Blank(name);
+        r.tag = "Enemy";
+        Body(r); Box(r, Vector3.one);
+        Sphere(Obj("Radar", r.transform), 8, true);
+        Child<Transform>("Head", r.transform, new Vector3(0, 0.5f, 1.2f));
+        var ai = Add<AIScript>(r);
+        ai.agent = Add<NavMeshAgent>(r);
+        ai.bullet = enemy.GetComponent<AIEnhancedScript>().bullet;
+        ai.minfireRate = 1; ai.maxfireRate = 2; ai.ENEMY_SCORE = 5;
+        var s = Add<EnemyStatsScript>(r);
+        var template = enemy.GetComponent<EnemyStatsScript>();
+        s.maxhealth = 80;
+        s.spawnPS = PS("SpawnPS", r.transform);
+        s.destructionPS = template.destructionPS; s.energySphere = template.energySphere; s.healthSphere = template.healthSphere;
+        s.limbs = template.limbs; s.blooddecal = template.blooddecal; s.blooddecal2 = template.blooddecal2; s.healthbar = template.healthbar;
+        return r.transform;
+    }
+
     static Transform HealthBarPrefab()
     {
         var h = Blank("HealthBar");
@@ -729,7 +750,7 @@ public static class Scenes
         {
             var g = Add<EnemyGeneratorScript>(Obj("EnemyGenerator", r));
             g.patrolpoint = Prefab("GeneratorPatrolPoint").transform;
-            g.enemy = enemies[0]; g.enemyrunner = enemies[1]; g.enemytank = enemies[2];
+            g.enemy = RobotPrefab("Robot", enemies[0]); g.enemyrunner = RobotPrefab("RobotRunner", enemies[0]); g.enemytank = RobotPrefab("RobotTank", enemies[0]);
         });
         var maze = Room("MazeRoom", 10, 10, 2, r => MazeContents(r, pocketdot, crystal));
         var power = Room("PowerRoom", 10, 10, 3, r => PowerContents(r, pocketdot, crystal));

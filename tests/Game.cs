@@ -69,6 +69,14 @@ public static class Game
         return GameObject.Find("Player");
     }
 
+    // Keeps a long test's player out of harm: the spawners and enemies go, the player stands outside the rooms.
+    public static void Calm(GameObject player)
+    {
+        foreach (var s in All<EnemySpawnScript>()) Object.Destroy(s.gameObject);
+        foreach (var e in All<EnemyStatsScript>()) Object.Destroy(e.gameObject);
+        Teleport(player, new Vector3(50, 0, -20));
+    }
+
     // Moves the player (and the camera over it) to a place, as walking there would.
     public static void Teleport(GameObject player, Vector3 position)
     {
