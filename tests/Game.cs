@@ -77,6 +77,29 @@ public static class Game
         Teleport(player, new Vector3(50, 0, -20));
     }
 
+    // Puts the mouse over a point of the ground, as the player would.
+    public static void Aim(Vector3 world)
+    {
+        Host.Step();
+        Input.mousePosition = Camera.main.WorldToScreenPoint(world);
+        Host.Step();
+    }
+
+    // An enemy of the spawners' first kind at a place; a still one has its AI switched off after its Start.
+    public static Transform Enemy(Vector3 at, bool still = true)
+    {
+        var spawnpoint = Find<MapGeneratorScript>("MapGenerator").spawnpoint;
+        var e = (Transform)Object.Instantiate(spawnpoint.GetComponent<EnemySpawnScript>().enemy, at, Quaternion.identity);
+        Host.Step();
+        if (still)
+        {
+            e.GetComponent<AIEnhancedScript>().enabled = false;
+            e.GetComponent<NavMeshAgent>().Stop();
+            e.position = at;
+        }
+        return e;
+    }
+
     // Moves the player (and the camera over it) to a place, as walking there would.
     public static void Teleport(GameObject player, Vector3 position)
     {

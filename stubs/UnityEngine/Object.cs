@@ -17,6 +17,8 @@ namespace UnityEngine
     public class Object
     {
         [NonSerialized] internal bool destroyed;
+        static int nextId;
+        [NonSerialized] internal readonly int id = ++nextId;
         [NonSerialized] string _name = "";
         public virtual string name { get { return _name; } set { _name = value; } }
 
@@ -29,7 +31,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && destroyed); }
-        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+        public override int GetHashCode() { return id; }
         public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) { return Clone(original, null, null); }

@@ -114,6 +114,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float groundFriction = 5;
         static readonly Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
 
         internal static void Clear() { contacts.Clear(); }
@@ -132,7 +133,12 @@ namespace UnityEngine
                 if (rb.isKinematic || rb.sleeping) continue;
                 if (rb.useGravity && rb.transform.position.y > 0) rb.velocity += gravity * dt;
                 var p = rb.transform.position + rb.velocity * dt;
-                if (rb.useGravity && p.y < 0) { p.y = 0; rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z); }
+                if (rb.useGravity && p.y <= 0)
+                {
+                    // On the ground: it stops falling, and friction slows it down.
+                    p.y = 0;
+                    rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z) * Math.Max(0, 1 - groundFriction * dt);
+                }
                 rb.transform.position = p;
             }
             foreach (var agent in Live<NavMeshAgent>().ToList()) agent.Move(dt);
@@ -147,7 +153,7 @@ namespace UnityEngine
                     if (a.rb == null && b.rb == null) continue;
                     if (a.c.gameObject == b.c.gameObject || (a.rb != null && a.rb == b.rb)) continue;
                     if (!a.b.Intersects(b.b)) continue;
-                    var key = a.c.GetHashCode() < b.c.GetHashCode() ? (a.c, b.c) : (b.c, a.c);
+                    var key = a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c);
                     now[key] = a.c.isTrigger || b.c.isTrigger;
                 }
             var old = new Dictionary<(Collider, Collider), bool>(contacts);
