@@ -909,6 +909,7 @@ public static class Scenes
         er.anim = Add<Animator>(root);
         er.radar = Sphere(root, 2.5f, true);
         er.damagedealer = Box(root, new Vector3(2, 1, 2), true);
+        er.damagedealer.enabled = false;
         er.damage = 10;
 
         var box = Obj("BreakBox", r);
