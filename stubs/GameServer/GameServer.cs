@@ -52,10 +52,10 @@ public static class GameServer
             {
                 "auth.php" => Auth(accounts, Field, hash, random, console),
                 "showhighscoresunity.php" => string.Concat(accounts.OrderByDescending(a => a.highscore).Select(a => a.nick + "," + a.highscore + ",")),
+                "weaponmanager.php" => Weapons(user, Field),
                 _ when user == null => null,
                 "score.php" => user.highscore.ToString(),
                 "updatescore.php" => (user.highscore = int.Parse(Field("score"))).ToString(),
-                "weaponmanager.php" => Weapons(user, Field),
                 "attributes.php" => string.Join(",", Enumerable.Range(0, 4).Select(i => ATTRIBUTE_BASE[i] + ATTRIBUTE_STEP[i] * (user.levels[i] - 1))),
                 "readbank.php" => user.bank.ToString(),
                 "savebank.php" => (user.bank = int.Parse(Field("db_pocketdots"))) >= 0 ? "1" : "-1",
@@ -114,13 +114,15 @@ public static class GameServer
 
     static string Weapons(Account user, Func<string, string> f)
     {
-        switch (f("db_method"))
+        string method = f("db_method");
+        if (method == "getUnlockWeaponsCost") return string.Join(",", UNLOCK_COST);
+        if (method == "getConsumablesCost") return string.Join(",", CONSUMABLE_COST);
+        if (method == "getConsumablesAmount") return string.Join(",", CONSUMABLE_AMOUNT);
+        if (user == null) return null;
+        switch (method)
         {
             case "getUnlockedWeapons": return string.Join(",", user.unlocked.Select(b => b ? "1" : "0"));
             case "getUpgradedWeapons": return string.Join(",", user.upgraded.Select(b => b ? "1" : "0"));
-            case "getUnlockWeaponsCost": return string.Join(",", UNLOCK_COST);
-            case "getConsumablesCost": return string.Join(",", CONSUMABLE_COST);
-            case "getConsumablesAmount": return string.Join(",", CONSUMABLE_AMOUNT);
             case "buyWeaponUnlock":
                 int w = int.Parse(f("db_index"));
                 string paid = Pay(user, UNLOCK_COST[w]);

@@ -79,7 +79,17 @@ namespace UnityEngine
         public void PlayDelayed(float delay) { playing = true; startedAt = Time.time + delay; }
         public void Stop() { playing = false; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+        // As Unity does: a "One shot audio" object plays the clip where it is told, and goes when it ends.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            if (clip == null) return;
+            var go = new GameObject("One shot audio");
+            go.transform.position = position;
+            var source = go.AddComponent<AudioSource>();
+            source.clip = clip; source.volume = volume;
+            source.Play();
+            Object.Destroy(go, clip.length);
+        }
     }
 
     public class Animator : Behaviour
