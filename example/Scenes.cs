@@ -872,10 +872,9 @@ public static class Scenes
     static void TrapContents(Transform r, Transform enemy, Transform explosion)
     {
         var laser = Obj("LaserBeam", r);
+        Body(laser, false, true);
         var lb = Add<LaserBeamScript>(laser);
-        var beam = Obj("Beam", laser.transform);
-        lb.laserbeamcollider = Box(beam, new Vector3(0.3f, 1, 8));
-        Body(beam, false, true);
+        lb.laserbeamcollider = Box(Obj("Beam", laser.transform), new Vector3(0.3f, 1, 8));
         lb.laserPS = new[] { PS("LaserPS", laser.transform) };
         lb.lights = new[] { Add<Light>(laser) };
         lb.corelight = Child<Light>("CoreLight", laser.transform);

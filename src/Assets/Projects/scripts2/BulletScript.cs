@@ -53,6 +53,7 @@ public partial class BulletScript : MonoBehaviour
 		destroyed = true;
 		CancelInvoke();
 		((Rigidbody)GetComponent(typeof(Rigidbody))).velocity = Vector3.zero;
+		((Collider)GetComponent(typeof(Collider))).enabled = false;
 		((MeshRenderer)GetComponent(typeof(MeshRenderer))).enabled = false;
 		AudioSource.PlayClipAtPoint(destructionsound, transform.position);
 		destructionPS.Play();
