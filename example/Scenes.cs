@@ -153,7 +153,7 @@ public static class Scenes
     static FireScript FirePrefab(string name)
     {
         var p = Prefab(name);
-        Sphere(p, 0.5f, true); Add<AudioSource>(p); Add<NavMeshObstacle>(p); Body(p, false, true);
+        Sphere(p, 0.5f, true); Add<AudioSource>(p); Add<NavMeshObstacle>(p).enabled = false; Body(p, false, true);
         PS("FirePS", p.transform);
         return Add<FireScript>(p);
     }

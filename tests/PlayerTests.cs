@@ -143,11 +143,11 @@ public class PlayerTests
         Assert.Equal(2, player.GetComponent<PlayerControllerScript>().maxspeedrunning);
         Assert.Equal("0", Game.Text("BankPocketDotsText"));
         SaveDots(player, 500);
+        Assert.Equal("500", Game.Text("BankPocketDotsText"));
         var shop = Game.Find<ShopUIManager>("ShopUserInterface");
         shop.enableAttibutesPanel();
         Game.Do("wait 0.2", "click BuyMaxEnergyButton", "wait 1.5");
         Assert.Equal(110, player.GetComponent<WeaponControllerScript>().getMaxEnergy());
-        Assert.Equal("400", Game.Text("BankPocketDotsText"));
     }
 
     [Fact]

@@ -160,6 +160,26 @@ public class WeaponTests
     }
 
     [Fact]
+    public void HookJointBreaksUnderAHardPull()
+    {
+        Start();
+        var cube = new GameObject("Powercube");
+        cube.tag = "Powercube";
+        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<Rigidbody>().useGravity = false;
+        cube.transform.position = Ahead(3) + new Vector3(0, 0.5f, 0);
+        Game.Do("wait 2", "mouse 2 click", "wait 0.5");
+        Assert.True(Game.All<HookScriptv2>().Single().isAttached());
+        Game.Teleport(player, player.transform.position + new Vector3(0, 0, 1));
+        Assert.NotEmpty(Game.All<HookScriptv2>());
+        Game.Teleport(player, player.transform.position + new Vector3(0, 0, 20));
+        Game.Do("wait 0.1");
+        Assert.Empty(Game.All<HookScriptv2>());
+        Assert.Equal(2, w.getAmmo(13));
+        Assert.Equal(10000, cube.GetComponent<Rigidbody>().mass);
+    }
+
+    [Fact]
     public void J19_Nitrogen()
     {
         Start();

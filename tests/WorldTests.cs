@@ -119,8 +119,12 @@ public class WorldTests
         var enemy = Game.Enemy(new Vector3(-160, 0, -40)).GetComponent<EnemyStatsScript>();
         Game.Do("wait 0.2");
         Assert.True(enemy.getHealth() < 100);
-        Game.Do("wait 30");
+        Assert.False(fire.GetComponent<NavMeshObstacle>().enabled);
+        Game.Do("wait 2");
+        Assert.True(fire.GetComponent<NavMeshObstacle>().enabled);
+        Game.Do("wait 28");
         Assert.False(fire.GetComponent<SphereCollider>().enabled);
+        Assert.False(fire.GetComponent<NavMeshObstacle>().enabled);
         Game.Do("wait 5");
         Assert.False(fire);
     }
