@@ -15,8 +15,6 @@ public class EnemyTests
     }
 
     static Vector3 Near(float dx, float dz) { return player.transform.position + new Vector3(dx, 0, dz); }
-    static int Count(string name) { return Game.All<Transform>().Count(t => t.name == name + "(Clone)"); }
-    static Transform Spawn(Transform prefab, Vector3 at) { var t = (Transform)Object.Instantiate(prefab, at, Quaternion.identity); Host.Step(); return t; }
 
     [Fact]
     public void J22_EnemyAI()
@@ -32,7 +30,7 @@ public class EnemyTests
         Assert.False(ai.patrol);
         Assert.Same(player.transform, ai.goal);
         Game.Do("wait 4");
-        Assert.True(Count("EnemyBullet") > 0 || player.GetComponent<PlayerStatsScript>().getHealth() < 100);
+        Assert.True(Game.Count("EnemyBullet") > 0 || player.GetComponent<PlayerStatsScript>().getHealth() < 100);
     }
 
     [Fact]
@@ -51,7 +49,7 @@ public class EnemyTests
     public void OlderEnemiesChaseShootBiteAndBreed()
     {
         Start();
-        var traps = Spawn(map.roomcatalog[3], Near(-30, 0));
+        var traps = Game.Spawn(map.roomcatalog[3], Near(-30, 0));
         var turret = traps.Find("Turret").GetComponent<AIScript_EnemyTurret>();
         turret.transform.position = Near(-5, 0);
         Game.Do("wait 3");
@@ -70,7 +68,7 @@ public class EnemyTests
         Assert.True(player.GetComponent<PlayerStatsScript>().getHealth() < health);
 
         Object.Destroy(traps.gameObject);
-        var room = Spawn(map.roomcatalog[0], Near(30, 0));
+        var room = Game.Spawn(map.roomcatalog[0], Near(30, 0));
         Game.Do("wait 20.5");
         var robot = room.GetComponentInChildren<AIScript>();
         robot.transform.position = Near(4, 0);
@@ -79,20 +77,20 @@ public class EnemyTests
         Object.Destroy(room.gameObject);
 
         var spawnpoint = map.spawnpoint.GetComponent<EnemySpawnScript>();
-        var grubber = Spawn(spawnpoint.enemygrubber, Near(0, 20));
-        var infected = Spawn(spawnpoint.enemyinfected, Near(0, 30));
+        var grubber = Game.Spawn(spawnpoint.enemygrubber, Near(0, 20));
+        var infected = Game.Spawn(spawnpoint.enemyinfected, Near(0, 30));
         grubber.GetComponent<EnemyStatsScript>().doDamage(200);
         infected.GetComponent<EnemyStatsScript>().doDamage(200);
         Game.Do("wait 0.1");
-        Assert.InRange(Count("Grub"), 2, 4);
-        Assert.Equal(3, Count("EnemyRunner"));
+        Assert.InRange(Game.Count("Grub"), 2, 4);
+        Assert.Equal(3, Game.Count("EnemyRunner"));
         var grub = Game.All<GrubScript>().First();
         grub.transform.position = player.transform.position;
         health = player.GetComponent<PlayerStatsScript>().getHealth();
         Game.Do("wait 0.2");
         Assert.True(player.GetComponent<PlayerStatsScript>().getHealth() < health);
         Game.Do("wait 30");
-        Assert.Equal(0, Count("Grub"));
+        Assert.Equal(0, Game.Count("Grub"));
     }
 
     [Fact]
@@ -112,12 +110,12 @@ public class EnemyTests
         Assert.All(enemies, e => Assert.False(e));
         Assert.Equal(kills + 10, stats[0]);
         Assert.Equal(bars - 10, Game.All<GameHealthBarScript>().Length);
-        Assert.True(Count("EnergySphere") + Count("HealthSphere") > 0);
+        Assert.True(Game.Count("EnergySphere") + Game.Count("HealthSphere") > 0);
         var limb = Game.All<ScaleLerpScript>().First().transform;
         Game.Do("wait 6");
         Assert.True(limb.localScale.x < 0.9f);
 
-        var traps = Spawn(map.roomcatalog[3], Near(-30, 0));
+        var traps = Game.Spawn(map.roomcatalog[3], Near(-30, 0));
         var turret = traps.Find("Turret").GetComponent<EnemyTurretStatsScript>();
         turret.doDamage(100);
         Assert.True(turret.GetComponent<AIScript_EnemyTurret>().chase);
@@ -195,7 +193,7 @@ public class EnemyTests
         var enemy = Game.Enemy(Near(6, 0));
         Game.Aim(enemy.position);
         Game.Do("mouse 1 click", "wait 2");
-        Assert.True(Count("BasicBullet") > 0);
+        Assert.True(Game.Count("BasicBullet") > 0);
         Object.Destroy(player);
         Game.Do("wait 0.1");
         Assert.False(ally);

@@ -46,6 +46,16 @@ public static class Game
 
     public static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 
+    public static int Count(string name) { return All<Transform>().Count(t => t.name == name + "(Clone)"); }
+
+    // A prefab placed in the level, as the scripts place them, and one frame for its Start.
+    public static Transform Spawn(Transform prefab, Vector3 at)
+    {
+        var t = (Transform)Object.Instantiate(prefab, at, Quaternion.identity);
+        Host.Step();
+        return t;
+    }
+
     // Registers a new account through the register tab and comes back to the login tab.
     public static string Register(string pass = "secret")
     {

@@ -17,6 +17,16 @@ public class WeaponTests
         Game.Do("wait 3");
     }
 
+    static GameObject Powercube(Vector3 at)
+    {
+        var cube = new GameObject("Powercube");
+        cube.tag = "Powercube";
+        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<Rigidbody>().useGravity = false;
+        cube.transform.position = at + new Vector3(0, 0.5f, 0);
+        return cube;
+    }
+
     static Vector3 Ahead(float d) { return player.transform.position + new Vector3(d, 0, 0); }
     static int Count(string name, float near = 30) { return Game.All<Transform>().Count(t => t.name == name + "(Clone)" && (t.position - player.transform.position).magnitude < near); }
 
@@ -144,11 +154,7 @@ public class WeaponTests
         Game.Do("wait 3.1");
         Assert.Equal(2, w.getAmmo(13));
 
-        var cube = new GameObject("Powercube");
-        cube.tag = "Powercube";
-        cube.AddComponent<BoxCollider>();
-        cube.AddComponent<Rigidbody>().useGravity = false;
-        cube.transform.position = Ahead(3) + new Vector3(0, 0.5f, 0);
+        var cube = Powercube(Ahead(3));
         Game.Do("wait 2", "mouse 2 click", "wait 0.5");
         var hook = Game.All<HookScriptv2>().Single();
         Assert.True(hook.isAttached());
@@ -163,11 +169,7 @@ public class WeaponTests
     public void HookJointBreaksUnderAHardPull()
     {
         Start();
-        var cube = new GameObject("Powercube");
-        cube.tag = "Powercube";
-        cube.AddComponent<BoxCollider>();
-        cube.AddComponent<Rigidbody>().useGravity = false;
-        cube.transform.position = Ahead(3) + new Vector3(0, 0.5f, 0);
+        var cube = Powercube(Ahead(3));
         Game.Do("wait 2", "mouse 2 click", "wait 0.5");
         Assert.True(Game.All<HookScriptv2>().Single().isAttached());
         Game.Teleport(player, player.transform.position + new Vector3(0, 0, 1));

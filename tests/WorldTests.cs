@@ -16,8 +16,6 @@ public class WorldTests
     }
 
     static Vector3 Near(float dx, float dz) { return player.transform.position + new Vector3(dx, 0, dz); }
-    static Transform Spawn(Transform prefab, Vector3 at) { var t = (Transform)Object.Instantiate(prefab, at, Quaternion.identity); Host.Step(); return t; }
-    static int Count(string name) { return Game.All<Transform>().Count(t => t.name == name + "(Clone)"); }
     static float Health() { return player.GetComponent<PlayerStatsScript>().getHealth(); }
 
     // Runs the game until the condition holds, for at most the given seconds.
@@ -36,7 +34,7 @@ public class WorldTests
     {
         Start();
         var power = player.GetComponent<PlayerPowerUpStatsScript>();
-        var pads = Enumerable.Range(0, 7).Select(i => Spawn(map.powerup_catalog[i], Near(10 + 5 * i, 10)).GetComponent<PowerUpScript>()).ToArray();
+        var pads = Enumerable.Range(0, 7).Select(i => Game.Spawn(map.powerup_catalog[i], Near(10 + 5 * i, 10)).GetComponent<PowerUpScript>()).ToArray();
         var order = new[] { 0, 1, 2, 3, 5, 6, 4 };
         Game.Do("wait 10.1");
         Assert.All(pads, p => Assert.True(p.isEnabled));
@@ -44,7 +42,7 @@ public class WorldTests
         Assert.Equal(new[] { true, true, true, true, true, true, true },
             new[] { power.isInmortal, power.isNoEnergy, power.isFireMode, power.isBasicMachineGun, power.isInvisible, power.isArmy, power.isNoResistance });
         Assert.Equal("PlayerAlly", player.tag);
-        Assert.Equal(7, Count("Ally"));
+        Assert.Equal(7, Game.Count("Ally"));
         Assert.Equal(7, Game.All<CircleTimerScript>().Length);
         Assert.All(pads, p => Assert.False(p.isEnabled));
         player.GetComponent<PlayerStatsScript>().doDamage(50);
@@ -87,7 +85,7 @@ public class WorldTests
     public void J31_Traps()
     {
         Start();
-        var maze = Spawn(map.roomcatalog[1], new Vector3(-40, 0, -40));
+        var maze = Game.Spawn(map.roomcatalog[1], new Vector3(-40, 0, -40));
         Game.Teleport(player, maze.position + new Vector3(1, 0, -1));
         Game.Do("wait 2.1");
         Assert.Equal(96, Health());
@@ -95,7 +93,7 @@ public class WorldTests
         Game.Do("wait 14");
         Assert.False(gas.gascollider.enabled);
 
-        var traps = Spawn(map.roomcatalog[3], new Vector3(-80, 0, -40));
+        var traps = Game.Spawn(map.roomcatalog[3], new Vector3(-80, 0, -40));
         var laser = traps.Find("LaserBeam").GetComponent<LaserBeamScript>();
         float h = Health();
         Game.Teleport(player, laser.laserbeamcollider.transform.position);
@@ -107,7 +105,7 @@ public class WorldTests
         Assert.Equal(0, laser.corelight.intensity);
         Assert.NotEqual(Vector2.zero, traps.Find("Acid").GetComponent<MeshRenderer>().material.mainTextureOffset);
 
-        var el = Spawn(map.roomcatalog[2], new Vector3(-120, 0, -40)).GetComponentInChildren<ElectricityScript>();
+        var el = Game.Spawn(map.roomcatalog[2], new Vector3(-120, 0, -40)).GetComponentInChildren<ElectricityScript>();
         h = Health();
         Game.Teleport(player, el.transform.position + new Vector3(1.2f, 0, 0));
         Game.Do("wait 0.1");
@@ -115,7 +113,7 @@ public class WorldTests
         Game.Teleport(player, el.transform.position);
         Assert.False(el.trigger.enabled);
 
-        var fire = Spawn(player.GetComponent<WeaponControllerScript>().flamethrower_weapon.GetComponent<FlamethrowerScript>().fireTransform, new Vector3(-160, 0, -40));
+        var fire = Game.Spawn(player.GetComponent<WeaponControllerScript>().flamethrower_weapon.GetComponent<FlamethrowerScript>().fireTransform, new Vector3(-160, 0, -40));
         var enemy = Game.Enemy(new Vector3(-160, 0, -40)).GetComponent<EnemyStatsScript>();
         Game.Do("wait 0.2");
         Assert.True(enemy.getHealth() < 100);
@@ -133,7 +131,7 @@ public class WorldTests
     public void J32_DoorsAndPower()
     {
         Start();
-        var maze = Spawn(map.roomcatalog[1], Near(-30, 0));
+        var maze = Game.Spawn(map.roomcatalog[1], Near(-30, 0));
         var door = maze.Find("Door").GetComponent<Animator>();
         Game.Teleport(player, door.transform.position);
         Assert.Equal("opendoor", door.state);
@@ -144,7 +142,7 @@ public class WorldTests
         Assert.Equal("opendoor", maze.Find("LeverDoor").GetComponent<Animator>().state);
         Assert.Equal("green", lever.Find("Button").GetComponent<MeshRenderer>().material.name);
 
-        var room = Spawn(map.roomcatalog[2], Near(30, 0));
+        var room = Game.Spawn(map.roomcatalog[2], Near(30, 0));
         var cube = room.Find("Powercube");
         cube.position = room.Find("PowerCubePlate").position;
         Game.Do("wait 4");
@@ -165,17 +163,17 @@ public class WorldTests
         Assert.NotEmpty(items);
         Assert.All(items, i => Assert.Contains(i.transform.parent.Cast<Transform>(), t => t.name == "Crate(Clone)" || (t.GetComponent<CrystalAmmoScript>() && t.GetComponent<CrystalAmmoScript>().CRYSTAL_ID == 8)));
 
-        var maze = Spawn(map.roomcatalog[1], Near(-30, 0));
+        var maze = Game.Spawn(map.roomcatalog[1], Near(-30, 0));
         Game.Teleport(player, maze.Find("TreasureChest").position);
         Game.Teleport(player, Near(0, 10));
         Game.Do("wait 2.5");
         Assert.Equal("OpenChest", maze.Find("TreasureChest").GetComponent<Animator>().state);
         Assert.Equal(3, Game.All<CrystalAmmoScript>().Count(c => c.transform.parent == null));
 
-        var locked = Spawn(map.roomcatalog[2], Near(30, 0)).Find("WireSystem/ChestWire/LockedChest");
+        var locked = Game.Spawn(map.roomcatalog[2], Near(30, 0)).Find("WireSystem/ChestWire/LockedChest");
         locked.GetComponent<TreasureChestScript>().powerOn(true);
         Game.Do("wait 8.5");
-        Assert.Equal(30, Count("PocketDot"));
+        Assert.Equal(30, Game.Count("PocketDot"));
     }
 
     [Fact]
@@ -183,7 +181,7 @@ public class WorldTests
     {
         Start();
         for (int i = 0; i < 6; i++)
-            Spawn(map.roomcatalog[1], Near(-30 - 12 * i, 0)).Find("TreasureChest").GetComponent<TreasureChestScript>().openChest();
+            Game.Spawn(map.roomcatalog[1], Near(-30 - 12 * i, 0)).Find("TreasureChest").GetComponent<TreasureChestScript>().openChest();
         Game.Do("wait 2.5");
         var ids = Game.All<CrystalAmmoScript>().Where(c => c.transform.parent == null).Select(c => c.CRYSTAL_ID).ToArray();
         Assert.Equal(18, ids.Length);
@@ -218,13 +216,13 @@ public class WorldTests
     public void J35_Destructibles()
     {
         Start();
-        var barrels = new[] { Spawn(map.explosivebarrel, Near(5, 0)), Spawn(map.explosivebarrel, Near(6, 1)) };
+        var barrels = new[] { Game.Spawn(map.explosivebarrel, Near(5, 0)), Game.Spawn(map.explosivebarrel, Near(6, 1)) };
         Game.Aim(Near(5, 0));
         Game.Do("wait 1", "mouse 0 click", "wait 0.5");
         Assert.All(barrels, b => Assert.False(b));
-        Assert.True(Count("BarrelFire") >= 10);
+        Assert.True(Game.Count("BarrelFire") >= 10);
 
-        var box = Spawn(map.roomcatalog[3], Near(0, 30)).Find("BreakBox");
+        var box = Game.Spawn(map.roomcatalog[3], Near(0, 30)).Find("BreakBox");
         box.position = Near(-4, 0);
         var light = box.GetComponent<Light>();
         Game.Aim(box.position);
@@ -246,13 +244,13 @@ public class WorldTests
     {
         Start();
         Game.Teleport(player, new Vector3(50, 0, 50));
-        var traps = Spawn(map.roomcatalog[3], new Vector3(50, 0, 50));
+        var traps = Game.Spawn(map.roomcatalog[3], new Vector3(50, 0, 50));
         var spawner = traps.GetComponentInChildren<AsteroidSpawnerScript>();
         Game.Do("wait 4");
-        Assert.True(Game.All<AsteroidScript>().Length > 0 || Count("Explosion") > 0);
+        Assert.True(Game.All<AsteroidScript>().Length > 0 || Game.Count("Explosion") > 0);
         Game.Do("wait 17");
         Assert.False(spawner);
-        Assert.True(Game.All<AsteroidScript>().Any(a => a.transform.localScale.x == 0.4f) || Count("AsteroidExplosionPS") > 0);
+        Assert.True(Game.All<AsteroidScript>().Any(a => a.transform.localScale.x == 0.4f) || Game.Count("AsteroidExplosionPS") > 0);
     }
 
     [Fact]
@@ -264,7 +262,7 @@ public class WorldTests
         Assert.Equal(player.transform.position.x, cam.transform.position.x);
         Assert.Equal(7, cam.transform.position.y);
 
-        var traps = Spawn(map.roomcatalog[3], Near(-30, 0));
+        var traps = Game.Spawn(map.roomcatalog[3], Near(-30, 0));
         var blink = traps.Find("BlinkLight").GetComponent<Light>();
         var thunder = traps.Find("Thunder").GetComponent<Light>();
         traps.Find("Thunder").GetComponent<AudioSource>().Play();
@@ -278,13 +276,13 @@ public class WorldTests
         Game.Do("wait 0.5");
         Assert.True(lightcore.intensity > 2);
 
-        var pipe = Spawn(map.env_pipecatalog, Near(0, 10));
+        var pipe = Game.Spawn(map.env_pipecatalog, Near(0, 10));
         Game.Teleport(player, pipe.position);
         Assert.Equal("pipelit", pipe.GetComponent<MeshRenderer>().material.name);
         Game.Teleport(player, Near(0, -5));
         Assert.Equal("pipe", pipe.GetComponent<MeshRenderer>().material.name);
 
-        var maze = Spawn(map.roomcatalog[1], Near(30, 0));
+        var maze = Game.Spawn(map.roomcatalog[1], Near(30, 0));
         var obstacle = maze.Find("ObstacleEnabler/Obstacle").gameObject;
         Assert.False(obstacle.activeSelf);
         Game.Teleport(player, maze.position);
