@@ -10,8 +10,6 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const string MENU = "menu", LEVEL = "lvl1";
-    static GameObject playerPrefab;
-
     public static void Register()
     {
         Host.AddScene(MENU, BuildMenu);
@@ -59,8 +57,7 @@ public static class Scenes
     {
         var gm = Obj("GameManager");
         var manager = Add<GameManagerScript>(gm);
-        playerPrefab = BuildPlayerPrefab();
-        manager.player = playerPrefab.transform;
+        manager.player = BuildPlayerPrefab().transform;
 
         var es = Add<EventSystem>(Obj("EventSystem"));
         var auth = Obj("AuthMenu", null, true);

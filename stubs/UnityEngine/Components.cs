@@ -20,7 +20,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public void SetTextureOffset(string name, Vector2 v) { if (name == "_MainTex") mainTextureOffset = v; props[name] = v; }
         public void SetFloat(string name, float v) { props[name] = v; }
-        public float GetFloat(string name) { return props.TryGetValue(name, out var v) ? (float)v : 0; }
         public void SetColor(string name, Color c) { props[name] = c; }
         public Color GetColor(string name) { return props.TryGetValue(name, out var v) ? (Color)v : Color.black; }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine
         public bool enabled = true;
         [SerializeField] Material _material;
         public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -41,7 +39,7 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1, range = 10;
+        public float intensity = 1;
         public Color color = Color.white;
     }
 
@@ -54,10 +52,9 @@ namespace UnityEngine
             public Vector3 position, velocity;
             public float lifetime;
         }
-        public float emissionRate = 10, startSize = 1, duration = 1, startLifetime = 1;
+        public float emissionRate = 10, startSize = 1, duration = 1;
         public Color startColor = Color.white;
         public ParticleSystemSimulationSpace simulationSpace;
-        public bool loop = true, playOnAwake = true;
         public bool isPlaying { get; private set; }
         public int particleCount { get { return isPlaying ? Math.Max(0, (int)emissionRate) : 0; } }
         public void Play() { isPlaying = true; }
@@ -70,7 +67,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1, volume = 1;
-        public bool loop, playOnAwake;
+        public bool loop;
         float startedAt;
         bool playing;
         public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length || startedAt > Time.time); } }
@@ -100,8 +97,6 @@ namespace UnityEngine
         public void SetBool(string name, bool v) { parameters[name] = v; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public void SetFloat(string name, float v) { parameters[name] = v; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? (float)v : 0; }
-        public void SetTrigger(string name) { parameters[name] = true; }
     }
 
     // A camera looking straight down: screen pixels map onto the ground around the camera.
@@ -133,7 +128,6 @@ namespace UnityEngine
     public static class Cursor
     {
         public static Texture2D texture;
-        public static bool visible = true;
         public static void SetCursor(Texture2D t, Vector2 hotspot, CursorMode mode) { texture = t; }
     }
 

@@ -27,7 +27,6 @@ namespace UnityEngine
         static int creationOrder;
 
         public static bool quit;
-        public static int loadedLevel { get; private set; }
         public static string loadedLevelName { get; private set; }
         public static Action<string> output = Console.WriteLine;
         public static readonly List<string> errors = new List<string>();
@@ -37,7 +36,7 @@ namespace UnityEngine
         {
             allObjects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             scenes.Clear(); errors.Clear(); Physics.Clear(); Input.Clear();
-            quit = false; pendingLevel = null; Time.time = 0; Time.frameCount = 0;
+            quit = false; pendingLevel = null; Time.time = 0;
         }
 
         public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
@@ -47,7 +46,7 @@ namespace UnityEngine
             int index = scenes.FindIndex(s => s.Key == name);
             if (index < 0) { Debug.LogError("Level '" + name + "' couldn't be loaded."); return; }
             foreach (var root in SceneObjects().Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(root);
-            loadedLevel = index; loadedLevelName = name;
+            loadedLevelName = name;
             loading = true;
             var before = new HashSet<GameObject>(allObjects);
             try { scenes[index].Value(); } finally { loading = false; }
@@ -65,7 +64,6 @@ namespace UnityEngine
         {
             Time.deltaTime = Time.fixedDeltaTime;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (var b in Live())
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
             Broadcast("FixedUpdate");
@@ -117,7 +115,7 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            var all = go.transform.root == go.transform ? Subtree(go) : Subtree(go);
+            var all = Subtree(go);
             foreach (var g in all)
                 if (!g.inRegistry) { g.inRegistry = true; g.order = creationOrder++; allObjects.Add(g); }
             if (!loading && !go.isPrefab && go.activeInHierarchy)
@@ -253,18 +251,13 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
-        public static float timeSinceLevelLoad { get { return time; } }
     }
 
     public static class Application
     {
         public static void LoadLevel(string name) { Host.RequestLevel(name); }
-        public static int loadedLevel { get { return Host.loadedLevel; } }
         public static string loadedLevelName { get { return Host.loadedLevelName; } }
         public static void Quit() { Host.quit = true; }
-        public static bool isPlaying { get { return true; } }
     }
 
     public static class Debug

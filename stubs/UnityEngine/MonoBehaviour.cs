@@ -14,7 +14,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
 
     public class Coroutine : YieldInstruction
     {
@@ -60,8 +59,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, started;
 
-        public bool useGUILayout;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -81,10 +78,6 @@ namespace UnityEngine
         {
             foreach (var c in Host.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
         }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Host.coroutines.Where(c => c.owner == this)) c.done = true;
-        }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, -1)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -95,7 +88,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
         public bool IsInvoking() { return Host.invokes.Any(i => i.owner == this); }
         public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
-    public enum PrimitiveType { Cube }
 
     public class Object
     {
@@ -198,7 +197,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type t) { return components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public Component[] GetComponents(Type t) { return components.Where(c => !c.destroyed && t.IsInstanceOfType(c)).ToArray(); }
         public Component GetComponentInChildren(Type t)
         {
@@ -242,9 +240,6 @@ namespace UnityEngine
             }
             return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return Host.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Component : Object
@@ -256,8 +251,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(string t) { return gameObject.GetComponent(t); }
-        public Component[] GetComponents(Type t) { return gameObject.GetComponents(t); }
         public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() { return (T)(object)gameObject.GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type t) { return gameObject.GetComponentsInChildren(t); }
@@ -265,7 +258,6 @@ namespace UnityEngine
         public void SendMessage(string m, object v) { gameObject.SendMessage(m, v); }
         public void SendMessage(string m, SendMessageOptions o) { gameObject.SendMessage(m, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { gameObject.SendMessage(m, v, o); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public Collider collider { get { return GetComponent<Collider>(); } }
         // The decompiled EnemyStatsScript casts a Transform and a GameObject to Component and rotates it.
         public void Rotate(float x, float y, float z) { transform.Rotate(x, y, z); }

@@ -65,13 +65,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
-        public float mass = 1, drag, angularDrag;
+        public float mass = 1;
         public bool isKinematic, useGravity = true;
         internal bool sleeping;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public void Sleep() { sleeping = true; velocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
         public bool IsSleeping() { return sleeping; }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode)
@@ -81,7 +78,6 @@ namespace UnityEngine
             float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1;
             velocity += f * dt / m;
         }
-        public void MovePosition(Vector3 p) { transform.position = p; }
     }
 
     public class Joint : Component
@@ -249,21 +245,19 @@ namespace UnityEngine
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance, acceleration = 8, angularSpeed = 120;
+        public float speed = 3.5f;
         Vector3 dest;
         public bool hasPath { get; private set; }
         public bool pathPending { get { return false; } }
         public bool isStopped;
         public Vector3 velocity { get; private set; }
         public Vector3 destination { get { return dest; } set { dest = value; hasPath = true; } }
-        public bool SetDestination(Vector3 v) { destination = v; return true; }
         public float remainingDistance
         {
             get { if (!hasPath) return 0; var d = dest - transform.position; d.y = 0; return d.magnitude; }
         }
         public void Stop() { isStopped = true; velocity = Vector3.zero; }
         public void Resume() { isStopped = false; }
-        public void ResetPath() { hasPath = false; }
         internal void Move(float dt)
         {
             if (!enabled || !hasPath || isStopped) { velocity = Vector3.zero; return; }
@@ -275,8 +269,5 @@ namespace UnityEngine
         }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving;
-    }
+    public class NavMeshObstacle : Behaviour { }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
     }
 }
@@ -38,9 +37,9 @@ namespace UnityEngine.UI
         [SerializeField] Material _material;
         public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
     }
-    public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+    public class Text : Graphic { public string text = ""; }
     public class RawImage : Graphic { public Texture texture; }
-    public class Image : Graphic { public Sprite sprite; public float fillAmount = 1; }
+    public class Image : Graphic { public Sprite sprite; }
 
     public struct ColorBlock
     {
