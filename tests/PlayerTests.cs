@@ -19,6 +19,7 @@ public class PlayerTests
     public void J10_PlayerControl()
     {
         var player = Game.Play();
+        Game.Calm(player);
         var pc = player.GetComponent<PlayerControllerScript>();
         var start = player.transform.position;
         Game.Do("key D down", "wait 1", "key D up");
@@ -40,10 +41,11 @@ public class PlayerTests
         Assert.True(pc.getResistance() < 100);
         Game.Do("press E", "press M");
         Assert.False(GameObject.Find("MiniMap").transform.Find("Map").gameObject.activeSelf);
-        Game.Do("press I");
+        Game.Do("press I", "mouse 0 click");
         Assert.True(GameObject.Find("InventoryPanel").activeSelf);
-        var energy = player.GetComponent<WeaponControllerScript>().getEnergy();
-        Game.Do("press I", "press H", "wait 0.1");
+        Assert.Empty(Game.All<BulletScript>());
+        Game.Do("press I");
+        Game.Do("press H", "wait 0.1");
         Assert.Contains(Game.All<Text>(), t => t.text == "Welcome to Dotalypse!");
     }
 
