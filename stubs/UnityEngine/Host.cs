@@ -152,7 +152,7 @@ namespace UnityEngine
                     if (active && !mb.awoken) Awaken(mb);
                     else if (mb.awoken && mb.enabled) Send(mb, active ? "OnEnable" : "OnDisable");
                 }
-                if (!active) Subtree(g).ForEach(x => Physics.Forget(x));
+                if (!active) Physics.Forget(g);
             }
         }
 
@@ -174,7 +174,6 @@ namespace UnityEngine
                     g.destroyed = true;
                     foreach (var c in g.components) Forget(c);
                     allObjects.Remove(g);
-                    Physics.Forget(g);
                 }
                 if (go.transform.parentInternal != null) go.transform.parentInternal.children.Remove(go.transform);
             }

@@ -124,7 +124,8 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            foreach (var rb in Live<Rigidbody>().ToList())
+            var live = Live<Component>().ToList();
+            foreach (var rb in live.OfType<Rigidbody>())
             {
                 if (rb.isKinematic || rb.sleeping) continue;
                 if (rb.useGravity && rb.transform.position.y > 0) rb.velocity += gravity * dt;
@@ -137,8 +138,8 @@ namespace UnityEngine
                 }
                 rb.transform.position = p;
             }
-            foreach (var agent in Live<NavMeshAgent>().ToList()) agent.Move(dt);
-            foreach (var j in Live<Joint>().ToList()) Hold(j, dt);
+            foreach (var agent in live.OfType<NavMeshAgent>()) agent.Move(dt);
+            foreach (var j in live.OfType<Joint>()) Hold(j, dt);
 
             var cols = Live<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds, rb: c.attachedRigidbody)).OrderBy(x => x.b.min.x).ToList();
             var now = new Dictionary<(Collider, Collider), bool>();
