@@ -903,6 +903,8 @@ public static class Scenes
         root.transform.localPosition = new Vector3(-3, 0, 3);
         var er = Add<AIEnemyRoot>(root);
         er.anim = Add<Animator>(root);
+        er.anim.clipBool = "isAttacking"; er.anim.clipLength = 1.5f;
+        er.anim.eventTimes = new[] { 0.5f, 1f }; er.anim.eventMethods = new[] { "setCanDamagePlayer", "setCanDamagePlayer" }; er.anim.eventArguments = new[] { 1, 0 };
         er.radar = Sphere(root, 2.5f, true);
         er.damagedealer = Box(root, new Vector3(2, 1, 2), true);
         er.damagedealer.enabled = false;
@@ -915,7 +917,7 @@ public static class Scenes
 
         var blink = Obj("BlinkLight", r); Add<Light>(blink);
         var bl = Add<BlinkLight>(blink); bl.blinkspeed = 2; bl.max_intensity = 4;
-        var thunder = Obj("Thunder", r); Add<Light>(thunder); Add<AudioSource>(thunder).loop = true; Add<ThunderScript>(thunder);
+        var thunder = Obj("Thunder", r); Add<Light>(thunder); var rain = Add<AudioSource>(thunder); rain.loop = true; rain.clip = Clip("thunder"); rain.clip.length = 60; Add<ThunderScript>(thunder);
 
         var asteroid = Blank("Asteroid");
         Body(asteroid, true); Box(asteroid, Vector3.one);

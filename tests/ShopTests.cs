@@ -88,7 +88,9 @@ public class ShopTests
         Assert.Equal("150", Game.Text("MaxHealthCostText"));
         Assert.Equal(110, player.GetComponent<PlayerStatsScript>().getMaxHealth());
 
-        Game.Do("click WeaponsTabButton", "wait 0.2", "click WeaponsPrimaryContent/2", "click BuyWeaponButton", "wait 0.2");
+        Game.Do("click WeaponsTabButton", "wait 0.2", "click AttributesTabButton", "click WeaponsTabButton", "wait 0.2");
+        Assert.Equal(new[] { "0", "1", "2", "3" }, GameObject.Find("WeaponsPrimaryContent").transform.Cast<Transform>().Select(t => t.name));
+        Game.Do("click WeaponsPrimaryContent/2", "click BuyWeaponButton", "wait 0.2");
         Assert.Equal("Thanks for buying this weapon unlock!", Game.Text("WeaponDescText"));
         Assert.True(Game.Find<GameManagerScript>("GameManager").getUnlockedWeapons()[2]);
 

@@ -93,10 +93,10 @@ public class WorldTests
         Game.Do("wait 14");
         Assert.False(gas.gascollider.enabled);
 
-        var traps = Game.Spawn(map.roomcatalog[3], new Vector3(-80, 0, -40));
+        var traps = (Transform)Object.Instantiate(map.roomcatalog[3], new Vector3(-80, 0, -40), Quaternion.Euler(0, 90, 0));
         var laser = traps.Find("LaserBeam").GetComponent<LaserBeamScript>();
         float h = Health();
-        Game.Teleport(player, laser.laserbeamcollider.transform.position);
+        Game.Teleport(player, laser.laserbeamcollider.transform.position + new Vector3(3, 0, 0));
         Game.Do("wait 0.1");
         Assert.True(Health() < h);
         Game.Teleport(player, new Vector3(-80, 0, -60));
@@ -231,10 +231,12 @@ public class WorldTests
         Game.Do("mouse 0 down", "wait 2", "mouse 0 up", "wait 0.1");
         Assert.False(box);
 
-        Assert.NotEmpty(Game.All<BarrierScript>());
-        player.GetComponent<OnLevelLoadedScript>().generateBarriers();
-        Game.Do("wait 0.1");
-        Assert.Contains(Game.All<BarrierScript>(), b => !b.GetComponent<BoxCollider>().enabled);
+        var barriers = Game.All<BarrierScript>();
+        Assert.Equal(4, barriers.Length);
+        Assert.All(barriers, b => Assert.True(b.GetComponent<BoxCollider>().enabled));
+        Game.Teleport(player, barriers[0].transform.position);
+        Assert.False(barriers[0].GetComponent<BoxCollider>().enabled);
+        Assert.True(barriers[1].GetComponent<BoxCollider>().enabled);
         Game.Do("wait 16");
         Assert.Empty(Game.All<BarrierScript>());
     }
@@ -265,19 +267,17 @@ public class WorldTests
         var traps = Game.Spawn(map.roomcatalog[3], Near(-30, 0));
         var blink = traps.Find("BlinkLight").GetComponent<Light>();
         var thunder = traps.Find("Thunder").GetComponent<Light>();
-        traps.Find("Thunder").GetComponent<AudioSource>().Play();
-        traps.Find("Thunder").GetComponent<AudioSource>().time = 40.5f;
         Game.Do("wait 0.5");
         Assert.NotEqual(1, blink.intensity);
-        Assert.Contains(thunder.intensity, new[] { 0f, 8f });
+        Assert.True(Within(45, () => thunder.intensity == 8));
 
         var lightcore = player.GetComponent<PlayerStatsScript>().lightcore;
         lightcore.GetComponent<LightOffScript>().onoffLight();
         Game.Do("wait 0.5");
         Assert.True(lightcore.intensity > 2);
 
-        var pipe = Game.Spawn(map.env_pipecatalog, Near(0, 10));
-        Game.Teleport(player, pipe.position);
+        var pipe = (Transform)Object.Instantiate(map.env_pipecatalog, Near(0, 10), Quaternion.Euler(0, 90, 90));
+        Game.Teleport(player, pipe.position + new Vector3(1.5f, 0, 0));
         Assert.Equal("pipelit", pipe.GetComponent<MeshRenderer>().material.name);
         Game.Teleport(player, Near(0, -5));
         Assert.Equal("pipe", pipe.GetComponent<MeshRenderer>().material.name);

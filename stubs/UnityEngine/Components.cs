@@ -67,11 +67,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1, volume = 1;
-        public bool loop;
+        public bool loop, playOnAwake = true;
         float startedAt;
         bool playing;
         public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length || startedAt > Time.time); } }
-        public float time { get { return isPlaying ? Time.time - startedAt : 0; } set { startedAt = Time.time - value; } }
+        public float time
+        {
+            get { float t = Time.time - startedAt; return !isPlaying ? 0 : loop && clip != null ? t % clip.length : t; }
+            set { startedAt = Time.time - value; }
+        }
         public void Play() { playing = true; startedAt = Time.time; }
         public void PlayDelayed(float delay) { playing = true; startedAt = Time.time + delay; }
         public void Stop() { playing = false; }
@@ -93,6 +97,23 @@ namespace UnityEngine
     {
         public string state = "";
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        // A clip that loops while its bool parameter is set, and its events: at each time, a method of the
+        // object's scripts called with an int, as the scene's animation would call them.
+        public string clipBool;
+        public float clipLength = 1;
+        public float[] eventTimes = new float[0];
+        public string[] eventMethods = new string[0];
+        public int[] eventArguments = new int[0];
+        float clipTime;
+        internal void Tick(float dt)
+        {
+            if (clipBool == null || !GetBool(clipBool)) { clipTime = 0; return; }
+            float from = clipTime;
+            clipTime += dt;
+            for (int i = 0; i < eventTimes.Length; i++)
+                if (eventTimes[i] > from && eventTimes[i] <= clipTime) gameObject.SendMessage(eventMethods[i], eventArguments[i]);
+            if (clipTime >= clipLength) clipTime -= clipLength;
+        }
         public void Play(string stateName) { state = stateName; }
         public void SetBool(string name, bool v) { parameters[name] = v; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }

@@ -59,7 +59,7 @@ namespace UnityEngine
 
         internal static void RequestLevel(string name) { pendingLevel = name; }
 
-        // One frame: Start, FixedUpdate, physics, Update, Invoke, coroutines, LateUpdate, then destruction.
+        // One frame: Start, FixedUpdate, physics, Update, animation, Invoke, coroutines, LateUpdate, then destruction.
         public static void Step()
         {
             Time.deltaTime = Time.fixedDeltaTime;
@@ -69,6 +69,7 @@ namespace UnityEngine
             Broadcast("FixedUpdate");
             Physics.Simulate(Time.deltaTime);
             Broadcast("Update");
+            foreach (var a in Object.FindObjectsOfType<Animator>()) if (a.enabled) a.Tick(Time.deltaTime);
             foreach (var inv in invokes.Where(i => i.due <= Time.time).ToList())
             {
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
@@ -133,6 +134,7 @@ namespace UnityEngine
 
         internal static void Awaken(Component c)
         {
+            if (c is AudioSource a && a.playOnAwake && a.clip != null) a.Play();
             if (c is MonoBehaviour mb && !mb.awoken && !mb.destroyed)
             {
                 mb.awoken = true;
@@ -142,18 +144,17 @@ namespace UnityEngine
             }
         }
 
+        // The object shown or hidden, and its children that are active themselves.
         internal static void ActivationChanged(GameObject go, bool active)
         {
-            foreach (var g in Subtree(go))
+            foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
             {
-                if (!g.activeSelf) continue;
-                foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
-                {
-                    if (active && !mb.awoken) Awaken(mb);
-                    else if (mb.awoken && mb.enabled) Send(mb, active ? "OnEnable" : "OnDisable");
-                }
-                if (!active) Physics.Forget(g);
+                if (active && !mb.awoken) Awaken(mb);
+                else if (mb.awoken && mb.enabled) Send(mb, active ? "OnEnable" : "OnDisable");
             }
+            if (!active) Physics.Forget(go);
+            foreach (var c in go.transform.children.ToList())
+                if (c.gameObject.activeSelf) ActivationChanged(c.gameObject, active);
         }
 
         internal static void DestroyNow(Object obj)

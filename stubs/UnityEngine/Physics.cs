@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics and navigation, written for this project from the calls its scripts make;
 // it is not Unity's code. Plain rules: box bounds from the transform, rigidbodies move by their velocity
 // (gravity down to the ground at y = 0), overlaps send trigger or collision messages, rays hit the nearest
-// non-trigger collider, agents walk straight to their destination.
+// non-trigger collider, agents walk straight to their destination and stop where they meet another body.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,10 +12,20 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
+        [SerializeField] bool _enabled = true;
+        // As in Unity, a collider that is switched off is forgotten by what it touched, without OnTriggerExit.
+        public bool enabled { get { return _enabled; } set { _enabled = value; if (!value) Physics.Forget(this); } }
         public bool isTrigger;
         internal virtual Vector3 HalfSize { get { return Vector3.one * 0.5f; } }
+        internal virtual Quaternion Turn { get { return transform.rotation; } }
         internal Vector3 localCenter;
+        // The box's three half axes in the world, as turned and scaled.
+        internal Vector3[] Axes()
+        {
+            Vector3 s = transform.lossyScale, h = HalfSize;
+            Quaternion q = Turn;
+            return new[] { q * new Vector3(h.x * s.x, 0, 0), q * new Vector3(0, h.y * s.y, 0), q * new Vector3(0, 0, h.z * s.z) };
+        }
         public Rigidbody attachedRigidbody
         {
             get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
@@ -24,8 +34,10 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = transform.lossyScale, h = HalfSize;
-                return new Bounds(transform.TransformPoint(localCenter), new Vector3(Math.Abs(h.x * s.x), Math.Abs(h.y * s.y), Math.Abs(h.z * s.z)) * 2);
+                // The box around the collider as turned, as Unity's bounds.
+                var a = Axes();
+                var e = new Vector3(a.Sum(v => Math.Abs(v.x)), a.Sum(v => Math.Abs(v.y)), a.Sum(v => Math.Abs(v.z)));
+                return new Bounds(transform.TransformPoint(localCenter), e * 2);
             }
         }
     }
@@ -42,6 +54,7 @@ namespace UnityEngine
         public Vector3 center { get { return localCenter; } set { localCenter = value; } }
         public float radius = 0.5f;
         internal override Vector3 HalfSize { get { return Vector3.one * radius; } }
+        internal override Quaternion Turn { get { return Quaternion.identity; } }
     }
 
     public struct Bounds
@@ -50,11 +63,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 min { get { return center - size / 2; } }
         public Vector3 max { get { return center + size / 2; } }
-        public bool Intersects(Bounds o)
-        {
-            Vector3 a = min, b = max, c = o.min, d = o.max;
-            return a.x <= d.x && c.x <= b.x && a.y <= d.y && c.y <= b.y && a.z <= d.z && c.z <= b.z;
-        }
         public bool Contains(Vector3 p)
         {
             Vector3 a = min, b = max;
@@ -138,10 +146,14 @@ namespace UnityEngine
                 }
                 rb.transform.position = p;
             }
-            foreach (var agent in live.OfType<NavMeshAgent>()) agent.Move(dt);
+            var agents = live.OfType<NavMeshAgent>().ToList();
+            // The bodies agents keep apart from: the other agents, and the player's body (as wide as an agent).
+            var bodies = agents.Where(a => a.enabled).Select(a => (a.transform, a.radius))
+                .Concat(live.OfType<Rigidbody>().Where(r => r.tag == "Player").Select(r => (r.transform, 0.5f))).ToList();
+            foreach (var agent in agents) agent.Move(dt, bodies);
             foreach (var j in live.OfType<Joint>()) Hold(j, dt);
 
-            var cols = Live<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds, rb: c.attachedRigidbody)).OrderBy(x => x.b.min.x).ToList();
+            var cols = Live<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds, rb: c.attachedRigidbody, u: c.Axes())).OrderBy(x => x.b.min.x).ToList();
             var now = new Dictionary<(Collider, Collider), bool>();
             for (int i = 0; i < cols.Count; i++)
                 for (int k = i + 1; k < cols.Count && cols[k].b.min.x <= cols[i].b.max.x; k++)
@@ -149,7 +161,7 @@ namespace UnityEngine
                     var a = cols[i]; var b = cols[k];
                     if (a.rb == null && b.rb == null) continue;
                     if (a.c.gameObject == b.c.gameObject || (a.rb != null && a.rb == b.rb)) continue;
-                    if (!a.b.Intersects(b.b)) continue;
+                    if (!Overlap(a.b, b.b) || ((Turned(a.u) || Turned(b.u)) && !Overlap(a.u, b.u, b.b.center - a.b.center))) continue;
                     var key = a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c);
                     now[key] = a.c.isTrigger || b.c.isTrigger;
                 }
@@ -159,6 +171,31 @@ namespace UnityEngine
             foreach (var kv in now) Notify(kv.Key, kv.Value, old.ContainsKey(kv.Key) ? "Stay" : "Enter");
             foreach (var kv in old)
                 if (!now.ContainsKey(kv.Key) && kv.Key.Item1 && kv.Key.Item2) Notify(kv.Key, kv.Value, "Exit");
+        }
+
+        // Boxes that only touch at a face don't overlap.
+        static bool Overlap(Bounds p, Bounds o)
+        {
+            Vector3 a = p.min, b = p.max, c = o.min, d = o.max;
+            return a.x < d.x && c.x < b.x && a.y < d.y && c.y < b.y && a.z < d.z && c.z < b.z;
+        }
+
+        // A box whose half axes don't lie along the world's axes is more than its bounds.
+        static bool Turned(Vector3[] u) { return u.Any(a => (Math.Abs(a.x) > 1e-4f ? 1 : 0) + (Math.Abs(a.y) > 1e-4f ? 1 : 0) + (Math.Abs(a.z) > 1e-4f ? 1 : 0) > 1); }
+
+        // Two boxes (half axes u and v, centres d apart) overlap when no axis separates them: their own axes
+        // and those at right angles to one of each.
+        static bool Overlap(Vector3[] u, Vector3[] v, Vector3 d)
+        {
+            for (int i = 0; i < 15; i++)
+            {
+                Vector3 l = i < 3 ? u[i] : i < 6 ? v[i - 3] : Vector3.Cross(u[(i - 6) / 3].normalized, v[(i - 6) % 3].normalized);
+                if (l.sqrMagnitude < 1e-6f) continue;
+                float r = 0;
+                for (int k = 0; k < 3; k++) r += Math.Abs(Vector3.Dot(u[k], l)) + Math.Abs(Vector3.Dot(v[k], l));
+                if (Math.Abs(Vector3.Dot(d, l)) >= r) return false;
+            }
+            return true;
         }
 
         static void Notify((Collider, Collider) pair, bool trigger, string phase)
@@ -246,7 +283,7 @@ namespace UnityEngine
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
+        public float speed = 3.5f, radius = 0.5f;
         Vector3 dest;
         public bool hasPath { get; private set; }
         public bool pathPending { get { return false; } }
@@ -259,11 +296,26 @@ namespace UnityEngine
         }
         public void Stop() { isStopped = true; velocity = Vector3.zero; }
         public void Resume() { isStopped = false; }
-        internal void Move(float dt)
+        internal void Move(float dt, List<(Transform, float)> bodies)
         {
             if (!enabled || !hasPath || isStopped) { velocity = Vector3.zero; return; }
             var target = new Vector3(dest.x, transform.position.y, dest.z);
             var next = Vector3.MoveTowards(transform.position, target, speed * dt);
+            // As Unity's agents keep their radius apart: coming into another body, it stops if its destination
+            // is there, else it goes round it.
+            foreach (var (body, r) in bodies)
+            {
+                Vector3 away = transform.position - body.position, then = next - body.position, goal = target - body.position;
+                away.y = then.y = goal.y = 0;
+                float reach = (radius + r) * (radius + r);
+                if (body == transform || then.sqrMagnitude >= reach || then.sqrMagnitude >= away.sqrMagnitude) continue;
+                if (goal.sqrMagnitude < reach) { next = transform.position; break; }
+                Vector3 n = away.normalized, step = next - transform.position;
+                step -= n * Vector3.Dot(step, n);
+                if (step.sqrMagnitude < 1e-8f) step = Vector3.Cross(Vector3.up, n);
+                next = transform.position + step.normalized * speed * dt;
+                break;
+            }
             velocity = (next - transform.position) / dt;
             if (velocity.sqrMagnitude > 0) transform.rotation = Quaternion.LookRotation(new Vector3(velocity.x, 0, velocity.z));
             transform.position = next;
