@@ -63,8 +63,8 @@ public static class Program
             case "scroll": Input.SetAxis("Mouse ScrollWheel", F(c[1])); Host.Step(); break;
             case "type": Named(c[1]).GetComponent<InputField>().text = rest; break;
             case "click": Named(c[1]).GetComponent<Button>().Press(); Host.Step(); break;
-            case "hover": Named(c[1]).SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); Named(c[1]).SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver); Host.Step(); break;
-            case "leave": Named(c[1]).SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); Host.Step(); break;
+            case "hover": Named(c[1]).SendMessage("OnPointerEnter", SendMessageOptions.DontRequireReceiver); Host.Step(); break;
+            case "leave": Named(c[1]).SendMessage("OnPointerExit", SendMessageOptions.DontRequireReceiver); Host.Step(); break;
             case "slide": Named(c[1]).GetComponent<Slider>().value = F(c[2]); Host.Step(); break;
             case "wait": Host.Run(F(c[1])); break;
             case "show": Console.WriteLine(c[1] + ": " + TextOf(Named(c[1]))); break;

@@ -147,10 +147,11 @@ public static class Scenes
         return Add<ExplosionScript>(p);
     }
 
-    static FireScript FirePrefab(string name)
+    static FireScript FirePrefab(string name, bool body = true)
     {
         var p = Prefab(name);
-        Sphere(p, 0.5f, true); Add<AudioSource>(p); Add<NavMeshObstacle>(p).enabled = false; Body(p, false, true);
+        Sphere(p, 0.5f, true); Add<AudioSource>(p); Add<NavMeshObstacle>(p).enabled = false;
+        if (body) Body(p, false, true);
         PS("FirePS", p.transform);
         return Add<FireScript>(p);
     }
@@ -202,12 +203,14 @@ public static class Scenes
         w.iconmessage = (RectTransform)icon.transform;
         w.maxenergy = 60;
         var flame = Obj("Flamethrower", head);
+        flame.transform.localRotation = Quaternion.Euler(90, 0, 0);
         var ft = Add<FlamethrowerScript>(flame);
         ft.flamethrowerPS = Add<ParticleSystem>(flame);
         ft.audiosource = Add<AudioSource>(flame);
         ft.fireRatio = 0.2f;
         ft.fireTransform = FirePrefab("FlameFire").transform;
         w.flamethrower_weapon = flame.transform;
+        Add<LaserSightScript>(Child<LineRenderer>("LaserSight", head).gameObject);
         w.BASICMACHINEGUNFIRERATIO = 0.05f;
         w.weapons = BuildWeapons(explosion);
         w.weapontype = new[] { 1, 1, 1, 1, 3, 2, 2, 2, 2, 2, 2, 3, 3, 3 };
@@ -227,7 +230,7 @@ public static class Scenes
         Add<PlayerManagerScript>(p);
 
         var power = Add<PlayerPowerUpStatsScript>(p);
-        power.fireFriendly = FirePrefab("FriendlyFire").transform;
+        power.fireFriendly = FirePrefab("FriendlyFire", false).transform;
         power.playerAlly = w.weapons[7];
         power.PlayerPsCore = pc.PSCore;
         power.PlayerPsCoreEdge = pc.PSCoreEdge;
@@ -275,7 +278,8 @@ public static class Scenes
         var shield = Prefab("EnergyShieldPrefab");
         shield.tag = "EnergyShield";
         Body(shield, false, true); Sphere(shield, 1.5f); Add<ParticleSystem>(shield);
-        PS("CoreEmitter", shield.transform);
+        var orbit = Add<RotationTowardsScript>(PS("CoreEmitter", shield.transform).gameObject);
+        orbit.transform.localPosition = new Vector3(1.2f, 0, 0); orbit.center = shield.transform; orbit.speed = 180;
         Add<EnergyShieldScript>(shield);
         w[6] = shield.transform;
 
@@ -343,6 +347,7 @@ public static class Scenes
         s.bullet = bullet;
         s.orderPS = PS("OrderPS", Prefab("Order").transform);
         s.attackorderPS = PS("AttackOrderPS", Prefab("AttackOrder").transform);
+        Stats(a, 100, Sphere_("EnergySphere"), Sphere_("HealthSphere"));
         return a;
     }
 
@@ -434,13 +439,22 @@ public static class Scenes
         m.nosignalscreen = Child<MeshRenderer>("NoSignal", map.transform).transform;
     }
 
-    static RectTransform ItemButton(string name, string method, bool withMask)
+    // The pointer's calls on a UI object: a method of the script when the pointer enters, one when it leaves.
+    static void Pointer(MonoBehaviour script, string enter, string exit)
+    {
+        var trigger = Add<EventTrigger>(script.gameObject);
+        trigger.target = script; trigger.pointerEnter = enter; trigger.pointerExit = exit;
+    }
+
+    static RectTransform ItemButton(string name, string method, bool withMask, string pointer = "")
     {
         var b = Prefab(name, true);
         var img = Child<RawImage>("Image", b.transform);
         if (withMask) Child<Image>("Mask", img.transform);
         var button = Add<Button>(b);
-        button.AddCall(Add<InventoryButtonScript>(b), method);
+        var script = Add<InventoryButtonScript>(b);
+        button.AddCall(script, method);
+        Pointer(script, "OnMouseOver" + pointer, "OnMouseExit" + pointer);
         return (RectTransform)b.transform;
     }
 
@@ -488,7 +502,12 @@ public static class Scenes
         var lvl = names.Select(n => Label(n + "LvlText", t)).ToArray();
         var cost = names.Select(n => Label(n + "CostText", t)).ToArray();
         var buy = names.Select((n, i) => Btn("Buy" + n + "Button", t, a, "buyAttributeUpgrade", i.ToString())).ToArray();
-        foreach (var n in names) Add<AttributesDescriptionScript>(Obj(n + "Icon", t, true)).description_text = a.desc_text;
+        foreach (var n in names)
+        {
+            var icon = Add<AttributesDescriptionScript>(Obj(n + "Icon", t, true));
+            icon.description_text = a.desc_text;
+            Pointer(icon, "OnMouseEnter", "OnMouseExit");
+        }
         a.maxhealthlvl_text = lvl[0]; a.maxenergylvl_text = lvl[1]; a.maxresistancelvl_text = lvl[2]; a.maxspeedlvl_text = lvl[3];
         a.maxhealthcost_text = cost[0]; a.maxenergycost_text = cost[1]; a.maxresistancecost_text = cost[2]; a.maxspeedcost_text = cost[3];
         a.maxhealth_button = buy[0]; a.maxenergy_button = buy[1]; a.maxresistance_button = buy[2]; a.maxspeed_button = buy[3];
@@ -497,7 +516,7 @@ public static class Scenes
         var wp = Obj("WeaponsPanel", shop.transform, true);
         var w = Add<WeaponsUIManager>(wp);
         t = wp.transform;
-        w.inventorybutton = ItemButton("WeaponShopButton", "sendSelectionWeaponShop", false);
+        w.inventorybutton = ItemButton("WeaponShopButton", "sendSelectionWeaponShop", false, "WeaponShop");
         w.buybutton = Btn("BuyWeaponButton", t, w, "buyWeaponUnlock");
         w.primarycontent = Child<RectTransform>("WeaponsPrimaryContent", t);
         w.secondarycontent = Child<RectTransform>("WeaponsSecondaryContent", t);
@@ -512,7 +531,7 @@ public static class Scenes
         var cp = Obj("ConsumablesPanel", shop.transform, true);
         var c = Add<ConsumablesUIManager>(cp);
         t = cp.transform;
-        c.inventorybutton = ItemButton("ConsumableShopButton", "sendSelectionConsumablesShop", false);
+        c.inventorybutton = ItemButton("ConsumableShopButton", "sendSelectionConsumablesShop", false, "ConsumablesShop");
         c.buybutton = Btn("BuyConsumableButton", t, c, "buyConsumable");
         Btn("FoodItemButton", t, c, "setSelection", "-11");
         Btn("NitrogenItemButton", t, c, "setSelection", "-12");
@@ -610,14 +629,14 @@ public static class Scenes
     {
         var s = Blank(tag);
         s.tag = tag;
-        Body(s); Sphere(s, 0.3f, true);
+        Body(s, true); Sphere(s, 0.3f, true);
         return s.transform;
     }
 
     static Transform PocketDot()
     {
         var d = Blank("PocketDot");
-        Body(d); Sphere(d, 0.2f, true);
+        Body(d, true); Sphere(d, 0.2f, true);
         Add<PocketDotScript>(d).pocketdotvalue = 1;
         return d.transform;
     }
@@ -625,7 +644,7 @@ public static class Scenes
     static Transform Crystal()
     {
         var c = Prefab("AmmoCrystal");
-        Body(c); Box(c, Vector3.one, true);
+        Body(c, true); Box(c, Vector3.one, true);
         Child<MeshRenderer>("Crystal", c.transform);
         Add<CrystalAmmoScript>(c).materials = Enumerable.Range(0, 14).Select(i => Mat("crystal" + i)).ToArray();
         return c.transform;
@@ -649,16 +668,9 @@ public static class Scenes
         ai.bullet = Bullet("EnemyBullet", 8).transform;
         ai.minfireRate = 1; ai.maxfireRate = 2; ai.ENEMY_SCORE = 10;
 
-        var s = Add<EnemyStatsScript>(e);
-        s.maxhealth = name == "EnemyTank" ? 300 : 100;
-        s.spawnPS = PS("SpawnPS", t);
-        s.destructionPS = PS("EnemyDestructionPS", Prefab("EnemyDestruction").transform);
+        var s = Stats(e, name == "EnemyTank" ? 300 : 100, energySphere, healthSphere);
         var lightcore = Child<Light>("LightCore", t); Add<LightOffScript>(lightcore.gameObject);
         s.lightcore = lightcore;
-        s.energySphere = energySphere; s.healthSphere = healthSphere;
-        s.limbs = Enumerable.Range(0, 2).Select(i => { var l = Prefab("Limb" + i); Add<ScaleLerpScript>(l); return l.transform; }).ToArray();
-        s.blooddecal = Prefab("BloodDecal").transform; s.blooddecal2 = Prefab("BloodDecal2").transform;
-        s.healthbar = HealthBarPrefab();
         s.enemycanflee = true; s.fleehealth = 30;
         if (name == "EnemyElectric")
         {
@@ -668,6 +680,22 @@ public static class Scenes
             es.ps = Add<ParticleSystem>(el); es.audios = Add<AudioSource>(el); es.l = Add<Light>(el);
         }
         return t;
+    }
+
+    // What an enemy's body holds (an ally's too): health, drops, limbs, blood that fades, a health bar.
+    static EnemyStatsScript Stats(GameObject e, float maxhealth, Transform energySphere, Transform healthSphere)
+    {
+        var s = Add<EnemyStatsScript>(e);
+        s.maxhealth = maxhealth;
+        s.spawnPS = PS("SpawnPS", e.transform);
+        s.destructionPS = PS("EnemyDestructionPS", Prefab("EnemyDestruction").transform);
+        s.energySphere = energySphere; s.healthSphere = healthSphere;
+        s.limbs = Enumerable.Range(0, 2).Select(i => { var l = Prefab("Limb" + i); Add<ScaleLerpScript>(l); return l.transform; }).ToArray();
+        s.blooddecal = Prefab("BloodDecal").transform; s.blooddecal2 = Blank("BloodDecal2").transform;
+        var fade = Add<AlphaSlerpScript>(s.blooddecal2.gameObject);
+        fade.from = 1; fade.to = 0; fade.speed = 0.5f; fade.delay_max = 2;
+        s.healthbar = HealthBarPrefab();
+        return s;
     }
 
     // The first robots: AIScript chases the player it sees, else patrols.
@@ -714,7 +742,7 @@ public static class Scenes
     static Transform PowerUpPrefab(int id)
     {
         var p = Prefab("PowerUp" + id);
-        Box(p, new Vector3(1.5f, 1, 1.5f), true);
+        Box(p, new Vector3(1.5f, 1, 1.5f), true).enabled = false;
         Add<Animator>(p);
         var s = Add<PowerUpScript>(p);
         s.PowerUpId = id; s.PowerUpDuration = 10; s.EnabledTime = 20;
@@ -722,6 +750,7 @@ public static class Scenes
         Add<RawImage>(timer); Add<CircleTimerScript>(timer);
         s.circletimer = (RectTransform)timer.transform;
         s.Quad_ON = Child<Transform>("QuadOn", p.transform);
+        s.Quad_ON.gameObject.SetActive(false);
         s.Quad_OFF = Child<Transform>("QuadOff", p.transform);
         s.PSs = new[] { PS("PadPS", p.transform) };
         s.timeText = Child<TextMesh>("Time", p.transform);
@@ -734,6 +763,7 @@ public static class Scenes
         var s = Add<RoomScript>(r);
         s._width = w; s._height = h; s.roomtypeid = type; s.isshop = shop;
         s.floor = Child<MeshRenderer>("Floor", r.transform).transform;
+        s.floor.localScale = new Vector3(w, 1, h);
         s.floormats = new[] { Mat(name + "Floor") };
         s.exitpositions = new[] { Child<Transform>("Exit", r.transform, new Vector3(0, 0, -h / 2f + 1)) };
         contents?.Invoke(r.transform);
@@ -745,7 +775,7 @@ public static class Scenes
         var plain = Room("OpenRoom", 8, 8, 3, null);
         var generator = Room("GeneratorRoom", 10, 10, 1, r =>
         {
-            var g = Add<EnemyGeneratorScript>(Obj("EnemyGenerator", r));
+            var g = Add<EnemyGeneratorScript>(Obj("EnemyGenerator", r.Find("Floor")));
             g.patrolpoint = Prefab("GeneratorPatrolPoint").transform;
             g.enemy = RobotPrefab("Robot", enemies[0]); g.enemyrunner = RobotPrefab("RobotRunner", enemies[0]); g.enemytank = RobotPrefab("RobotTank", enemies[0]);
         });
@@ -863,7 +893,7 @@ public static class Scenes
         var cube = Obj("Powercube", r);
         cube.tag = "Powercube";
         cube.transform.localPosition = new Vector3(0, 0, -3);
-        Box(cube, new Vector3(0.8f, 0.8f, 0.8f)); Body(cube).mass = 10000;
+        Box(cube, new Vector3(0.8f, 0.8f, 0.8f)); Body(cube).mass = 10000; Add<RBSleepScript>(cube);
     }
 
     static void TrapContents(Transform r, Transform enemy, Transform explosion)
@@ -918,6 +948,7 @@ public static class Scenes
         var blink = Obj("BlinkLight", r); Add<Light>(blink);
         var bl = Add<BlinkLight>(blink); bl.blinkspeed = 2; bl.max_intensity = 4;
         var thunder = Obj("Thunder", r); Add<Light>(thunder); var rain = Add<AudioSource>(thunder); rain.loop = true; rain.clip = Clip("thunder"); rain.clip.length = 60; Add<ThunderScript>(thunder);
+        var turn = Add<ChangeRotationRandomScript>(thunder); turn.RateTime = 0.5f; turn.offset = 30; turn.RotateY = true;
 
         var asteroid = Blank("Asteroid");
         Body(asteroid, true); Box(asteroid, Vector3.one);

@@ -154,6 +154,7 @@ public class EnemyTests
         Game.Do("wait 20.5");
         var generator = room.GetComponentInChildren<EnemyGeneratorScript>();
         Assert.Equal(50, generator.enemies.Count(e => e));
+        Assert.Contains(generator.patrolpoints, p => Mathf.Abs(p.position.x - room.position.x) > 3 && Mathf.Abs(p.position.z - room.position.z) > 3);
         foreach (var e in generator.enemies.Take(5)) Object.Destroy(e.gameObject);
         Game.Do("wait 0.1");
         Assert.Equal(45, generator.enemies.Count(e => e));
@@ -188,6 +189,10 @@ public class EnemyTests
         Game.Do("wait 1.2", "mouse 1 click", "wait 0.5");
         var ally = Game.All<AIPlayerAllyScript>().Single();
         Assert.Equal(0, w.getAmmo(7));
+        Game.Aim(ally.transform.position);
+        Game.Do("wait 0.5", "mouse 0 click", "wait 0.5");
+        Assert.True(ally.GetComponent<EnemyStatsScript>().getHealth() < 100);
+        Assert.Empty(Host.errors);
         Game.Aim(Near(0, 4));
         Game.Do("mouse 1 click");
         Assert.Equal(Near(0, 4).z, ally.agent.destination.z, 1);

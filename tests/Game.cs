@@ -79,11 +79,12 @@ public static class Game
         return GameObject.Find("Player");
     }
 
-    // Keeps a long test's player out of harm: the spawners and enemies go, the player stands outside the rooms.
+    // Keeps a long test's player out of harm: the spawners, enemies and turrets go, the player stands outside the rooms.
     public static void Calm(GameObject player)
     {
         foreach (var s in All<EnemySpawnScript>()) Object.Destroy(s.gameObject);
         foreach (var e in All<EnemyStatsScript>()) Object.Destroy(e.gameObject);
+        foreach (var e in All<EnemyTurretStatsScript>()) Object.Destroy(e.gameObject);
         Teleport(player, new Vector3(50, 0, -20));
     }
 

@@ -117,10 +117,12 @@ public class PlayerTests
     public void J13_Score()
     {
         var player = Game.Play();
-        Game.Do("wait 6.2");
-        Assert.Equal("Score: 2", Game.Text("ScoreText"));
-        Assert.Equal(2, Game.Find<GameManagerScript>("GameManager").score);
         Game.Calm(player);
+        Game.Do("wait 0.1");
+        int start = int.Parse(Game.Text("ScoreText").Split(' ')[1]);
+        Game.Do("wait 6");
+        Assert.Equal("Score: " + (start + 2), Game.Text("ScoreText"));
+        Assert.Equal(start + 2, Game.Find<GameManagerScript>("GameManager").score);
         var map = Game.Find<MapGeneratorScript>("MapGenerator");
         var room = (Transform)Object.Instantiate(map.roomcatalog[0], new Vector3(5, 0, 5), Quaternion.identity);
         Game.Do("wait 21");

@@ -90,6 +90,12 @@ public class ShopTests
 
         Game.Do("click WeaponsTabButton", "wait 0.2", "click AttributesTabButton", "click WeaponsTabButton", "wait 0.2");
         Assert.Equal(new[] { "0", "1", "2", "3" }, GameObject.Find("WeaponsPrimaryContent").transform.Cast<Transform>().Select(t => t.name));
+        Game.Do("hover WeaponsPrimaryContent/2");
+        Assert.Equal("Energy grenade", Game.Text("WeaponDescText"));
+        Assert.Equal("100", Game.Text("WeaponDamageText"));
+        Assert.Equal("", GameObject.Find("InventoryUserInterface").GetComponent<InventoryUIManager>().desctext.GetComponent<Text>().text);
+        Game.Do("leave WeaponsPrimaryContent/2");
+        Assert.Equal("-", Game.Text("WeaponDamageText"));
         Game.Do("click WeaponsPrimaryContent/2", "click BuyWeaponButton", "wait 0.2");
         Assert.Equal("Thanks for buying this weapon unlock!", Game.Text("WeaponDescText"));
         Assert.True(Game.Find<GameManagerScript>("GameManager").getUnlockedWeapons()[2]);

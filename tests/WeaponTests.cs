@@ -57,7 +57,9 @@ public class WeaponTests
         Assert.Equal(1, Count("Explosion"));
 
         w.setPrimarySelection(new[] { 3, 3, 3 });
+        var burnt = Game.Enemy(Ahead(3)).GetComponent<EnemyStatsScript>();
         Game.Do("mouse 0 down", "wait 1");
+        Assert.True(burnt.getHealth() < 100 || !burnt);
         Assert.True(w.flamethrower_weapon.GetComponent<FlamethrowerScript>().flamethrowerPS.isPlaying);
         Assert.True(Count("FlameFire") >= 3);
         Assert.True(w.getEnergy() < 92);
@@ -205,7 +207,7 @@ public class WeaponTests
         Assert.False(spawn.GetComponent<EnemySpawnScript>().enabled);
         Assert.Equal(spawns - 1, Game.Find<SpawnManagerScript>("SpawnManager").getSpawnCount());
         Assert.False(fire.GetComponent<SphereCollider>().enabled);
-        Assert.True(Count("PocketDot") >= 10);
+        Assert.True(Count("PocketDot") + player.GetComponent<PlayerStatsScript>().getPocketDots() >= 10);
     }
 
     [Fact]

@@ -27,6 +27,16 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         public virtual void OnEnable() { current = this; }
     }
+
+    // The pointer's calls that the editor sets on a UI object: a method of the target when the pointer enters,
+    // and one when it leaves.
+    public class EventTrigger : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string pointerEnter, pointerExit;
+        public void OnPointerEnter() { Host.Invoke(target, pointerEnter, new object[0]); }
+        public void OnPointerExit() { Host.Invoke(target, pointerExit, new object[0]); }
+    }
 }
 
 namespace UnityEngine.UI
