@@ -223,6 +223,8 @@ public class WorldTests
         Assert.False(oldMap);
         Assert.Equal("lvl1", Application.loadedLevelName);
         Assert.Same(player, GameObject.Find("Player"));
+        Game.Do("wait 20.5");
+        Assert.NotEmpty(Game.All<AIEnhancedScript>());
     }
 
     [Fact]

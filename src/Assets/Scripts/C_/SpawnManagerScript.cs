@@ -16,6 +16,12 @@ public class SpawnManagerScript : MonoBehaviour
 		initialized = true;
 	}
 
+	// A level reached with the player kept from the last one has its player already.
+	public virtual void Start()
+	{
+		if (GameObject.Find("Player")) Initialize();
+	}
+
 	public virtual void addSpawn()
 	{
 		nspawns++;
