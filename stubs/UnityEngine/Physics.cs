@@ -30,15 +30,12 @@ namespace UnityEngine
         {
             get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
         }
-        public Bounds bounds
+        public Bounds bounds { get { return BoundsOf(Axes()); } }
+        // The box around the collider as turned, as Unity's bounds, from its half axes.
+        internal Bounds BoundsOf(Vector3[] a)
         {
-            get
-            {
-                // The box around the collider as turned, as Unity's bounds.
-                var a = Axes();
-                var e = new Vector3(a.Sum(v => Math.Abs(v.x)), a.Sum(v => Math.Abs(v.y)), a.Sum(v => Math.Abs(v.z)));
-                return new Bounds(transform.TransformPoint(localCenter), e * 2);
-            }
+            var e = new Vector3(a.Sum(v => Math.Abs(v.x)), a.Sum(v => Math.Abs(v.y)), a.Sum(v => Math.Abs(v.z)));
+            return new Bounds(transform.TransformPoint(localCenter), e * 2);
         }
     }
 
@@ -153,7 +150,8 @@ namespace UnityEngine
             foreach (var agent in agents) agent.Move(dt, bodies);
             foreach (var j in live.OfType<Joint>()) Hold(j, dt);
 
-            var cols = Live<Collider>().Where(c => c.enabled).Select(c => (c, b: c.bounds, rb: c.attachedRigidbody, u: c.Axes())).OrderBy(x => x.b.min.x).ToList();
+            var cols = Live<Collider>().Where(c => c.enabled).Select(c => (c, u: c.Axes())).Select(x => (x.c, b: x.c.BoundsOf(x.u), rb: x.c.attachedRigidbody, x.u, turned: Turned(x.u)))
+                .OrderBy(x => x.b.min.x).ToList();
             var now = new Dictionary<(Collider, Collider), bool>();
             for (int i = 0; i < cols.Count; i++)
                 for (int k = i + 1; k < cols.Count && cols[k].b.min.x <= cols[i].b.max.x; k++)
@@ -161,7 +159,7 @@ namespace UnityEngine
                     var a = cols[i]; var b = cols[k];
                     if (a.rb == null && b.rb == null) continue;
                     if (a.c.gameObject == b.c.gameObject || (a.rb != null && a.rb == b.rb)) continue;
-                    if (!Overlap(a.b, b.b) || ((Turned(a.u) || Turned(b.u)) && !Overlap(a.u, b.u, b.b.center - a.b.center))) continue;
+                    if (!Overlap(a.b, b.b) || ((a.turned || b.turned) && !Overlap(a.u, b.u, b.b.center - a.b.center))) continue;
                     var key = a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c);
                     now[key] = a.c.isTrigger || b.c.isTrigger;
                 }
