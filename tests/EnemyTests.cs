@@ -65,6 +65,7 @@ public class EnemyTests
         Game.Do("wait 3");
         Assert.True(turret.chase);
         Assert.True(turret.head.forward.x > 0.9f);
+        Assert.True(player.GetComponent<PlayerStatsScript>().getHealth() < 100);
         Object.Destroy(turret.gameObject);
         Game.Do("wait 0.2");
 
@@ -80,6 +81,9 @@ public class EnemyTests
         var room = Game.Spawn(map.roomcatalog[0], Near(30, 0));
         Game.Do("wait 20.5");
         var robot = room.GetComponentInChildren<AIScript>();
+        var patrol = GameObject.Find("EnemyPPGenerator").GetComponent<EnemyPPGeneratorScript>();
+        var reached = Enumerable.Range(0, 400).Select(i => { robot.transform.position = robot.agent.destination; Host.Step(); return robot.agent.destination; }).ToList();
+        Assert.Contains(patrol.getPatrolPoint(patrol.getPatrolPointLength() - 1).position, reached);
         robot.transform.position = Near(4, 0);
         Game.Do("wait 0.5");
         Assert.Equal(player.transform.position.x, robot.agent.destination.x, 1);
@@ -207,6 +211,10 @@ public class EnemyTests
         var enemy = Game.Enemy(Near(6, 0));
         Game.Aim(enemy.position);
         Game.Do("mouse 1 click", "wait 10");
+        Assert.False(enemy);
+        Game.Do("wait 21");
+        enemy = Game.Enemy(ally.transform.position + new Vector3(3, 0, 0));
+        Game.Do("wait 10");
         Assert.False(enemy);
         Object.Destroy(player);
         Game.Do("wait 0.1");

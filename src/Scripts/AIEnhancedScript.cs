@@ -190,8 +190,8 @@ public class AIEnhancedScript : MonoBehaviour {
 		ParalyzePS.Play();
 		agent.speed = agent.speed / 8.0f;
 		lockAttack(PARALYZE_BRAKING_TIME,true);
-		if (!(IsInvoking("restartSpeed")))
-			Invoke("restartSpeed",PARALYZE_BRAKING_TIME);
+		CancelInvoke("restartSpeed");
+		Invoke("restartSpeed",PARALYZE_BRAKING_TIME);
 	}
 	
 	public void attack () {
@@ -208,7 +208,7 @@ public class AIEnhancedScript : MonoBehaviour {
 	public void doPatrol () {
 		agent.speed = ENEMY_SPEED_PATROL;
 		if (agent.remainingDistance <= 1)
-			agent.destination = ((EnemyPPGeneratorScript) GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPoint(Random.Range(0,((EnemyPPGeneratorScript) GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPointLength()-1)).position;
+			agent.destination = ((EnemyPPGeneratorScript) GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPoint(Random.Range(0,((EnemyPPGeneratorScript) GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPointLength())).position;
 	}
 	
 	public void avoidTarget (Transform t) {

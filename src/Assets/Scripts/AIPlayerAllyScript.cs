@@ -79,7 +79,7 @@ public class AIPlayerAllyScript : MonoBehaviour {
 		attacking=false;
 		target=null;
 		agent.destination=v;
-		yield return agent.pathPending;
+		while(agent.pathPending) yield return null;
 		if(!agent.hasPath)
 		{
 			followPlayer();
@@ -107,6 +107,7 @@ public class AIPlayerAllyScript : MonoBehaviour {
 	public void attackEnemy()
 	{
 		attacking=true;
+		attackingTime=0;
 	}
 	
 	private void setFireRate()

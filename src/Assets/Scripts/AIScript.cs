@@ -123,7 +123,7 @@ public class AIScript : MonoBehaviour {
 		{			
 			if (agent.remainingDistance <= 1) {				
 				agent.speed=ENEMY_SPEED_PATROL;
-				agent.destination=((EnemyPPGeneratorScript)GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPoint(Random.Range(0, ((EnemyPPGeneratorScript)GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPointLength()-1)).position;
+				agent.destination=((EnemyPPGeneratorScript)GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPoint(Random.Range(0, ((EnemyPPGeneratorScript)GameObject.Find("EnemyPPGenerator").GetComponent(typeof(EnemyPPGeneratorScript))).getPatrolPointLength())).position;
 		    }
 		}
 		

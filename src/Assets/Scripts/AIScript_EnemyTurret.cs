@@ -108,7 +108,7 @@ public class AIScript_EnemyTurret : MonoBehaviour {
 	    {
 			Transform bullet_clone;
 			bullet_clone = Instantiate(bullet, cannon.transform.position, Quaternion.identity) as Transform;
-			((BulletScript)bullet_clone.GetComponent(typeof(BulletScript))).setDirection(transform.forward);
+			((BulletScript)bullet_clone.GetComponent(typeof(BulletScript))).setDirection(head.transform.forward);
 			((BulletScript)bullet_clone.GetComponent(typeof(BulletScript))).setDamage(ENEMY_LASER_DAMAGE);
 			nextFire=0;
 			fireRate=Random.Range(minfireRate,maxfireRate);			

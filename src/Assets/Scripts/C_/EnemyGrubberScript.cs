@@ -16,7 +16,7 @@ public class EnemyGrubberScript : MonoBehaviour
 		{
 			for (int i = 0; num2 > i; i++)
 			{
-				Instantiate(grub, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+				Instantiate(grub, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
 			}
 		}
 	}

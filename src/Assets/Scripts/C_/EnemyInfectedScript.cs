@@ -10,9 +10,9 @@ public class EnemyInfectedScript : MonoBehaviour
 	{
 		if (!((float)((EnemyStatsScript)((Component)this).GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
 		{
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), ((Component)this).transform.position.y, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
 		}
 	}
 

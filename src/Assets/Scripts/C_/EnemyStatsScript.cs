@@ -68,7 +68,7 @@ public class EnemyStatsScript : MonoBehaviour
 		canBeDamaged = true;
 		canBeDamagedTime = 0f;
 		health = maxhealth;
-		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.EulerAngles(90f, 0f, 0f)) as Transform;
+		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.Euler(90f, 0f, 0f)) as Transform;
 		((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).setTarget(((Component)this).transform);
 		hbar.SetParent(GameObject.Find("SpawnManager").transform);
 		spawnPS.Play();
@@ -82,7 +82,7 @@ public class EnemyStatsScript : MonoBehaviour
 		if (p <= HEALTH_PROBABILITY)
 		{
 			Transform transform = Instantiate(healthSphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
-			transform.localRotation = Quaternion.EulerRotation(90f, 0f, 0f);
+			transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}
@@ -93,7 +93,7 @@ public class EnemyStatsScript : MonoBehaviour
 		if (p <= ENERGY_PROBABILITY)
 		{
 			Transform transform = Instantiate(energySphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
-			transform.localRotation = Quaternion.EulerRotation(90f, 0f, 0f);
+			transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}

@@ -42,7 +42,7 @@ public class EnemyTurretStatsScript : MonoBehaviour
 		canBeDamaged = true;
 		canBeDamagedTime = 0f;
 		health = maxhealth;
-		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.EulerAngles(-90f, 0f, 0f)) as Transform;
+		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.Euler(-90f, 0f, 0f)) as Transform;
 		((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).setTarget(((Component)this).transform);
 		hbar.SetParent(GameObject.Find("SpawnManager").transform);
 	}
@@ -51,7 +51,7 @@ public class EnemyTurretStatsScript : MonoBehaviour
 	{
 		if (p <= 60f)
 		{
-			Transform transform = Instantiate(energySphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.EulerRotation(90f, 0f, 0f)) as Transform;
+			Transform transform = Instantiate(energySphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.Euler(90f, 0f, 0f)) as Transform;
 			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}
