@@ -196,6 +196,7 @@ public class WorldTests
         var ids = Game.All<CrystalAmmoScript>().Where(c => c.transform.parent == null).Select(c => c.CRYSTAL_ID).ToArray();
         Assert.Equal(18, ids.Length);
         Assert.All(ids, id => Assert.Contains(id, new[] { 0, 8 }));
+        Game.Do("wait 1");
         var crystal = Game.All<CrystalAmmoScript>().First(c => c.transform.parent == null && c.CRYSTAL_ID == 8);
         int ammo = player.GetComponent<WeaponControllerScript>().getAmmo(8);
         Game.Teleport(player, Vector3.Scale(crystal.transform.position, new Vector3(1, 0, 1)));

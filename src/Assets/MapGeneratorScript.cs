@@ -232,6 +232,7 @@ public class MapGeneratorScript : MonoBehaviour {
 		int i = default(int);
 		int width = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getWidth();
 		int height = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getHeight();
+		if (selectedrotation % 180 == 90) { width = height; height = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getWidth(); }
 		width += SIZE_OFFSET;
 		height += SIZE_OFFSET;
 		{
@@ -280,6 +281,7 @@ public class MapGeneratorScript : MonoBehaviour {
 		int j = default(int);
 		int width = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getWidth();
 		int height = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getHeight();
+		if (selectedrotation % 180 == 90) { width = height; height = ((RoomScript) selectedroom.GetComponent(typeof(RoomScript))).getWidth(); }
 		i = selectedx - width / 2;
 		for (; i < selectedx + width / 2; ++i)
 		{
@@ -313,6 +315,7 @@ public class MapGeneratorScript : MonoBehaviour {
 				else
 				{
 					nrooms = 0;
+					System.Array.Resize(ref rooms, roomcounter);
 				}
 			}
 		}
@@ -340,6 +343,7 @@ public class MapGeneratorScript : MonoBehaviour {
 				else
 				{
 					nrooms = 0;
+					System.Array.Resize(ref rooms, roomcounter);
 				}
 			}
 		}
@@ -388,7 +392,7 @@ public class MapGeneratorScript : MonoBehaviour {
 	}
 	public virtual void generatePlayerRespawnPosition ()
 	{
-		Transform[] exits = ((RoomScript) rooms[Random.Range(0,rooms.Length - 1)].GetComponent(typeof(RoomScript))).getExitPositions();
+		Transform[] exits = ((RoomScript) rooms[Random.Range(0,rooms.Length)].GetComponent(typeof(RoomScript))).getExitPositions();
 		float respawnX = default(float);
 		float respawnZ = default(float);
 		respawnX = exits[0].transform.position.x;
@@ -570,7 +574,7 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] == 0)
 				{
-					Transform spawnpointobj = Instantiate(env_grasscatalog[i % env_grasscatalog.Length],new Vector3(px,0.2f,pz),Quaternion.EulerAngles(45,0,0)) as Transform;
+					Transform spawnpointobj = Instantiate(env_grasscatalog[i % env_grasscatalog.Length],new Vector3(px,0.2f,pz),Quaternion.Euler(45,0,0)) as Transform;
 					spawnpointobj.transform.SetParent(transform);
 				}
 				else
@@ -598,7 +602,7 @@ public class MapGeneratorScript : MonoBehaviour {
 				}
 				else
 				{
-					--n;
+					--i;
 				}
 			}
 		}
@@ -626,7 +630,7 @@ public class MapGeneratorScript : MonoBehaviour {
 				}
 				else
 				{
-					--n;
+					--i;
 				}
 			}
 		}

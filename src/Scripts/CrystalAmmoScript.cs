@@ -45,7 +45,7 @@ public class CrystalAmmoScript : MonoBehaviour {
 	}
 	
 	void Update () {
-		transform.GetChild(0).rotation = Quaternion.EulerAngles(90,90,0);
+		transform.GetChild(0).rotation = Quaternion.Euler(90,90,0);
 		transform.Rotate(new Vector3(0, 45 * Time.deltaTime,0));
 	}
 }

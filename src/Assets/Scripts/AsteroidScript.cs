@@ -161,8 +161,7 @@ public class AsteroidScript : MonoBehaviour {
 
                 Destroy(this.gameObject);
             }
-
-            if (_canExplode) {
+            else if (_canExplode) {
                 Explode();
                 PlaySound();
 

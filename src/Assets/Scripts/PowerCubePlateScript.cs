@@ -22,6 +22,7 @@ public class PowerCubePlateScript : MonoBehaviour {
 		clone = null;
 		CancelInvoke ();
 		yield return new WaitForSeconds (PULSE_TIME);
+		if (powered) yield break;
 		clone = (Transform)Instantiate (pulse, transform.position, pulse.rotation);
 		((PulseScript)clone.GetComponent (typeof(PulseScript))).setNodes (nodes);
 		((PulseScript)clone.GetComponent (typeof(PulseScript))).setPowerOn (false);

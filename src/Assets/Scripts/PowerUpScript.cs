@@ -45,6 +45,7 @@ public class PowerUpScript : MonoBehaviour {
     }
 
     private void PowerUp(GameObject player) {
+        CancelInvoke();
         DisablePowerUp();
 
         switch (PowerUpId)
@@ -157,8 +158,6 @@ public class PowerUpScript : MonoBehaviour {
 
     public virtual void OnTriggerEnter(Collider other) {
         if (other.tag.Equals("Player")) {
-
-            CancelInvoke();
 
             switch (PowerUpId) {
                 case 1:

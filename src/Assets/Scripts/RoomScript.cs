@@ -25,12 +25,12 @@ public class RoomScript : MonoBehaviour {
 
 	public int getWidth ()
 	{
-		return (int)(_width);
+		return (int)(Mathf.RoundToInt(transform.eulerAngles.y) % 180 == 90 ? _height : _width);
 	}
 
 	public int getHeight ()
 	{
-		return (int)(_height);
+		return (int)(Mathf.RoundToInt(transform.eulerAngles.y) % 180 == 90 ? _width : _height);
 	}
 
 	public Transform[] getExitPositions ()

@@ -48,7 +48,7 @@ public class CrateScript : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if( isOrb )transform.GetChild(0).rotation = Quaternion.EulerAngles(90.0f, 90.0f, 0);
+		if( isOrb )transform.GetChild(0).rotation = Quaternion.Euler(90.0f, 90.0f, 0);
 		transform.Rotate(new Vector3((float)(0), 45f * Time.deltaTime, (float)(0)));
 	}
 	

@@ -21,6 +21,7 @@ public class BreakBoxScript : MonoBehaviour {
 	}
 
 	public virtual void OnDestroy(){
+		if(heatlevel <= HEATLEVELMAX) return;
 		//Efecto sonido
 		AudioSource.PlayClipAtPoint(destructionclip,transform.position);
 		
