@@ -39,7 +39,10 @@ public class PlayerTests
         Assert.True(pc.flashlight_trigger.activeSelf);
         Assert.Equal(6, pc.flashlight.intensity);
         Assert.True(pc.getResistance() < 100);
-        Game.Do("press E", "press M");
+        Game.Do("press E", "key LeftShift down", "key S down", "wait 11", "press E", "wait 0.1", "key S up", "key LeftShift up");
+        Assert.Equal(0, pc.flashlight.intensity);
+        Assert.False(pc.flashlight_trigger.activeSelf);
+        Game.Do("press M");
         Assert.False(GameObject.Find("MiniMap").transform.Find("Map").gameObject.activeSelf);
         Game.Do("press I", "mouse 0 click");
         Assert.True(GameObject.Find("InventoryPanel").activeSelf);

@@ -187,7 +187,9 @@ public class WeaponTests
     public void J19_Nitrogen()
     {
         Start();
-        Game.Do("key F down", "wait 1");
+        Game.Do("key F down", "wait 0.1");
+        Assert.True(w.nitrogen.GetComponent<AudioSource>().isPlaying);
+        Game.Do("wait 0.9");
         Assert.True(Count("NitrogenDecal") > 10);
         Assert.True(w.getNitrogen() < 100);
         Game.Do("key F up");

@@ -334,7 +334,7 @@ public class WeaponControllerScript : MonoBehaviour {
 				AudioSource.PlayClipAtPoint(noenergyclip,transform.position,0.5f);
 			}
 
-			if(selectedweapon1!=ENERGY_BASIC && energy>=energycost[selectedweapon1]) (statistics.GetComponent(typeof(StatisticsScript)) as StatisticsScript).increaseStatisticByIndex(1,1);
+			if(selectedweapon1!=ENERGY_BASIC && selectedweapon1!=ENERGY_FLAMETHROWER && cooldown[selectedweapon1]==0) (statistics.GetComponent(typeof(StatisticsScript)) as StatisticsScript).increaseStatisticByIndex(1,1);
 		}
 	
 	}
@@ -443,7 +443,7 @@ public class WeaponControllerScript : MonoBehaviour {
 			
 			//INSTANT BLAST
 			if(selectedweapon3 == ENERGY_BLAST && energy>=energycost[ENERGY_BLAST] && !(cooldown[ENERGY_BLAST]<=firerate[ENERGY_BLAST])){
-				Instantiate(weapons[ENERGY_BLAST], new Vector3(transform.position.x,3,transform.position.z), Quaternion.EulerAngles(-80,0,0));
+				Instantiate(weapons[ENERGY_BLAST], new Vector3(transform.position.x,3,transform.position.z), Quaternion.Euler(-80,0,0));
 				removeEnergy(energycost[ENERGY_BLAST]);
 				cooldown[ENERGY_BLAST] = 0;
 				(statistics.GetComponent(typeof(StatisticsScript)) as StatisticsScript).increaseStatisticByIndex(1,1);
@@ -462,7 +462,7 @@ public class WeaponControllerScript : MonoBehaviour {
 			}
 			//HOOK
 			else if(selectedweapon3 == SPECIAL_HOOK && !(cooldown[SPECIAL_HOOK]<=firerate[SPECIAL_HOOK]) && ammo[selectedweapon3]>0){
-				clone = (Transform)Instantiate(weapons[selectedweapon3], head.transform.position, weapons[selectedweapon2].rotation);
+				clone = (Transform)Instantiate(weapons[selectedweapon3], head.transform.position, weapons[selectedweapon3].rotation);
 				(clone.GetComponent(typeof(HookScriptv2)) as HookScriptv2).setDirection(v.getClickPosition());
 				ammo[selectedweapon3]--;
 				cooldown[SPECIAL_HOOK] = 0;
@@ -617,7 +617,7 @@ public class WeaponControllerScript : MonoBehaviour {
 				tnitrogen = 0;
 			}
 		}
-		if(Input.GetKeyDown(KeyCode.F)  && !(tfire <= NITROGEN_DECAL_FIRERATE) && nnitrogen>0) {
+		if(Input.GetKeyDown(KeyCode.F)  && tfire == 0 && nnitrogen>0) {
 			(nitrogen.GetComponent(typeof(AudioSource)) as AudioSource).Play();
 		}
 		if(!Input.GetKey(KeyCode.F) || Input.GetKeyUp(KeyCode.F) || nnitrogen <= 0){

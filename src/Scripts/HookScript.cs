@@ -49,7 +49,7 @@ public class HookScript : MonoBehaviour
 		rotZ.z = zeroZ;
 		transform.rotation = rotZ;
 		
-		Quaternion.Slerp(transform.rotation, rot, 10 * Time.deltaTime);
+		transform.rotation = Quaternion.Slerp(transform.rotation, rot, 10 * Time.deltaTime);
 		
 		v -= transform.position;
 		v = Vector3.Normalize(v);

@@ -62,6 +62,7 @@ public class di : MonoBehaviour {
 	private int MAX_NITROGEN = 100;
 	
 	private float tfire;
+	private float tnitrogendecal;
 	
 	private float NITROGEN_DECAL_FIRERATE = 0.025f;
 	
@@ -283,6 +284,7 @@ public class di : MonoBehaviour {
 	
 	public virtual void Update () {
 		tfire = tfire + Time.deltaTime;
+		tnitrogendecal = tnitrogendecal + Time.deltaTime;
 		if (Input.GetMouseButton(0) && (selectedweapon1 == ENERGY_BASIC) && !(tfire <= ENERGY_BASIC_FIRERATE)) {
 			noenergyPS.Play();
 			clone = (Transform)Instantiate(basicbullet, head.transform.position, Quaternion.identity);
@@ -351,7 +353,7 @@ public class di : MonoBehaviour {
 					AIPlayerAllyScript ally = (AIPlayerAllyScript)spawnedally.GetComponent(typeof(AIPlayerAllyScript));
 					StartCoroutine(ally.moveTo(getClickPosition ()));
 					foreach (Transform a in spawnedallies) {
-						if (a) {
+						if (a && a != spawnedally) {
 							AIPlayerAllyScript aa = (AIPlayerAllyScript)a.GetComponent(typeof(AIPlayerAllyScript));
 							StartCoroutine(aa.moveTo(getClickPosition ()));
 						}
@@ -375,14 +377,14 @@ public class di : MonoBehaviour {
 		}
 		
 		if (Input.GetMouseButtonDown(2) && (energy >= ENERGY_EXPLOSION_COST)) {
-			Instantiate(energyexplosion, new Vector3(transform.position.x, 3, transform.position.z), Quaternion.EulerAngles (-80,0,0));
+			Instantiate(energyexplosion, new Vector3(transform.position.x, 3, transform.position.z), Quaternion.Euler (-80,0,0));
 			removeEnergy(ENERGY_EXPLOSION_COST);
 		}
 		
-		if (Input.GetKey(KeyCode.F) && !(tfire <= NITROGEN_DECAL_FIRERATE) && (nnitrogen > 0)) {
+		if (Input.GetKey(KeyCode.F) && !(tnitrogendecal <= NITROGEN_DECAL_FIRERATE) && (nnitrogen > 0)) {
 			Transform decal = Instantiate(nitrogendecal, transform.position + transform.forward * Random.Range (1f, 2f) + transform.right * Random.Range (-1f, 1f), Quaternion.Euler (90,0,0)) as Transform;
 			Destroy(decal.gameObject, NITROGEN_DECAL_LIFETIME);
-			tfire = 0;
+			tnitrogendecal = 0;
 			nitrogen.gameObject.active = true;
 			tnitrogen = tnitrogen + Time.deltaTime;
 			if (!(tnitrogen <= NITROGEN_FIRERATE)) {
@@ -391,7 +393,7 @@ public class di : MonoBehaviour {
 			}
 		}
 		
-		if ((Input.GetKeyDown(KeyCode.F)) && !(tfire <= NITROGEN_DECAL_FIRERATE) && (nnitrogen > 0)) {
+		if ((Input.GetKeyDown(KeyCode.F)) && (tnitrogendecal == 0) && (nnitrogen > 0)) {
 			AudioSource audio = (AudioSource)nitrogen.GetComponent(typeof(AudioSource));
 			audio.Play();
 		}

@@ -32,6 +32,8 @@ public class FireGrenadeScript : MonoBehaviour
 
 	public virtual void Destruction()
 	{
+		CancelInvoke();
+		((Collider)GetComponent(typeof(Collider))).enabled = false;
 		UnityEngine.Object.Destroy(transform.gameObject, destructionPS.duration);
 		if (transform.childCount != 0)
 		{

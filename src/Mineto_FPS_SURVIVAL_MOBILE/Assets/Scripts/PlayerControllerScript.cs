@@ -222,6 +222,7 @@ public class PlayerControllerScript : MonoBehaviour {
 			else {
 				flashlight_on = ! flashlight_on;
 				rg.playFlashlightSound ( flashlight_on );
+				flashlight_trigger.active =  flashlight_on;
 			}
 		}
 		else {
