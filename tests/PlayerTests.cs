@@ -155,6 +155,11 @@ public class PlayerTests
         shop.enableAttibutesPanel();
         Game.Do("wait 0.2", "click BuyMaxEnergyButton", "wait 1.5");
         Assert.Equal(110, player.GetComponent<WeaponControllerScript>().getMaxEnergy());
+
+        Game.Boot();
+        Game.Login(Game.Register());
+        Game.Offline("click PlayButton", "click Difficulty3", "wait 0.5");
+        Assert.Equal(60, GameObject.Find("Player").GetComponent<PlayerStatsScript>().getMaxHealth());
     }
 
     [Fact]

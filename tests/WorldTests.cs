@@ -79,9 +79,11 @@ public class WorldTests
         var left = messages.makeMessage("left", messages.getIconByID(0));
         messages.showMessage(left, MessageSystemScript.LEFT, 1);
         Assert.Equal(new Vector3(0, 384 - 150, 0), top.localPosition);
-        Assert.Equal(Vector3.zero, left.localPosition);
-        Game.Do("wait 1.1");
+        Game.Do("wait 0.1");
+        Assert.False(left);
+        Game.Do("wait 1");
         Assert.False(top);
+        left = messages.makeMessage("left", messages.getIconByID(0));
         messages.showMessage(left, MessageSystemScript.LEFT, 1);
         Assert.Equal(new Vector3(-512 + 50, 0, 0), left.localPosition);
         Game.Do("wait 1.1");

@@ -18,6 +18,12 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = Vector2.one;
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Material() { }
+        public Material(Material source)
+        {
+            name = source.name; color = source.color; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
+            props = new Dictionary<string, object>(source.props);
+        }
         public void SetTextureOffset(string name, Vector2 v) { if (name == "_MainTex") mainTextureOffset = v; props[name] = v; }
         public void SetFloat(string name, float v) { props[name] = v; }
         public void SetColor(string name, Color c) { props[name] = c; }

@@ -20,7 +20,8 @@ public class CircleTimerScript : MonoBehaviour {
 
         _tparam = 0;
 
-        mat = ((UnityEngine.UI.RawImage) this.GetComponent(typeof(UnityEngine.UI.RawImage))).material;
+        mat = new Material(((UnityEngine.UI.RawImage) this.GetComponent(typeof(UnityEngine.UI.RawImage))).material);
+        ((UnityEngine.UI.RawImage) this.GetComponent(typeof(UnityEngine.UI.RawImage))).material = mat;
 
 
     }

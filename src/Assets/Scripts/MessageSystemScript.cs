@@ -163,7 +163,7 @@ public class MessageSystemScript : MonoBehaviour
 				break;
 				
 				case 4 : // BOTTOM
-					m.localPosition = new Vector3(0, -m.rect.height*1.5f, 0);
+					m.localPosition = new Vector3(0, -height/2 + m.rect.height*1.5f, 0);
 				break;
 				
 			}
@@ -172,6 +172,7 @@ public class MessageSystemScript : MonoBehaviour
 			
 			Invoke( "unlockShowingMsg", time );
 		}
+		else Destroy( m.gameObject );
 		
 	}
 

@@ -270,7 +270,13 @@ public class GameManagerScript : MonoBehaviour
 
 	public void checkScore ( )
 	{
-		if ((score > int.Parse(getHighscore())))
+		StartCoroutine(COcheckScore());
+	}
+
+	private IEnumerator COcheckScore ( )
+	{
+		yield return StartCoroutine(COgetHighscore());
+		if ((tmpform != null && score > int.Parse(tmpform)))
 		{
 			updateHighscore(score);
 			score = -1;

@@ -32,6 +32,7 @@ public class AttributesUIManager : MonoBehaviour {
 	private int MAXLVLSPEED = 3;
 		
 	public bool[] STATUS_attribute_bought; //MAXHEALT:0,MAXENERGY:1,MAXRESISTANCE:2,MAXSPEED:3
+	private bool[] attribute_pending = new bool[4];
 	
 	public AttributesUIManager(){
 		URL_attributesmanager = "http://www.gameserver.example/unity/Dotalypse/attributesmanager.php";
@@ -79,14 +80,17 @@ public class AttributesUIManager : MonoBehaviour {
 				desc_text.text = "Transaction Error, check your Internet connection or reset the game.";//Incorrecto
 			}
 		}
+		attribute_pending[index] = false;
+		StartCoroutine(((PlayerManagerScript) GameObject.Find("Player").GetComponent(typeof(PlayerManagerScript))).COReadBank_DB());
 		w.Dispose();
 	}
 	
 	private IEnumerator waitStatusAttributeSync(int i){
 		//Si no hay sincronizacion se espera (sin conexion por ejemplo)
-		while(STATUS_attribute_bought[i] == false){
+		while(STATUS_attribute_bought[i] == false && attribute_pending[i]){
 			yield return new WaitForSeconds(0.1f);
 		}
+		if(!STATUS_attribute_bought[i]) yield break;
 		
 		if(i == 0){
 			StartCoroutine(((PlayerManagerScript) GameObject.Find("Player").GetComponent(typeof(PlayerManagerScript))).setMaxHealth_DB());
@@ -121,6 +125,7 @@ public class AttributesUIManager : MonoBehaviour {
 	}
 
 	public virtual void buyAttributeUpgrade(int i){
+		attribute_pending[i] = true;
 		if(i == 0){
 			maxhealth_button.interactable = false;
 			StartCoroutine(buyAttribute(i,"buyMaxHealthUpgrade"));
@@ -138,7 +143,6 @@ public class AttributesUIManager : MonoBehaviour {
 			StartCoroutine(buyAttribute(i,"buyMaxSpeedUpgrade"));
 			StartCoroutine(waitStatusAttributeSync(3));
 		}
-		StartCoroutine(((PlayerManagerScript) GameObject.Find("Player").GetComponent(typeof(PlayerManagerScript))).COReadBank_DB());
 	}
 	
 	

@@ -7,6 +7,7 @@ public class PlayerManagerScript : MonoBehaviour {
 	private WWW www;
 	private string nick;
 	private int[] attributes;
+	private bool attributesread;
 	private int MAXHEALTH_ATTRIBUTES_INDEX = 0;
 	private int MAXENERGY_ATTRIBUTES_INDEX = 1;
 	private int MAXRESISTANCE_ATTRIBUTES_INDEX = 2;
@@ -24,7 +25,7 @@ public class PlayerManagerScript : MonoBehaviour {
 		nick = GameObject.Find("GameManager").GetComponent<GameManagerScript>().getUser();
 		yield return StartCoroutine("COReadAttributes_DB");
 		COReadUpgrades_DB();
-		setAttributes();
+		if(attributesread) setAttributes();
 		setUpgrades();
 		yield return StartCoroutine("COReadBank_DB");
 	}
@@ -103,6 +104,7 @@ public class PlayerManagerScript : MonoBehaviour {
 			
 			for(int i=0;i<s.Length;i++)
 				attributes[i]=int.Parse(s[i]);
+			attributesread=true;
 			
 		}
 		w.Dispose();
@@ -146,6 +148,7 @@ public class PlayerManagerScript : MonoBehaviour {
 		if(w.error != null)
 		{
 			 Debug.Log(w.error);
+			 w.Dispose();
 		}
 		else
 		{
@@ -156,7 +159,8 @@ public class PlayerManagerScript : MonoBehaviour {
 			
 			form = new WWWForm();
 			form.AddField("db_nick", nick);
-			form.AddField("db_pocketdots",GetComponent<PlayerStatsScript>().getPocketDots()+bankpd);
+			int sentpd=GetComponent<PlayerStatsScript>().getPocketDots();
+			form.AddField("db_pocketdots",sentpd+bankpd);
 			w = new WWW(URL_save_bank,form);
 			yield return w;
 			if(w.error != null)
@@ -169,7 +173,7 @@ public class PlayerManagerScript : MonoBehaviour {
 				{
 					if(!GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().isShowingMessage())
 						GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().showMessage(GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().makeMessage("PocketDots Saved !",GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().getIconByID(6)),0,7.0f);
-					GetComponent<PlayerStatsScript>().removePocketDots((uint)GetComponent<PlayerStatsScript>().getPocketDots());
+					GetComponent<PlayerStatsScript>().removePocketDots((uint)sentpd);
 				}
 			}
 			w.Dispose();
