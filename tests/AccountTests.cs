@@ -19,6 +19,11 @@ public class AccountTests
         Assert.Equal("Nick or Password can't be empty", Msg());
         Game.Login(nick, "wrong");
         Assert.Equal("User or password incorrect.", Msg());
+        string roots = System.Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+        System.Environment.SetEnvironmentVariable("SSL_CERT_FILE", null);
+        try { Game.Login(nick); }
+        finally { System.Environment.SetEnvironmentVariable("SSL_CERT_FILE", roots); }
+        Assert.Equal("menu", Application.loadedLevelName);
         Game.Login(nick);
         Assert.Equal("Login Successful!", Msg());
         Assert.Equal("lvl1", Application.loadedLevelName);

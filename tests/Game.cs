@@ -26,6 +26,9 @@ public static class Game
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             server = GameServer.Start(port, "YOUR_DB_HASH", serverConsole);
+            string authority = Path.Combine(Path.GetTempPath(), "dotalypse-test-ca-" + port + ".pem");
+            GameServer.WriteAuthority(authority);
+            System.Environment.SetEnvironmentVariable("SSL_CERT_FILE", authority);
             HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
         }
         Host.Reset();

@@ -1,12 +1,26 @@
 // Stand-in for Dotalypse's game server (the PHP pages that the scripts post to), written for this project
 // from what the scripts send and read; it is not the game's server. Accounts live in memory. It answers by
-// path, whatever the host, so the http_proxy setting can point the scripts' hosts at it.
+// path, whatever the host, so the http_proxy setting can point the scripts' hosts at it. An https page is
+// reached as through a proxy: a CONNECT on the same port is tunnelled to the server's own TLS endpoint,
+// whose certificate for the named host is signed by a test authority that --ca writes out for SSL_CERT_FILE.
 using System;
+using System.Buffers;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Pipelines;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Connections;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Server.Kestrel.Https;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
@@ -23,6 +37,8 @@ public static class GameServer
     static readonly int[] ATTRIBUTE_MAXLVL = { 10, 10, 10, 3 };
     static readonly string[] ATTRIBUTE_BUY = { "buyMaxHealthUpgrade", "buyMaxEnergyUpgrade", "buyMaxResistanceUpgrade", "buyMaxSpeedUpgrade" };
     const int NWEAPONS = 14, MIN_NICK = 3, MIN_PASS = 4;
+    static readonly X509Certificate2 authority = Certificate("Dotalypse server stand-in authority", null);
+    static readonly ConcurrentDictionary<string, X509Certificate2> hosts = new ConcurrentDictionary<string, X509Certificate2>();
 
     class Account
     {
@@ -38,8 +54,19 @@ public static class GameServer
         var random = new Random();
         var builder = WebApplication.CreateBuilder();
         builder.Logging.ClearProviders();
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int tlsPort = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        builder.WebHost.ConfigureKestrel(k =>
+        {
+            k.Listen(IPAddress.Loopback, port, l => l.Use(next => connection => Tunnel(connection, next, tlsPort)));
+            k.Listen(IPAddress.Loopback, tlsPort, l => l.UseHttps(new HttpsConnectionAdapterOptions
+            {
+                ServerCertificateSelector = (c, host) => hosts.GetOrAdd(host ?? "localhost", h => Certificate(h, authority))
+            }));
+        });
         var app = builder.Build();
-        app.Urls.Add("http://127.0.0.1:" + port);
         app.MapPost("/{**path}", async (HttpContext http) =>
         {
             var f = await http.Request.ReadFormAsync();
@@ -67,6 +94,58 @@ public static class GameServer
         });
         app.Start();
         return app;
+    }
+
+    // Writes the authority's certificate (PEM), for the SSL_CERT_FILE setting of the game's side.
+    public static void WriteAuthority(string path) { File.WriteAllText(path, authority.ExportCertificatePem()); }
+
+    // A certificate for a host name signed by the authority, or the self-signed authority itself.
+    static X509Certificate2 Certificate(string name, X509Certificate2 issuer)
+    {
+        using (var key = RSA.Create(2048))
+        {
+            var request = new CertificateRequest("CN=" + name, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var from = DateTimeOffset.Now.AddDays(-1);
+            if (issuer == null)
+            {
+                request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+                request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign, true));
+                return request.CreateSelfSigned(from, from.AddYears(1));
+            }
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddDnsName(name);
+            request.CertificateExtensions.Add(names.Build());
+            using (var cert = request.Create(issuer, from, from.AddMonths(1), Guid.NewGuid().ToByteArray()))
+                return X509CertificateLoader.LoadPkcs12(cert.CopyWithPrivateKey(key).Export(X509ContentType.Pkcs12), null);
+        }
+    }
+
+    // A proxy's CONNECT: answers it and passes the bytes both ways to the TLS endpoint; any other request goes on as HTTP.
+    static async Task Tunnel(ConnectionContext connection, ConnectionDelegate next, int tlsPort)
+    {
+        var input = connection.Transport.Input;
+        while (true)
+        {
+            var read = await input.ReadAsync();
+            string head = Encoding.ASCII.GetString(read.Buffer.ToArray());
+            if (!head.StartsWith("CONNECT ") && (head.Length >= 8 || read.IsCompleted))
+            {
+                input.AdvanceTo(read.Buffer.Start);
+                await next(connection);
+                return;
+            }
+            int end = head.IndexOf("\r\n\r\n");
+            if (end < 0) { input.AdvanceTo(read.Buffer.Start, read.Buffer.End); continue; }
+            input.AdvanceTo(read.Buffer.GetPosition(end + 4));
+            break;
+        }
+        await connection.Transport.Output.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection Established\r\n\r\n"));
+        using (var tls = new TcpClient())
+        {
+            await tls.ConnectAsync(IPAddress.Loopback, tlsPort);
+            var stream = tls.GetStream();
+            await Task.WhenAny(input.CopyToAsync(stream), stream.CopyToAsync(connection.Transport.Output));
+        }
     }
 
     static string Auth(List<Account> accounts, Func<string, string> f, string hash, Random random, TextWriter console)
@@ -159,6 +238,7 @@ public static class GameServer
         {
             if (args[i] == "--port") port = int.Parse(args[i + 1]);
             if (args[i] == "--hash") hash = args[i + 1];
+            if (args[i] == "--ca") WriteAuthority(args[i + 1]);
         }
         var app = Start(port, hash, Console.Out);
         Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + ", expecting db_hash " + hash);

@@ -1,8 +1,11 @@
 // Stand-in for Unity's WWW and WWWForm, written for this project from the calls its scripts make; it is
-// not Unity's code. A real form POST with HttpClient, so the standard http_proxy setting applies.
+// not Unity's code. A real form POST with HttpClient, so the standard http_proxy and https_proxy settings
+// apply; an https server's certificate must chain to the system's roots or to those in SSL_CERT_FILE.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -32,7 +35,18 @@ namespace UnityEngine
         {
             try
             {
-                using (var client = new HttpClient(new HttpClientHandler { Proxy = HttpClient.DefaultProxy, UseProxy = true }) { Timeout = TimeSpan.FromSeconds(10) })
+                var handler = new HttpClientHandler { Proxy = HttpClient.DefaultProxy, UseProxy = true };
+                string roots = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+                if (roots != null) handler.ServerCertificateCustomValidationCallback = (message, cert, chain, errors) =>
+                {
+                    if (errors == SslPolicyErrors.None) return true;
+                    if (errors != SslPolicyErrors.RemoteCertificateChainErrors) return false;
+                    chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                    chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                    chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(roots);
+                    return chain.Build(cert);
+                };
+                using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) })
                 using (var response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false))
                 {
                     text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);

@@ -34,7 +34,7 @@ public class GameManagerScript : MonoBehaviour
 	private string code;
 	private WWW www;
 	public bool devmode;
-	private string URL_auth = "http://www.game-backend.example/unity/Dotalypse/auth.php";
+	private string URL_auth = "https://www.game-backend.example/unity/Dotalypse/auth.php";
 	private string URL_weaponmanager = "http://www.game-backend.example/unity/Dotalypse/weaponmanager.php";
 	private string URL_highscore = "http://www.game-backend.example/unity/Dotalypse/score.php";
 	private string URL_updatehighscore = "http://www.game-backend.example/unity/Dotalypse/updatescore.php";
