@@ -127,14 +127,14 @@ public static class GameServer
         while (true)
         {
             var read = await input.ReadAsync();
-            string head = Encoding.ASCII.GetString(read.Buffer.ToArray());
-            if (!head.StartsWith("CONNECT ") && (head.Length >= 8 || read.IsCompleted))
+            string start = Encoding.ASCII.GetString(read.Buffer.Slice(0, Math.Min(8, read.Buffer.Length)).ToArray());
+            if (start != "CONNECT " && (start.Length == 8 || read.IsCompleted))
             {
                 input.AdvanceTo(read.Buffer.Start);
                 await next(connection);
                 return;
             }
-            int end = head.IndexOf("\r\n\r\n");
+            int end = Encoding.ASCII.GetString(read.Buffer.ToArray()).IndexOf("\r\n\r\n");
             if (end < 0) { input.AdvanceTo(read.Buffer.Start, read.Buffer.End); continue; }
             input.AdvanceTo(read.Buffer.GetPosition(end + 4));
             break;
