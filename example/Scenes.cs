@@ -901,7 +901,7 @@ public static class Scenes
         var laser = Obj("LaserBeam", r);
         Body(laser, false, true);
         var lb = Add<LaserBeamScript>(laser);
-        lb.laserbeamcollider = Box(Obj("Beam", laser.transform), new Vector3(0.3f, 1, 8));
+        lb.laserbeamcollider = Box(Obj("Beam", laser.transform), new Vector3(8, 1, 0.3f));
         lb.laserPS = new[] { PS("LaserPS", laser.transform) };
         lb.lights = new[] { Add<Light>(laser) };
         lb.corelight = Child<Light>("CoreLight", laser.transform);

@@ -131,6 +131,10 @@ public class LevelTests
     public void J09_LevelStart()
     {
         var player = Game.Play(3);
+        var respawn = Game.Find<GameManagerScript>("GameManager").getRespawnPosition();
+        Assert.Contains(Game.All<LaserBeamScript>(), l => (l.transform.parent.Find("Exit").position - respawn).magnitude < 1.5f);
+        Game.Do("wait 3");
+        Assert.Equal(100, player.GetComponent<PlayerStatsScript>().getHealth());
         var ui = GameObject.Find("UserInterface");
         var stats = GameObject.Find("StatisticsSystem");
         Assert.True(GameObject.Find("HealthText").activeInHierarchy);

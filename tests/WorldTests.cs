@@ -106,7 +106,7 @@ public class WorldTests
         var traps = (Transform)Object.Instantiate(map.roomcatalog[3], new Vector3(-80, 0, -40), Quaternion.Euler(0, 90, 0));
         var laser = traps.Find("LaserBeam").GetComponent<LaserBeamScript>();
         float h = Health();
-        Game.Teleport(player, laser.laserbeamcollider.transform.position + new Vector3(3, 0, 0));
+        Game.Teleport(player, laser.laserbeamcollider.transform.position + new Vector3(0, 0, 3));
         Game.Do("wait 0.1");
         Assert.True(Health() < h);
         Game.Teleport(player, new Vector3(-80, 0, -60));
