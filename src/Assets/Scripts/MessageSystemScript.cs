@@ -44,7 +44,7 @@ public class MessageSystemScript : MonoBehaviour
 		showingmsg = false;
 	}
 	
-	new public bool isShowingMessage() {
+	public bool isShowingMessage() {
 		return showingmsg;
 	}
 	
@@ -123,7 +123,7 @@ public class MessageSystemScript : MonoBehaviour
 		}
 	}
 	
-	new public RectTransform makeMessage( String text, Texture icon ) {
+	public RectTransform makeMessage( String text, Texture icon ) {
 	    Transform t = Instantiate(message, new Vector3(0, 0, 0), Quaternion.identity) as Transform;
 		Text textcomp = t.GetComponentInChildren(typeof(Text)) as Text;
 		RawImage iconcomp = t.GetChild(1).GetComponent(typeof(RawImage)) as RawImage;
@@ -136,7 +136,7 @@ public class MessageSystemScript : MonoBehaviour
 		return t as RectTransform;
 	}
 	
-	new public void showMessage( RectTransform m, int location, float time ) {
+	public void showMessage( RectTransform m, int location, float time ) {
 		if (showingmsg == false) {
 			showingmsg = true;
 			

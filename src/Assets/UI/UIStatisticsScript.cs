@@ -22,16 +22,16 @@ public class UIStatisticsScript : MonoBehaviour
         for (i = 0; i < stats.Length; i++)
             statstext[i].text = stats[i].ToString();
         wastedhealthpatchtext.text = statstext[7].text;
-        float chargedshotsfirediff = 0;
-        float chargedshotshitdiff = 0;
+        float shots = 0;
+        float shotsfired = 0;
         float ratio = 0;
         float height;
         Vector2 size;
-        chargedshotsfirediff = stats[2] * 1;
-        chargedshotshitdiff = stats[1] * 1;
-        if (Mathf.RoundToInt(chargedshotshitdiff) != 0)
+        shots = stats[2];
+        shotsfired = stats[1];
+        if (Mathf.RoundToInt(shotsfired) != 0)
         {
-            ratio = chargedshotsfirediff / chargedshotshitdiff;
+            ratio = shots / shotsfired;
             height = ratio * 80;
             size = chartImages[0].sizeDelta;
             size.y = height;
@@ -44,10 +44,10 @@ public class UIStatisticsScript : MonoBehaviour
             size.y = height;
             chartImages[0].sizeDelta = size;
         }
-        chargedshotsfirediff = stats[3] * 1;
-        if (Mathf.RoundToInt(chargedshotshitdiff) != 0)
+        shots = stats[3];
+        if (Mathf.RoundToInt(shotsfired) != 0)
         {
-            ratio = chargedshotsfirediff / chargedshotshitdiff;
+            ratio = shots / shotsfired;
             height = ratio * 80;
             size = chartImages[1].sizeDelta;
             size.y = height;
@@ -60,13 +60,13 @@ public class UIStatisticsScript : MonoBehaviour
             size.y = height;
             chartImages[1].sizeDelta = size;
         }
-        float dmgTakenDiff = 0;
-        float dmgTakenTotal = 0;
-        dmgTakenDiff = stats[6] * 1;
-        dmgTakenTotal = (stats[6] * 1) + (stats[7] * 1);
-        if (Mathf.RoundToInt(dmgTakenTotal) != 0)
+        float damage = 0;
+        float damagetotal = 0;
+        damage = stats[6];
+        damagetotal = stats[6] + stats[7];
+        if (Mathf.RoundToInt(damagetotal) != 0)
         {
-            ratio = dmgTakenDiff / dmgTakenTotal;
+            ratio = damage / damagetotal;
             height = ratio * 80;
             size = chartImages[2].sizeDelta;
             size.y = height;
@@ -79,10 +79,10 @@ public class UIStatisticsScript : MonoBehaviour
             size.y = height;
             chartImages[2].sizeDelta = size;
         }
-        dmgTakenDiff = stats[7] * 1;
-        if (Mathf.RoundToInt(dmgTakenTotal) != 0)
+        damage = stats[7];
+        if (Mathf.RoundToInt(damagetotal) != 0)
         {
-            ratio = dmgTakenDiff / dmgTakenTotal;
+            ratio = damage / damagetotal;
             height = ratio * 80;
             size = chartImages[3].sizeDelta;
             size.y = height;

@@ -81,31 +81,25 @@ public class WeaponsUIManager : MonoBehaviour
         int x_offset = -200;
         bool[] unlocked = GameObject.Find("GameManager").GetComponent<GameManagerScript>().getUnlockedWeapons();
         RectTransform button = null;
-        float x;
-        float y;
         Vector3 pos;
-        Color color;
         ColorBlock colorblock;
         for (i = 0; i < primaryunlocked.length; i++)
         {
-            button = Object.Instantiate(inventorybutton, new Vector3(0, 0, 0), Quaternion.identity) as RectTransform;
+            button = Object.Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
             button.GetComponentInChildren<RawImage>().texture = GameObject.Find("Player").GetComponent<WeaponControllerScript>().getTexture((int)primaryunlocked[i]);
             button.SetParent(primarycontent);
             button.name = primaryunlocked[i].ToString();
-            button.localScale = new Vector3(1, 1, 1);
-            x = x_offset;
+            button.localScale = Vector3.one;
             pos = button.localPosition;
-            pos.x = x;
+            pos.x = x_offset;
             button.localPosition = pos;
-            y = 0;
             pos = button.localPosition;
-            pos.y = y;
+            pos.y = 0;
             button.localPosition = pos;
             if (unlocked[(int)primaryunlocked[i]])
             {
-                color = Color.green;
                 colorblock = button.GetComponent<Button>().colors;
-                colorblock.normalColor = color;
+                colorblock.normalColor = Color.green;
                 button.GetComponent<Button>().colors = colorblock;
             }
             x_offset += 50;
@@ -114,24 +108,21 @@ public class WeaponsUIManager : MonoBehaviour
         x_offset = -200;
         for (i = 0; i < secondaryunlocked.length; i++)
         {
-            button = Object.Instantiate(inventorybutton, new Vector3(0, 0, 0), Quaternion.identity) as RectTransform;
+            button = Object.Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
             button.GetComponentInChildren<RawImage>().texture = GameObject.Find("Player").GetComponent<WeaponControllerScript>().getTexture((int)secondaryunlocked[i]);
             button.SetParent(secondarycontent);
             button.name = secondaryunlocked[i].ToString();
-            button.localScale = new Vector3(1, 1, 1);
-            x = x_offset;
+            button.localScale = Vector3.one;
             pos = button.localPosition;
-            pos.x = x;
+            pos.x = x_offset;
             button.localPosition = pos;
-            y = 0;
             pos = button.localPosition;
-            pos.y = y;
+            pos.y = 0;
             button.localPosition = pos;
             if (unlocked[(int)secondaryunlocked[i]])
             {
-                color = Color.green;
                 colorblock = button.GetComponent<Button>().colors;
-                colorblock.normalColor = color;
+                colorblock.normalColor = Color.green;
                 button.GetComponent<Button>().colors = colorblock;
             }
             x_offset += 50;
@@ -140,24 +131,21 @@ public class WeaponsUIManager : MonoBehaviour
         x_offset = -200;
         for (i = 0; i < specialunlocked.length; i++)
         {
-            button = Object.Instantiate(inventorybutton, new Vector3(0, 0, 0), Quaternion.identity) as RectTransform;
+            button = Object.Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
             button.GetComponentInChildren<RawImage>().texture = GameObject.Find("Player").GetComponent<WeaponControllerScript>().getTexture((int)specialunlocked[i]);
             button.SetParent(specialcontent);
             button.name = specialunlocked[i].ToString();
-            button.localScale = new Vector3(1, 1, 1);
-            x = x_offset;
+            button.localScale = Vector3.one;
             pos = button.localPosition;
-            pos.x = x;
+            pos.x = x_offset;
             button.localPosition = pos;
-            y = 0;
             pos = button.localPosition;
-            pos.y = y;
+            pos.y = 0;
             button.localPosition = pos;
             if (unlocked[(int)specialunlocked[i]])
             {
-                color = Color.green;
                 colorblock = button.GetComponent<Button>().colors;
-                colorblock.normalColor = color;
+                colorblock.normalColor = Color.green;
                 button.GetComponent<Button>().colors = colorblock;
             }
             x_offset += 50;
@@ -261,7 +249,7 @@ public class WeaponsUIManager : MonoBehaviour
         if (id != -1)
         {
             damagechartext.GetComponent<Text>().text = GameObject.Find("Player").GetComponent<WeaponControllerScript>().getDamage(id).ToString();
-            fireratechartext.GetComponent<Text>().text = System.Math.Round((double)GameObject.Find("Player").GetComponent<WeaponControllerScript>().getFirerateInv(id), 1).ToString();
+            fireratechartext.GetComponent<Text>().text = System.Math.Round(GameObject.Find("Player").GetComponent<WeaponControllerScript>().getFirerateInv(id), 1).ToString();
             energycostchartext.GetComponent<Text>().text = GameObject.Find("Player").GetComponent<WeaponControllerScript>().getEnergycost(id).ToString();
         }
         else

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Boo.Lang.Runtime;
@@ -39,40 +38,36 @@ public class InventoryUIManager : MonoBehaviour
     }
     private void initInventoryPanel()
     {
-        InventoryUIManager self = this;
-        self.getUnlockedWeapons();
-        self.getSelectedWeapons();
-        self.fillContents();
+        getUnlockedWeapons();
+        getSelectedWeapons();
+        fillContents();
     }
     private void disposeInventoryPanel()
     {
-        InventoryUIManager self = this;
-        ((System.Collections.CollectionBase) primaryunlocked).Clear();
-        ((System.Collections.CollectionBase) secondaryunlocked).Clear();
-        ((System.Collections.CollectionBase) specialunlocked).Clear();
-        ((System.Collections.CollectionBase) primaryselected).Clear();
-        ((System.Collections.CollectionBase) secondaryselected).Clear();
-        self.clearChildren(primarycontent);
-        self.clearChildren(secondarycontent);
-        self.clearChildren(specialcontent);
+        primaryunlocked.Clear();
+        secondaryunlocked.Clear();
+        specialunlocked.Clear();
+        primaryselected.Clear();
+        secondaryselected.Clear();
+        clearChildren(primarycontent);
+        clearChildren(secondarycontent);
+        clearChildren(specialcontent);
     }
     public virtual void toggleInventoryPanel()
     {
-        InventoryUIManager self = this;
         inventorypanel.active = !inventorypanel.active;
         if (inventorypanel.active)
-            self.initInventoryPanel();
+            initInventoryPanel();
         else
-            self.disposeInventoryPanel();
+            disposeInventoryPanel();
     }
     public virtual void showInventoryPanel(bool b)
     {
-        InventoryUIManager self = this;
         inventorypanel.active = b;
         if (inventorypanel.active)
-            self.initInventoryPanel();
+            initInventoryPanel();
         else
-            self.disposeInventoryPanel();
+            disposeInventoryPanel();
     }
     public virtual bool isShowingInventoryPanel()
     {
@@ -80,8 +75,8 @@ public class InventoryUIManager : MonoBehaviour
     }
     private void getUnlockedWeapons()
     {
-        System.Int32 i = default(System.Int32);
-        bool[] unlockedweapons = ((GameManagerScript) GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons() as bool[];
+        int i = default(int);
+        bool[] unlockedweapons = ((GameManagerScript) GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
         i = 0;
         for (; i < unlockedweapons.Length; i++)
         {
@@ -100,26 +95,26 @@ public class InventoryUIManager : MonoBehaviour
     {
         if ( id != -1 )
         {
-            ((damagechartext as RectTransform).GetComponent(typeof(Text)) as Text).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDamage(id).ToString();
-            ((fireratechartext as RectTransform).GetComponent(typeof(Text)) as Text).text = Math.Round((double) ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getFirerateInv(id), 1).ToString();
-            ((energycostchartext as RectTransform).GetComponent(typeof(Text)) as Text).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getEnergycost(id).ToString();
-            ((ammochartext as RectTransform).GetComponent(typeof(Text)) as Text).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getAmmo(id).ToString();
+            ((Text) damagechartext.GetComponent(typeof(Text))).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDamage(id).ToString();
+            ((Text) fireratechartext.GetComponent(typeof(Text))).text = Math.Round(((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getFirerateInv(id), 1).ToString();
+            ((Text) energycostchartext.GetComponent(typeof(Text))).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getEnergycost(id).ToString();
+            ((Text) ammochartext.GetComponent(typeof(Text))).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getAmmo(id).ToString();
         }
         else
         {
-            ((damagechartext as RectTransform).GetComponent(typeof(Text)) as Text).text = "-";
-            ((fireratechartext as RectTransform).GetComponent(typeof(Text)) as Text).text = "-";
-            ((energycostchartext as RectTransform).GetComponent(typeof(Text)) as Text).text = "-";
-            ((ammochartext as RectTransform).GetComponent(typeof(Text)) as Text).text = "-";
+            ((Text) damagechartext.GetComponent(typeof(Text))).text = "-";
+            ((Text) fireratechartext.GetComponent(typeof(Text))).text = "-";
+            ((Text) energycostchartext.GetComponent(typeof(Text))).text = "-";
+            ((Text) ammochartext.GetComponent(typeof(Text))).text = "-";
         }
     }
     public virtual void setDescription(int id)
     {
         if ( id != -1 )
-            ((desctext as RectTransform).GetComponent(typeof(Text)) as Text).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDescription(id).ToString();
+            ((Text) desctext.GetComponent(typeof(Text))).text = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDescription(id).ToString();
         else
         {
-            System.Int32 i = default(System.Int32);
+            int i = default(int);
             string descnodata = null;
             i = UnityEngine.Random.Range(0, 5);
             switch (i)
@@ -155,13 +150,12 @@ public class InventoryUIManager : MonoBehaviour
                 }
             }
 
-            ((desctext as RectTransform).GetComponent(typeof(Text)) as Text).text = descnodata;
+            ((Text) desctext.GetComponent(typeof(Text))).text = descnodata;
         }
     }
     public virtual void setSelection(int id)
     {
-        InventoryUIManager self = this;
-        System.Int32 type = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getWeaponType(id);
+        int type = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getWeaponType(id);
         if ( type == 1 )
         {
             this.primaryselected[this.primaryiterator] = id;
@@ -176,130 +170,111 @@ public class InventoryUIManager : MonoBehaviour
         }
         else if ( type == 3 )
             this.specialselected = id;
-        self.fillSelectionContent();
+        fillSelectionContent();
     }
     private void getSelectedWeapons()
     {
-        this.primaryselected = (UnityScript.Lang.Array) (System.Array) ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getPrimarySelection();
-        this.secondaryselected = (UnityScript.Lang.Array) (System.Array) ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getSecondarySelection();
+        this.primaryselected = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getPrimarySelection();
+        this.secondaryselected = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getSecondarySelection();
         this.specialselected = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getSpecialSelection();
     }
     private void fillUnlockedContent()
     {
-        System.Int32 i = default(System.Int32);
-        System.Int32 distance = ((-1)*200);
+        int i = default(int);
+        int distance = -200;
         RectTransform panelitem = null;
         i = 0;
         for (; i < primaryunlocked.length; i++)
         {
-            panelitem = Instantiate(inventorybutton, new Vector3((System.Single) 0, (System.Single) 0, (System.Single) 0), Quaternion.identity) as RectTransform;
-            ((panelitem as RectTransform).GetComponentInChildren(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(primaryunlocked[i]));
-            (panelitem as Transform).SetParent(primarycontent as Transform);
-            (panelitem as UnityEngine.Object).name = primaryunlocked[i].ToString();
-            (panelitem as Transform).localScale = new Vector3((System.Single) 1, (System.Single) 1, (System.Single) 1);
-            System.Int32 tempintx = distance;
-            Vector3 tempx = (panelitem as Transform).localPosition;
-            System.Single tempfx;
-            tempx.x = tempfx = tempintx;
-            (panelitem as Transform).localPosition = tempx;
-            System.Int32 tempinty = 0;
-            Vector3 tempy = (panelitem as Transform).localPosition;
-            System.Single tempfy;
-            tempy.y = tempfy = tempinty;
-            (panelitem as Transform).localPosition = tempy;
+            panelitem = Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
+            ((RawImage) panelitem.GetComponentInChildren(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(primaryunlocked[i]));
+            panelitem.SetParent(primarycontent);
+            panelitem.name = primaryunlocked[i].ToString();
+            panelitem.localScale = Vector3.one;
+            Vector3 pos = panelitem.localPosition;
+            pos.x = distance;
+            pos.y = 0;
+            panelitem.localPosition = pos;
             distance += 50;
         }
-        distance = ((-1)*200);
+        distance = -200;
         i = 0;
         for (; i < secondaryunlocked.length; i++)
         {
-            panelitem = Instantiate(inventorybutton, new Vector3((System.Single) 0, (System.Single) 0, (System.Single) 0), Quaternion.identity) as RectTransform;
-            ((panelitem as RectTransform).GetComponentInChildren(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(secondaryunlocked[i]));
-            (panelitem as Transform).SetParent(secondarycontent as Transform);
-            (panelitem as UnityEngine.Object).name = secondaryunlocked[i].ToString();
-            (panelitem as Transform).localScale = new Vector3((System.Single) 1, (System.Single) 1, (System.Single) 1);
-            System.Int32 tempintx = distance;
-            Vector3 tempx = (panelitem as Transform).localPosition;
-            System.Single tempfx;
-            tempx.x = tempfx = tempintx;
-            (panelitem as Transform).localPosition = tempx;
-            System.Int32 tempinty = 0;
-            Vector3 tempy = (panelitem as Transform).localPosition;
-            System.Single tempfy;
-            tempy.y = tempfy = tempinty;
-            (panelitem as Transform).localPosition = tempy;
+            panelitem = Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
+            ((RawImage) panelitem.GetComponentInChildren(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(secondaryunlocked[i]));
+            panelitem.SetParent(secondarycontent);
+            panelitem.name = secondaryunlocked[i].ToString();
+            panelitem.localScale = Vector3.one;
+            Vector3 pos = panelitem.localPosition;
+            pos.x = distance;
+            pos.y = 0;
+            panelitem.localPosition = pos;
             distance += 50;
         }
-        distance = ((-1)*200);
+        distance = -200;
         i = 0;
         for (; i < specialunlocked.length; i++)
         {
-            panelitem = Instantiate(inventorybutton, new Vector3((System.Single) 0, (System.Single) 0, (System.Single) 0), Quaternion.identity) as RectTransform;
-            ((panelitem as RectTransform).GetComponentInChildren(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(specialunlocked[i]));
-            (panelitem as Transform).SetParent((specialcontent as Transform));
-            (panelitem as UnityEngine.Object).name = specialunlocked[i].ToString();
-            (panelitem as Transform).localScale = new Vector3((System.Single) 1, (System.Single) 1, (System.Single) 1);
-            System.Int32 tempintx = distance;
-            Vector3 tempx = (panelitem as Transform).localPosition;
-            System.Single tempfx;
-            tempx.x = tempfx = tempintx;
-            (panelitem as Transform).localPosition = tempx;
-            System.Int32 tempinty = 0;
-            Vector3 tempy = (panelitem as Transform).localPosition;
-            System.Single tempfy;
-            tempy.y = tempfy = tempinty;
-            (panelitem as Transform).localPosition = tempy;
+            panelitem = Instantiate(inventorybutton, Vector3.zero, Quaternion.identity) as RectTransform;
+            ((RawImage) panelitem.GetComponentInChildren(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(specialunlocked[i]));
+            panelitem.SetParent(specialcontent);
+            panelitem.name = specialunlocked[i].ToString();
+            panelitem.localScale = Vector3.one;
+            Vector3 pos = panelitem.localPosition;
+            pos.x = distance;
+            pos.y = 0;
+            panelitem.localPosition = pos;
             distance += 50;
         }
     }
     private void fillSelectionContent()
     {
-        System.Int32 i = default(System.Int32);
+        int i = default(int);
         i = 0;
         for (; i < 3; i++)
         {
-            (((primaryselection as Transform).GetChild(i) as RectTransform).GetComponent(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(primaryselected[i]));
-            (((primaryselection as Transform).GetChild(i) as RectTransform) as UnityEngine.Object).name = primaryselected[i].ToString();
+            ((RawImage) primaryselection.GetChild(i).GetComponent(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(primaryselected[i]));
+            primaryselection.GetChild(i).name = primaryselected[i].ToString();
             if ( this.primaryiterator == i )
-                (((primaryselection as Transform).GetChild(i) as RectTransform).GetComponentInChildren(typeof(Image)) as Image).sprite = iteratormask;
+                ((Image) primaryselection.GetChild(i).GetComponentInChildren(typeof(Image))).sprite = iteratormask;
             else
-                (((primaryselection as Transform).GetChild(i) as RectTransform).GetComponentInChildren(typeof(Image)) as Image).sprite = iteratorblankmask;
+                ((Image) primaryselection.GetChild(i).GetComponentInChildren(typeof(Image))).sprite = iteratorblankmask;
         }
 
         i = 0;
         for (; i < 3; i++)
         {
-            (((secondaryselection as Transform).GetChild(i) as RectTransform).GetComponent(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(secondaryselected[i]));
-            (((secondaryselection as Transform).GetChild(i) as RectTransform) as UnityEngine.Object).name = secondaryselected[i].ToString();
+            ((RawImage) secondaryselection.GetChild(i).GetComponent(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(RuntimeServices.UnboxInt32(secondaryselected[i]));
+            secondaryselection.GetChild(i).name = secondaryselected[i].ToString();
             if ( this.secondaryiterator == i )
-                (((secondaryselection as Transform).GetChild(i) as RectTransform).GetComponentInChildren(typeof(Image)) as Image).sprite = iteratormask;
+                ((Image) secondaryselection.GetChild(i).GetComponentInChildren(typeof(Image))).sprite = iteratormask;
             else
-                (((secondaryselection as Transform).GetChild(i) as RectTransform).GetComponentInChildren(typeof(Image)) as Image).sprite = iteratorblankmask;
+                ((Image) secondaryselection.GetChild(i).GetComponentInChildren(typeof(Image))).sprite = iteratorblankmask;
         }
 
-        (((specialselection as Transform).GetChild(0) as RectTransform).GetComponent(typeof(RawImage)) as RawImage).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(this.specialselected);
-        (((specialselection as Transform).GetChild(0) as RectTransform) as UnityEngine.Object).name = specialselected.ToString();
+        ((RawImage) specialselection.GetChild(0).GetComponent(typeof(RawImage))).texture = ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(this.specialselected);
+        specialselection.GetChild(0).name = specialselected.ToString();
     }
     private void fillContents()
     {
-        InventoryUIManager self = this;
-        self.fillUnlockedContent();
-        self.fillSelectionContent();
+        fillUnlockedContent();
+        fillSelectionContent();
     }
     private void clearChildren (RectTransform r)
     {
-        System.Int32 i = default(System.Int32);
-        System.Int32 size = default(System.Int32);
-        size = ((Transform) r).GetChildCount();
+        int i = default(int);
+        int size = default(int);
+        size = r.GetChildCount();
         i = 0;
         for (; i < size; i++)
-            UnityEngine.Object.Destroy(((r as Transform).GetChild(i) as Component).gameObject);
+            UnityEngine.Object.Destroy(r.GetChild(i).gameObject);
     }
     public virtual void saveSelection()
     {
-        System.Int32[] x = (int[]) this.primaryselected.ToBuiltin(typeof(System.Int32));
+        int[] x = (int[]) this.primaryselected.ToBuiltin(typeof(int));
         ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).setPrimarySelection(x);
-        x = (int[]) this.secondaryselected.ToBuiltin(typeof(System.Int32));
+        x = (int[]) this.secondaryselected.ToBuiltin(typeof(int));
         ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).setSecondarySelection(x);
         ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).setSpecialSelection(this.specialselected);
         ((WeaponControllerScript) GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).setWeaponsLock(false);

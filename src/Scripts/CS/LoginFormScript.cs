@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -18,7 +17,7 @@ public class LoginFormScript : MonoBehaviour
         {
             this.selectedfield++;
             this.selectedfield %= inputs.Length;
-            this.esystem.SetSelectedGameObject(((Component) (this.inputs[ this.selectedfield ])).gameObject, null);
+            this.esystem.SetSelectedGameObject(this.inputs[ this.selectedfield ].gameObject, null);
         }
     }
 }

@@ -18,18 +18,16 @@ public class ConsumablesUIManager : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
-		ConsumablesUIManager self = this;
 		STATUS_COgetConsumablesCost = false;
 		STATUS_COgetConsumablesAmount = false;
 		STATUS_consumable_bought = false;
 		selecteditemindex = -1;
-		self.initConsumablesPanel();
+		initConsumablesPanel();
 	}
 	
 	public virtual void OnDisable()
 	{
-		ConsumablesUIManager self = this;
-		self.disposeConsumablesPanel();
+		disposeConsumablesPanel();
 	}
 	
 	private IEnumerator syncCOgetConsumablesCost()
@@ -50,38 +48,37 @@ public class ConsumablesUIManager : MonoBehaviour
 	
 	private void initConsumablesPanel()
 	{
-		ConsumablesUIManager self = this;
-		StartCoroutine_Auto(self.COgetConsumablesCost());
-		StartCoroutine_Auto(self.syncCOgetConsumablesCost());
-		StartCoroutine_Auto(self.COgetConsumablesAmount());
-		StartCoroutine_Auto(self.syncCOgetConsumablesAmount());
-		self.getWeapons();
-		self.fillContents();
+		StartCoroutine_Auto(COgetConsumablesCost());
+		StartCoroutine_Auto(syncCOgetConsumablesCost());
+		StartCoroutine_Auto(COgetConsumablesAmount());
+		StartCoroutine_Auto(syncCOgetConsumablesAmount());
+		getWeapons();
+		fillContents();
 	}
 	
 	private void fillWeaponsContent()
 	{
 		int i = default(int);
 		int diff = -200;
-		bool[] unlockedweapons = ((GameManagerScript)(object)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
+		bool[] unlockedweapons = ((GameManagerScript)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
 		RectTransform weapon;
 		for (diff = -200,i = 0; i < secondaryunlocked.length; i++)
 		{
-			weapon = (RectTransform)(object)UnityEngine.Object.Instantiate(inventorybutton, new Vector3((float)(0), (float)(0), (float)(0)), Quaternion.identity);
-			((RawImage)(object)weapon.GetComponentInChildren(typeof(RawImage))).texture = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)secondaryunlocked[i]));
+			weapon = (RectTransform)UnityEngine.Object.Instantiate(inventorybutton, Vector3.zero, Quaternion.identity);
+			((RawImage)weapon.GetComponentInChildren(typeof(RawImage))).texture = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(Boo.Lang.Runtime.RuntimeServices.UnboxInt32(secondaryunlocked[i]));
 			weapon.SetParent(secondarycontent);
-			weapon.name = ((object)secondaryunlocked[i]).ToString();
-			weapon.localScale = new Vector3((float)(1), (float)(1), (float)(1));
+			weapon.name = secondaryunlocked[i].ToString();
+			weapon.localScale = Vector3.one;
 			Vector3 pos = weapon.localPosition;
 			pos.x = diff;
 			pos.y = 0;
 			weapon.localPosition = pos;
-			if ( unlockedweapons[Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)secondaryunlocked[i])] )
+			if ( unlockedweapons[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(secondaryunlocked[i])] )
 			{
 				Color b = Color.green;
-				ColorBlock cb = ((Button)(object)weapon.GetComponent(typeof(Button))).colors;
+				ColorBlock cb = ((Button)weapon.GetComponent(typeof(Button))).colors;
 				cb.normalColor = b;
-				((Button)(object)weapon.GetComponent(typeof(Button))).colors = cb;
+				((Button)weapon.GetComponent(typeof(Button))).colors = cb;
 			}	
 			diff += 50;
 		}
@@ -89,18 +86,17 @@ public class ConsumablesUIManager : MonoBehaviour
 	
 	private void fillContents()
 	{
-		ConsumablesUIManager self = this;
-		self.fillWeaponsContent();
+		fillWeaponsContent();
 	}
 	
 	private void getWeapons()
 	{
 		int i = default(int);
-		int nroweapons = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getNumberOfWeapons();
-		bool[] unlockedweapons = ((GameManagerScript)(object)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
+		int nroweapons = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getNumberOfWeapons();
+		bool[] unlockedweapons = ((GameManagerScript)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
 		for (i = 0; i < nroweapons; i++)
 		{
-			if ( ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getWeaponType(i) == 2 && unlockedweapons[i] && i != 7 )
+			if ( ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getWeaponType(i) == 2 && unlockedweapons[i] && i != 7 )
 				secondaryunlocked.Add(i);
 		}
 	}
@@ -118,9 +114,8 @@ public class ConsumablesUIManager : MonoBehaviour
 	
 	private void disposeConsumablesPanel()
 	{
-		ConsumablesUIManager self = this;
 		secondaryunlocked.Clear();
-		self.clearChildren(secondarycontent);
+		clearChildren(secondarycontent);
 	}
 	
 	private IEnumerator COgetConsumablesCost()
@@ -132,7 +127,7 @@ public class ConsumablesUIManager : MonoBehaviour
 		
 		if( w.error != null )
 		{
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = w.error;
+			((Text)desctext.GetComponent(typeof(Text))).text = w.error;
 		}else
 		{
 			string[] s = null;
@@ -156,7 +151,7 @@ public class ConsumablesUIManager : MonoBehaviour
 		
 		if( w.error != null )
 		{
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = w.error;
+			((Text)desctext.GetComponent(typeof(Text))).text = w.error;
 		}else
 		{
 			string[] s = null;
@@ -175,33 +170,33 @@ public class ConsumablesUIManager : MonoBehaviour
 	{
 		if( id != (-11) && id != (-12) ){
 			selecteditemindex = id;
-			selectedimage.texture = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(id);
-			((Text)(object)consumablecost.GetComponent(typeof(Text))).text = ((object)consumablescost[id]).ToString();
+			selectedimage.texture = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getTexture(id);
+			((Text)consumablecost.GetComponent(typeof(Text))).text = consumablescost[id].ToString();
 		}else if( id == (-11) ){
 			selecteditemindex = id;
 			selectedimage.texture = foodicon;
-			((Text)(object)consumablecost.GetComponent(typeof(Text))).text = "20";
+			((Text)consumablecost.GetComponent(typeof(Text))).text = "20";
 		}else if( id == (-12) ){
 			selecteditemindex = id;
 			selectedimage.texture = nitrogenicon;
-			((Text)(object)consumablecost.GetComponent(typeof(Text))).text = "30";
+			((Text)consumablecost.GetComponent(typeof(Text))).text = "30";
 		}
 	}
 	
 	public virtual void setCharacteristics(int id)
 	{
 		if( id != (-1) && id != (-11) && id != (-12) ){
-			((Text)(object)ammotext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getAmmo(id).ToString();
-			((Text)(object)amounttext.GetComponent(typeof(Text))).text = ((object)consumablesamount[id]).ToString();
+			((Text)ammotext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getAmmo(id).ToString();
+			((Text)amounttext.GetComponent(typeof(Text))).text = consumablesamount[id].ToString();
 		}else if( id == (-11) ){
-			((Text)(object)ammotext.GetComponent(typeof(Text))).text = ((PlayerStatsScript)(object)GameObject.Find("Player").GetComponent(typeof(PlayerStatsScript))).getFood().ToString();
-			((Text)(object)amounttext.GetComponent(typeof(Text))).text = "5";
+			((Text)ammotext.GetComponent(typeof(Text))).text = ((PlayerStatsScript)GameObject.Find("Player").GetComponent(typeof(PlayerStatsScript))).getFood().ToString();
+			((Text)amounttext.GetComponent(typeof(Text))).text = "5";
 		}else if( id == (-12) ){
-			((Text)(object)ammotext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getNitrogen().ToString();
-			((Text)(object)amounttext.GetComponent(typeof(Text))).text = "100";
+			((Text)ammotext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getNitrogen().ToString();
+			((Text)amounttext.GetComponent(typeof(Text))).text = "100";
 		}else{
-			((Text)(object)ammotext.GetComponent(typeof(Text))).text = "-";
-			((Text)(object)amounttext.GetComponent(typeof(Text))).text = "-";
+			((Text)ammotext.GetComponent(typeof(Text))).text = "-";
+			((Text)amounttext.GetComponent(typeof(Text))).text = "-";
 		}
 	}
 	
@@ -209,55 +204,53 @@ public class ConsumablesUIManager : MonoBehaviour
 	{
 		if( id != (-1) && id != (-11) && id != (-12) ){
 			
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDescription(id).ToString();
+			((Text)desctext.GetComponent(typeof(Text))).text = ((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).getDescription(id).ToString();
 		}else if( id == (-11) ){
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = "Dot you feel hungry?";
+			((Text)desctext.GetComponent(typeof(Text))).text = "Dot you feel hungry?";
 		}else if( id == (-12) ){
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = "Buying nitrogen is your best decision (I think not)";
+			((Text)desctext.GetComponent(typeof(Text))).text = "Buying nitrogen is your best decision (I think not)";
 		}else{
 			int randInt = default(int);
 			string dialog = null;
 			randInt = UnityEngine.Random.Range(0, 5);
-			int choice = randInt;
-			if ( 0 == choice )
+			if ( 0 == randInt )
 			{
 				dialog = "Spend pocket dots here!";
 			}
-			else if ( 1 == choice )
+			else if ( 1 == randInt )
 			{
 				dialog = "Choose a weapon then pay me!";
 			}
-			else if ( 2 == choice )
+			else if ( 2 == randInt )
 			{
 				dialog = "Do you need more weapons?";
 			}
-			else if ( 3 == choice )
+			else if ( 3 == randInt )
 			{
 				dialog = "War times makes me rich";
 			}
-			else if ( 4 == choice )
+			else if ( 4 == randInt )
 			{
 				dialog = "Please free this world, but pay me";
 			}
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = dialog;
+			((Text)desctext.GetComponent(typeof(Text))).text = dialog;
 		}
 	}
 	
 	public virtual void buyConsumable()
 	{
-		ConsumablesUIManager self = this;
-		StartCoroutine_Auto(self.CObuyConsumable());
+		StartCoroutine_Auto(CObuyConsumable());
 	}
 	
 	private IEnumerator CObuyConsumable()
 	{
 		WWWForm form = null;
 		WWW w = null;
-		((Selectable)buybutton).interactable = false;
+		buybutton.interactable = false;
 		if( selecteditemindex != (-1) && selecteditemindex != (-11) && selecteditemindex != (-12) )
 		{
 			form = new WWWForm();
-			form.AddField("db_nick", ((GameManagerScript)(object)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUser());
+			form.AddField("db_nick", ((GameManagerScript)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUser());
 			form.AddField("db_index", selecteditemindex.ToString());
 			form.AddField("db_method", "buyConsumable");
 			w = new WWW(URL_weaponmanager, form);
@@ -265,18 +258,18 @@ public class ConsumablesUIManager : MonoBehaviour
 			
 			if( w.error != null )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = w.error;
+				((Text)desctext.GetComponent(typeof(Text))).text = w.error;
 			}else if( w.text.Contains("0") )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "Thanks for buying this consumable!";
-				((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).addAmmo(selecteditemindex, Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)consumablesamount[selecteditemindex]));
+				((Text)desctext.GetComponent(typeof(Text))).text = "Thanks for buying this consumable!";
+				((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).addAmmo(selecteditemindex, Boo.Lang.Runtime.RuntimeServices.UnboxInt32(consumablesamount[selecteditemindex]));
 				STATUS_consumable_bought = true;
 			}else if( w.text.Contains("1") )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "You can't afford this!";
+				((Text)desctext.GetComponent(typeof(Text))).text = "You can't afford this!";
 			}else
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "Transaction Error, check your Internet connection or reset the game.";
+				((Text)desctext.GetComponent(typeof(Text))).text = "Transaction Error, check your Internet connection or reset the game.";
 			}
 			w.Dispose();
 		}else if( selecteditemindex == (-11) || selecteditemindex == (-12) )
@@ -286,7 +279,7 @@ public class ConsumablesUIManager : MonoBehaviour
 			if( selecteditemindex == (-11) )cost = 20;
 			else if( selecteditemindex == (-12) )cost = 30;
 			form = new WWWForm();
-			form.AddField("db_nick", ((GameManagerScript)(object)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUser());
+			form.AddField("db_nick", ((GameManagerScript)GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUser());
 			form.AddField("db_cost", cost.ToString());
 			form.AddField("db_method", "buyItem");
 			w = new WWW(URL_weaponmanager, form);
@@ -294,28 +287,28 @@ public class ConsumablesUIManager : MonoBehaviour
 			
 			if( w.error != null )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = w.error;
+				((Text)desctext.GetComponent(typeof(Text))).text = w.error;
 			}else if( w.text.Contains("0") )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "Thanks for buying this consumable!";
-				if( selecteditemindex == (-11) )((PlayerStatsScript)(object)GameObject.Find("Player").GetComponent(typeof(PlayerStatsScript))).addFood(5);
-				else if( selecteditemindex == (-12) )((WeaponControllerScript)(object)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).addNitrogen(100);
+				((Text)desctext.GetComponent(typeof(Text))).text = "Thanks for buying this consumable!";
+				if( selecteditemindex == (-11) )((PlayerStatsScript)GameObject.Find("Player").GetComponent(typeof(PlayerStatsScript))).addFood(5);
+				else if( selecteditemindex == (-12) )((WeaponControllerScript)GameObject.Find("Player").GetComponent(typeof(WeaponControllerScript))).addNitrogen(100);
 				STATUS_consumable_bought = true;
 			}else if( w.text.Contains("1") )
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "You can't afford this!";
+				((Text)desctext.GetComponent(typeof(Text))).text = "You can't afford this!";
 			}else
 			{
-				((Text)(object)desctext.GetComponent(typeof(Text))).text = "Transaction Error, check your Internet connection or reset the game.";
+				((Text)desctext.GetComponent(typeof(Text))).text = "Transaction Error, check your Internet connection or reset the game.";
 			}
 			w.Dispose();
 		}else
 		{
-			((Text)(object)desctext.GetComponent(typeof(Text))).text = "You need to select one item first!";
+			((Text)desctext.GetComponent(typeof(Text))).text = "You need to select one item first!";
 		}
 		
-		((Selectable)buybutton).interactable = true;
-		StartCoroutine_Auto(((PlayerManagerScript)(object)GameObject.Find("Player").GetComponent(typeof(PlayerManagerScript))).COReadBank_DB());
+		buybutton.interactable = true;
+		StartCoroutine_Auto(((PlayerManagerScript)GameObject.Find("Player").GetComponent(typeof(PlayerManagerScript))).COReadBank_DB());
 	}
 	
 	public RectTransform inventorybutton;

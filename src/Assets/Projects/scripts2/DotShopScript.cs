@@ -7,16 +7,16 @@ public class DotShopScript : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider other)
 	{
 		if( other.tag.Equals("Player") ){
-			((ShopUIManager)(object)GameObject.Find("ShopUserInterface").GetComponent(typeof(ShopUIManager))).enableAttibutesPanel();
-			((WeaponControllerScript)(object)other.GetComponent(typeof(WeaponControllerScript))).setWeaponsLock(true);
+			((ShopUIManager)GameObject.Find("ShopUserInterface").GetComponent(typeof(ShopUIManager))).enableAttibutesPanel();
+			((WeaponControllerScript)other.GetComponent(typeof(WeaponControllerScript))).setWeaponsLock(true);
 		}
 	}
 	
 	public virtual void OnTriggerExit(Collider other)
 	{
 		if( other.tag.Equals("Player") ){
-			((ShopUIManager)(object)GameObject.Find("ShopUserInterface").GetComponent(typeof(ShopUIManager))).disableAllPanels();
-			((WeaponControllerScript)(object)other.GetComponent(typeof(WeaponControllerScript))).setWeaponsLock(false);
+			((ShopUIManager)GameObject.Find("ShopUserInterface").GetComponent(typeof(ShopUIManager))).disableAllPanels();
+			((WeaponControllerScript)other.GetComponent(typeof(WeaponControllerScript))).setWeaponsLock(false);
 		}
 	}
 	

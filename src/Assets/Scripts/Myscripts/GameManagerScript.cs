@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using UnityEngine.UI;
-using Boo.Lang;
 using UnityScript.Lang;
 
 [Serializable]
@@ -40,7 +39,7 @@ public class GameManagerScript : MonoBehaviour
 	private string URL_updatehighscore = "http://www.game-backend.example/unity/Dotalypse/updatescore.php";
 	private string URL_gethighscorelist = "http://www.game-backend.example/unity/Dotalypse/showhighscoresunity.php";
 	private string dbhash = "YOUR_DB_HASH";
-	private string tmpform;
+	private string highscore;
 	
 	public void setNickUI ( InputField u )
 	{
@@ -276,7 +275,7 @@ public class GameManagerScript : MonoBehaviour
 	private IEnumerator COcheckScore ( )
 	{
 		yield return StartCoroutine(COgetHighscore());
-		if ((tmpform != null && score > int.Parse(tmpform)))
+		if ((highscore != null && score > int.Parse(highscore)))
 		{
 			updateHighscore(score);
 			score = -1;
@@ -296,7 +295,7 @@ public class GameManagerScript : MonoBehaviour
 		}
 		else
 		{
-			tmpform = w.text;
+			highscore = w.text;
 			GameObject.Find("HighScoreText").GetComponent<Text>().text = "Highscore: " + w.text;
 		}
 		w.Dispose();
@@ -339,7 +338,7 @@ public class GameManagerScript : MonoBehaviour
 	public String getHighscore ( )
 	{
 		StartCoroutine(COgetHighscore());
-		return tmpform;
+		return highscore;
 	}
 
 	private IEnumerator COupdateHighscore ( String s )

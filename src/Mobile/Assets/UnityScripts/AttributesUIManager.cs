@@ -188,39 +188,39 @@ public class AttributesUIManager : MonoBehaviour {
 		
 		form.AddField("db_nick",((GameManagerScript) GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUser());
 		form.AddField("db_method","getAttributesCost");
-		int tmp;
+		int nextlvl;
 		if(attributeslvl[0] != MAXLVLHEALTH){//Primero miramos si es el MAXLVL al que no puede subir
-			tmp = attributeslvl[0]+1;
+			nextlvl = attributeslvl[0]+1;
 		}else{//Si es el MAXLVL ponemos el coste a 1 para que no falle el algoritmo del servidor
-			tmp = 1;
+			nextlvl = 1;
 			ismax[0]=true;
 		}
-		form.AddField("db_maxhealthlvl",tmp.ToString());
+		form.AddField("db_maxhealthlvl",nextlvl.ToString());
 		
 		if(attributeslvl[1] != MAXLVLENERGY){
-			tmp = attributeslvl[1]+1;
+			nextlvl = attributeslvl[1]+1;
 		}else{
-			tmp = 1;
+			nextlvl = 1;
 			ismax[1]=true;
 		}
-		form.AddField("db_maxenergylvl",tmp.ToString());
+		form.AddField("db_maxenergylvl",nextlvl.ToString());
 		
 		if(attributeslvl[2] != MAXLVLRESISTANCE){
-			tmp = attributeslvl[2]+1;
+			nextlvl = attributeslvl[2]+1;
 		}else{
-			tmp = 1;
+			nextlvl = 1;
 			ismax[2]=true;
 		}
 		
-		form.AddField("db_maxresistancelvl",tmp.ToString());
+		form.AddField("db_maxresistancelvl",nextlvl.ToString());
 		
 		if(attributeslvl[3] != MAXLVLSPEED){
-			tmp = attributeslvl[3]+1;
+			nextlvl = attributeslvl[3]+1;
 		}else{
-			tmp = 1;
+			nextlvl = 1;
 			ismax[3]=true;
 		}
-		form.AddField("db_maxspeedlvl",tmp.ToString());
+		form.AddField("db_maxspeedlvl",nextlvl.ToString());
 		
 		WWW w = new WWW(URL_attributesmanager,form);
 		yield return w;

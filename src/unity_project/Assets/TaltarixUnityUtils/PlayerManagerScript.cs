@@ -124,10 +124,7 @@ public class PlayerManagerScript : MonoBehaviour {
 		}
 		else
 		{
-			string s= null;
-			s=w.text;
-			
-			GetComponent<UIScript>().setBankPocketDots(s);
+			GetComponent<UIScript>().setBankPocketDots(w.text);
 		}
 		w.Dispose();
 	}
@@ -152,8 +149,7 @@ public class PlayerManagerScript : MonoBehaviour {
 		}
 		else
 		{
-			int bankpd=new int();
-			bankpd=int.Parse(w.text);
+			int bankpd=int.Parse(w.text);
 			
 			w.Dispose();
 			
@@ -172,7 +168,7 @@ public class PlayerManagerScript : MonoBehaviour {
 				if(w.text.Contains("1"))
 				{
 					if(!GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().isShowingMessage())
-						GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().showMessage(GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().makeMessage("PocketDots Saved !",GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().getIconByID(6)),0,7.0f);
+						GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().showMessage(GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().makeMessage("PocketDots Saved !",GameObject.Find("MessageSystem").GetComponent<MessageSystemScript>().getIconByID(MessageSystemScript.ICON_VOLDAR)),MessageSystemScript.TOP,7.0f);
 					GetComponent<PlayerStatsScript>().removePocketDots((uint)sentpd);
 				}
 			}
