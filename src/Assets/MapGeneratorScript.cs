@@ -484,8 +484,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] == 0)
 				{
-					Transform spawnpointobj = Instantiate(env_stonecatalog[i % env_stonecatalog.Length],new Vector3(px,0,pz),Quaternion.identity) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(env_stonecatalog[i % env_stonecatalog.Length],new Vector3(px,0,pz),Quaternion.identity) as Transform;
+					itemobj.transform.SetParent(transform);
 				}
 				else
 				{
@@ -506,8 +506,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (canPlaceItem(px, pz, 8, 8))
 				{
-					Transform spawnpointobj = Instantiate(env_pipecatalog,new Vector3(px,0,pz),Quaternion.Euler(0,Random.Range(0f,360f),90)) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(env_pipecatalog,new Vector3(px,0,pz),Quaternion.Euler(0,Random.Range(0f,360f),90)) as Transform;
+					itemobj.transform.SetParent(transform);
 					markItemPlace(px, pz, 8, 8);
 				}
 				else
@@ -529,8 +529,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (canPlaceItem(px, pz, 2, 2))
 				{
-					Transform spawnpointobj = Instantiate(env_geisercatalog,new Vector3(px,0,pz),Quaternion.Euler(0,Random.Range(0f,360f),0)) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(env_geisercatalog,new Vector3(px,0,pz),Quaternion.Euler(0,Random.Range(0f,360f),0)) as Transform;
+					itemobj.transform.SetParent(transform);
 					markItemPlace(px, pz, 2, 2);
 				}
 				else
@@ -552,8 +552,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] == 0)
 				{
-					Transform spawnpointobj = Instantiate(env_bushcatalog[i % env_bushcatalog.Length],new Vector3(px,0,pz),Quaternion.identity) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(env_bushcatalog[i % env_bushcatalog.Length],new Vector3(px,0,pz),Quaternion.identity) as Transform;
+					itemobj.transform.SetParent(transform);
 				}
 				else
 				{
@@ -574,8 +574,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] == 0)
 				{
-					Transform spawnpointobj = Instantiate(env_grasscatalog[i % env_grasscatalog.Length],new Vector3(px,0.2f,pz),Quaternion.Euler(45,0,0)) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(env_grasscatalog[i % env_grasscatalog.Length],new Vector3(px,0.2f,pz),Quaternion.Euler(45,0,0)) as Transform;
+					itemobj.transform.SetParent(transform);
 				}
 				else
 				{
@@ -596,9 +596,9 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (!checkBoundaries(convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)))
 				{
-					Transform spawnpointobj = Instantiate(explosivebarrel,new Vector3(px,0,pz),Quaternion.Euler(270,0,0)) as Transform;
+					Transform itemobj = Instantiate(explosivebarrel,new Vector3(px,0,pz),Quaternion.Euler(270,0,0)) as Transform;
 					mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] = ITEM_MARK;
-					spawnpointobj.transform.SetParent(transform);
+					itemobj.transform.SetParent(transform);
 				}
 				else
 				{
@@ -623,10 +623,10 @@ public class MapGeneratorScript : MonoBehaviour {
 				signalpz = Random.Range(2,MAPSIZE - 2);
 				if (!checkBoundaries(convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)) && !checkBoundaries(convert_X_World2MapMatrix(signalpx, signalpz), convert_Y_World2MapMatrix(signalpx, signalpz)))
 				{
-					Transform spawnpointobj = Instantiate(portal,new Vector3(px,0,pz),Quaternion.identity) as Transform;
+					Transform itemobj = Instantiate(portal,new Vector3(px,0,pz),Quaternion.identity) as Transform;
 					mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] = ITEM_MARK;
-					((PortalScript) spawnpointobj.GetComponentInChildren(typeof(PortalScript))).setDestinationPosition(signalpx, signalpz);
-					spawnpointobj.transform.SetParent(transform);
+					((PortalScript) itemobj.GetComponentInChildren(typeof(PortalScript))).setDestinationPosition(signalpx, signalpz);
+					itemobj.transform.SetParent(transform);
 				}
 				else
 				{
@@ -647,8 +647,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (!checkBoundaries(convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)))
 				{
-					Transform spawnpointobj = Instantiate(powerup_catalog[Random.Range(0,powerup_catalog.Length)],new Vector3(px,0,pz),Quaternion.identity) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(powerup_catalog[Random.Range(0,powerup_catalog.Length)],new Vector3(px,0,pz),Quaternion.identity) as Transform;
+					itemobj.transform.SetParent(transform);
 					mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] = ITEM_MARK;
 				}
 				else
@@ -670,8 +670,8 @@ public class MapGeneratorScript : MonoBehaviour {
 				pz = Random.Range(2,MAPSIZE - 2);
 				if (!checkBoundaries(convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)))
 				{
-					Transform spawnpointobj = Instantiate(nitrogenpoint,new Vector3(px,0,pz),Quaternion.identity) as Transform;
-					spawnpointobj.transform.SetParent(transform);
+					Transform itemobj = Instantiate(nitrogenpoint,new Vector3(px,0,pz),Quaternion.identity) as Transform;
+					itemobj.transform.SetParent(transform);
 					mapmatrix[convert_X_World2MapMatrix(px, pz), convert_Y_World2MapMatrix(px, pz)] = ITEM_MARK;
 				}
 				else

@@ -39,148 +39,145 @@ public class MiniMapScript : MonoBehaviour
 
     private Vector3 playerCoord2mapCoord(Vector3 v)
     {
-        return new Vector3(v.x/(float) this.MAPSCALE - (float) (MAPSIZE/2/MAPSCALE), v.z/(float) MAPSCALE - (float) (MAPSIZE/2/MAPSCALE), -0.3f);
+        return new Vector3(v.x/this.MAPSCALE - (MAPSIZE/2/MAPSCALE), v.z/MAPSCALE - (MAPSIZE/2/MAPSCALE), -0.3f);
     }
 
     public virtual void setPlayerPosition(Vector3 v)
     {
-        MiniMapScript miniMapScript = this;
-        v = miniMapScript.playerCoord2mapCoord(v);
+        v = this.playerCoord2mapCoord(v);
         this.minimapplayer.localPosition = v;
     }
 
     public virtual void renderExitPortalAt(Vector3 pos)
     {
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPEEXITPORTAL), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = new Vector3(pos.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPEEXITPORTAL), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = new Vector3(pos.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
+        Vector3 scale = tileobj.localScale;
         scale.x = 0.75f;
-        transform.localScale = scale;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        scale = tileobj.localScale;
         scale.y = 0.75f;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
     }
 
     public virtual void renderNitrogenAt(Vector3 pos)
     {
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPENITROGEN), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = new Vector3(pos.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPENITROGEN), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = new Vector3(pos.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
+        Vector3 scale = tileobj.localScale;
         scale.x = 0.75f;
-        transform.localScale = scale;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        scale = tileobj.localScale;
         scale.y = 0.75f;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
     }
 
     public virtual void renderSpawnPointAt(Vector3 pos)
     {
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPESPAWN), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = new Vector3(pos.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPESPAWN), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = new Vector3(pos.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
+        Vector3 scale = tileobj.localScale;
         scale.x = 0.75f;
-        transform.localScale = scale;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        scale = tileobj.localScale;
         scale.y = 0.75f;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
     }
 
     public virtual void renderClearSpawnPointAt(Vector3 pos)
     {
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPECLEARSPAWN), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = new Vector3(pos.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPECLEARSPAWN), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = new Vector3(pos.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
+        Vector3 scale = tileobj.localScale;
         scale.x = 0.75f;
-        transform.localScale = scale;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        scale = tileobj.localScale;
         scale.y = 0.75f;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
     }
 
     public virtual void renderBankAt(Vector3 pos)
     {
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPEBANK), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = new Vector3(pos.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPEBANK), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = new Vector3(pos.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), pos.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.25f);
+        Vector3 scale = tileobj.localScale;
         scale.x = 0.75f;
-        transform.localScale = scale;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        scale = tileobj.localScale;
         scale.y = 0.75f;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
     }
 
     private Transform getTileByRoomType(int i)
     {
-        int num = i;
-        if (num == this.TYPEBLANK)
+        if (i == this.TYPEBLANK)
             return this.tileblank;
-        if (num == this.TYPEGENERATOR)
+        if (i == this.TYPEGENERATOR)
             return this.tilegenerator;
-        if (num == this.TYPEMAZE)
+        if (i == this.TYPEMAZE)
             return this.tilemaze;
-        if (num == this.TYPEOPENMAZE)
+        if (i == this.TYPEOPENMAZE)
             return this.tileopenmaze;
-        if (num == this.TYPESPAWN)
+        if (i == this.TYPESPAWN)
             return this.tilespawn;
-        if (num == this.TYPENITROGEN)
+        if (i == this.TYPENITROGEN)
             return this.tilenitrogen;
-        if (num == this.TYPECLEARSPAWN)
+        if (i == this.TYPECLEARSPAWN)
             return this.tileclearspawn;
-        if (num == this.TYPEEXITPORTAL)
+        if (i == this.TYPEEXITPORTAL)
             return this.tileexitportal;
-        if (num == this.TYPEBANK)
+        if (i == this.TYPEBANK)
             return this.tilebank;
-        return num == this.TYPESHOP ? this.tileshop : (Transform)null;
+        return i == this.TYPESHOP ? this.tileshop : null;
     }
 
     private Color getColorByRoomType(int i)
     {
-        int num = i;
         Color color = default(Color);
-        if (num == this.TYPEBLANK)
+        if (i == this.TYPEBLANK)
             return new Color(0.1f, 0.1f, 0.1f, 1f);
-        return num == this.TYPEGENERATOR ? new Color(0.3f, 0.0f, 0.01f, 1f) : num == this.TYPEMAZE ? new Color(0.0f, 0.3f, 0.0f, 1f) : color;
+        return i == this.TYPEGENERATOR ? new Color(0.3f, 0.0f, 0.01f, 1f) : i == this.TYPEMAZE ? new Color(0.0f, 0.3f, 0.0f, 1f) : color;
     }
 
     public virtual void renderMap()
     {
         int index;
         Transform[] rooms = ((MapGeneratorScript) UnityEngine.GameObject.Find("MapGenerator").GetComponent(typeof (MapGeneratorScript))).getRooms();
-        Transform transform = null;
-        transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(this.TYPEBLANK), Vector3.zero, Quaternion.identity) as Transform;
-        transform.parent = this.transform;
-        transform.transform.localPosition = Vector3.zero;
-        float width = transform.localScale.x * (float) this.MAPSIZE;
-        Vector3 scale = transform.localScale;
+        Transform tileobj = null;
+        tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(this.TYPEBLANK), Vector3.zero, Quaternion.identity) as Transform;
+        tileobj.parent = this.transform;
+        tileobj.localPosition = Vector3.zero;
+        float width = tileobj.localScale.x * this.MAPSIZE;
+        Vector3 scale = tileobj.localScale;
         scale.x = width;
-        transform.localScale = scale;
-        float height = transform.localScale.y * (float) this.MAPSIZE;
-        scale = transform.localScale;
+        tileobj.localScale = scale;
+        float height = tileobj.localScale.y * this.MAPSIZE;
+        scale = tileobj.localScale;
         scale.y = height;
-        transform.localScale = scale;
+        tileobj.localScale = scale;
         for (index = 0; index < rooms.Length; ++index)
         {
-            transform = UnityEngine.Object.Instantiate((UnityEngine.Object)this.getTileByRoomType(((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getRoomType()), Vector3.zero, Quaternion.identity) as Transform;
-            transform.parent = this.transform;
-            transform.transform.localPosition = new Vector3(rooms[index].position.x / (float) this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), rooms[index].position.z / (float)this.MAPSCALE - (float) (this.MAPSIZE / 2 / this.MAPSCALE), -0.2f);
-            float roomWidth = transform.localScale.x * ((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getWidth();
-            Vector3 roomScale = transform.localScale;
+            tileobj = UnityEngine.Object.Instantiate(this.getTileByRoomType(((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getRoomType()), Vector3.zero, Quaternion.identity) as Transform;
+            tileobj.parent = this.transform;
+            tileobj.localPosition = new Vector3(rooms[index].position.x / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), rooms[index].position.z / this.MAPSCALE - (this.MAPSIZE / 2 / this.MAPSCALE), -0.2f);
+            float roomWidth = tileobj.localScale.x * ((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getWidth();
+            Vector3 roomScale = tileobj.localScale;
             roomScale.x = roomWidth;
-            transform.localScale = roomScale;
-            float roomHeight = transform.localScale.y * ((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getHeight();
-            roomScale = transform.localScale;
+            tileobj.localScale = roomScale;
+            float roomHeight = tileobj.localScale.y * ((RoomScript) rooms[index].GetComponent(typeof (RoomScript))).getHeight();
+            roomScale = tileobj.localScale;
             roomScale.y = roomHeight;
-            transform.localScale = roomScale;
+            tileobj.localScale = roomScale;
         }
     }
 
@@ -194,7 +191,7 @@ public class MiniMapScript : MonoBehaviour
         this.Invoke("getMap", 5f);
         this.Invoke("renderMap", 8f);
         this.Invoke("disableNoSignal", 10f);
-        this.minimapplayer = (Transform) UnityEngine.Object.Instantiate((UnityEngine.Object)this.playertile, Vector3.zero, Quaternion.identity);
+        this.minimapplayer = (Transform) UnityEngine.Object.Instantiate(this.playertile, Vector3.zero, Quaternion.identity);
         this.minimapplayer.parent = this.transform;
     }
 

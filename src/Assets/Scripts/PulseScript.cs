@@ -15,7 +15,7 @@ public class PulseScript : MonoBehaviour {
 
 	public void OnTriggerEnter (Collider other)
 	{
-		((Component)other).SendMessage("powerOn", powered, SendMessageOptions.DontRequireReceiver);
+		other.SendMessage("powerOn", powered, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void setNodes (Transform[] n)

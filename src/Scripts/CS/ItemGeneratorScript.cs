@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
@@ -16,35 +15,33 @@ public class ItemGeneratorScript : MonoBehaviour
     public Transform[] otheritems;
     public virtual IEnumerator Start()
     {
-        while (!(((GameManagerScript) (GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript)))).isUnlockedWeaponsLoaded()))
-            yield return new WaitForSeconds((System.Single) 0.1f);
-        bool[] uweapons = (bool[]) new bool[((GameManagerScript) (GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript)))).getUnlockedWeaponsLength()] as bool[];
-        uweapons = ((GameManagerScript) (GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript)))).getUnlockedWeapons();
+        while (!(((GameManagerScript) GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).isUnlockedWeaponsLoaded()))
+            yield return new WaitForSeconds(0.1f);
+        bool[] uweapons = ((GameManagerScript) GameObject.Find("GameManager").GetComponent(typeof(GameManagerScript))).getUnlockedWeapons();
         this.generateItem(uweapons);
     }
     private void generateItem(bool[] uweapons)
     {
-        ItemGeneratorScript self = this;
         Transform item = null;
-        System.Int32 n = default(System.Int32);
+        int n = default(int);
         n = UnityEngine.Random.Range(1, 3);
         if ( n == ItemGeneratorScript.TYPEWEAPON )
         {
             n = UnityEngine.Random.Range( 0, weaponIDs.Length );
             if ( uweapons[weaponIDs[n]] )
             {
-                item = (Transform) UnityEngine.Object.Instantiate(ammocrystal, ((Component)this.transform).transform.position + new Vector3(0, ammocrystal.localPosition.y, (System.Single) 0), ammocrystal.rotation) as Transform;
-                ((CrystalAmmoScript) (item as Transform).GetComponent(typeof(CrystalAmmoScript))).setCrystalID(weaponIDs[n]);
-                (item as Transform).transform.SetParent(((Component)this.transform).transform.parent);
+                item = (Transform) UnityEngine.Object.Instantiate(ammocrystal, this.transform.position + new Vector3(0, ammocrystal.localPosition.y, 0), ammocrystal.rotation);
+                ((CrystalAmmoScript) item.GetComponent(typeof(CrystalAmmoScript))).setCrystalID(weaponIDs[n]);
+                item.SetParent(this.transform.parent);
             }
             else
-                self.generateItem( uweapons );
+                this.generateItem( uweapons );
         }
         else if ( n == ItemGeneratorScript.TYPEOTHER )
         {
             n = UnityEngine.Random.Range( 0, this.otheritems.Length );
-            item = (Transform) UnityEngine.Object.Instantiate(this.otheritems[n], ((Component)this.transform).transform.position + new Vector3(0, this.otheritems[n].localPosition.y, (System.Single) 0), this.otheritems[n].rotation) as Transform;
-            (item as Transform).transform.SetParent(((Component)this.transform).transform.parent);
+            item = (Transform) UnityEngine.Object.Instantiate(this.otheritems[n], this.transform.position + new Vector3(0, this.otheritems[n].localPosition.y, 0), this.otheritems[n].rotation);
+            item.SetParent(this.transform.parent);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 [Serializable]
 public class LaserBeamScript : MonoBehaviour
@@ -11,7 +10,7 @@ public class LaserBeamScript : MonoBehaviour
     public Collider laserbeamcollider;
     public AudioSource laserbeamsoundsource;
     private float laserbeamrate;
-    public System.Int32 laserbeamdamage;
+    public int laserbeamdamage;
     private float laserbeamduration;
     public LaserBeamScript()
     {
@@ -19,15 +18,15 @@ public class LaserBeamScript : MonoBehaviour
     }
     public virtual void OnCollisionStay(Collision other)
     {
-        if ((((Component) (other.transform)).tag.Contains("Player")))
+        if ((other.transform.tag.Contains("Player")))
             if( !(( this.tparam >= this.laserbeamduration )) )
-                ((Component) (other.transform)).SendMessage("doDamage", this.laserbeamdamage);
+                other.transform.SendMessage("doDamage", this.laserbeamdamage);
     }
     public virtual void Start()
     {
         this.tparam = 0;
-        ((Collider) this.laserbeamcollider).enabled = true;
-        this.laserbeamrate = UnityEngine.Random.Range((System.Single) 12f, (System.Single) 20f);
+        this.laserbeamcollider.enabled = true;
+        this.laserbeamrate = UnityEngine.Random.Range(12f, 20f);
     }
     public virtual void Update()
     {
@@ -37,15 +36,11 @@ public class LaserBeamScript : MonoBehaviour
             this.laserbeamcollider.enabled = true;
             this.laserbeamsoundsource.Play();
             this.tparam = 0;
-            System.Int32 i = 0;
-            ParticleSystem[] laserPS = this.laserPS;
-            System.Int32 length = System.Convert.ToInt32(laserPS.Length);
-            for (; i < length; i++)
+            int i = 0;
+            for (; i < laserPS.Length; i++)
                 laserPS[i].Play();
-            System.Int32 j = 0;
-            Light[] lights = this.lights;
-            System.Int32 length2 = System.Convert.ToInt32(lights.Length);
-            for (; j < length2; j++)
+            int j = 0;
+            for (; j < lights.Length; j++)
                 lights[j].intensity = 8f;
             this.corelight.intensity = 0.4f;
         }
@@ -53,15 +48,11 @@ public class LaserBeamScript : MonoBehaviour
         {
             this.laserbeamcollider.enabled = false;
             this.laserbeamsoundsource.Stop();
-            System.Int32 i = 0;
-            ParticleSystem[] laserPS = this.laserPS;
-            System.Int32 length = System.Convert.ToInt32(laserPS.Length);
-            for (; i < length; i++)
+            int i = 0;
+            for (; i < laserPS.Length; i++)
                 laserPS[i].Stop();
-            System.Int32 j = 0;
-            Light[] lights = this.lights;
-            System.Int32 length2 = System.Convert.ToInt32(lights.Length);
-            for (; j < length2; j++)
+            int j = 0;
+            for (; j < lights.Length; j++)
                 lights[j].intensity = 0;
             this.corelight.intensity = 0;
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 [Serializable]
 public class LeverScript : MonoBehaviour
@@ -26,26 +25,25 @@ public class LeverScript : MonoBehaviour
     {
         this.locked = true;
         ((OpenDoorScript) door.GetComponent(typeof(OpenDoorScript))).closeDoor();
-        ((Renderer)button.GetComponent(typeof(MeshRenderer)) as MeshRenderer).material = this.redcolor;
+        ((MeshRenderer)button.GetComponent(typeof(MeshRenderer))).material = this.redcolor;
         this.leveron = false;
-        ((MonoBehaviour) this).Invoke("unlockDoor", this.LOCKTIME);
+        this.Invoke("unlockDoor", this.LOCKTIME);
     }
     private void openDoor()
     {
         this.locked = true;
         ((OpenDoorScript) door.GetComponent(typeof(OpenDoorScript))).openDoor();
-        ((Renderer)button.GetComponent(typeof(MeshRenderer)) as MeshRenderer).material = this.greencolor;
+        ((MeshRenderer)button.GetComponent(typeof(MeshRenderer))).material = this.greencolor;
         this.leveron = true;
-        ((MonoBehaviour) this).Invoke("unlockDoor", this.LOCKTIME);
+        this.Invoke("unlockDoor", this.LOCKTIME);
     }
     public virtual void OnCollisionEnter(Collision collision)
     {
-        LeverScript self = this;
-        if ((((Component) (collision.transform)).tag.Contains("Player")))
+        if ((collision.transform.tag.Contains("Player")))
             if( !( this.locked ) )
                 if( this.leveron )
-                    self.closeDoor();
+                    this.closeDoor();
                 else
-                    self.openDoor();
+                    this.openDoor();
     }
 }
