@@ -256,9 +256,6 @@ namespace UnityEngine
         public void SendMessage(string m, SendMessageOptions o) { gameObject.SendMessage(m, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { gameObject.SendMessage(m, v, o); }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        // The decompiled EnemyStatsScript casts a Transform and a GameObject to Component and rotates it.
-        public void Rotate(float x, float y, float z) { transform.Rotate(x, y, z); }
-        public static explicit operator Component(GameObject g) { return g.transform; }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
     }
 

@@ -14,7 +14,6 @@ namespace Boo.Lang.Runtime
     public static class RuntimeServices
     {
         public static int UnboxInt32(object o) { return Convert.ToInt32(o); }
-        public static string op_Addition(string a, string b) { return a + b; }
     }
 }
 

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class BulletScript : MonoBehaviour
+public class BulletScript : MonoBehaviour
 {
 	public BulletScript()
 	{

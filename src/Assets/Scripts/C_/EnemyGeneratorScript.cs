@@ -25,15 +25,14 @@ public class EnemyGeneratorScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		EnemyGeneratorScript enemyGeneratorScript = this;
 		tparam = 0f;
 		check_rate = 20f;
 		N_ENEMIES = 50;
 		N_PPOINTS = 40;
 		enemies = new Transform[N_ENEMIES];
 		patrolpoints = new Transform[N_PPOINTS];
-		terrain = ((Component)this).transform.parent;
-		enemyGeneratorScript.generatePatrolPoints();
+		terrain = transform.parent;
+		generatePatrolPoints();
 	}
 
 	public virtual int getPatrolPointLength()
@@ -48,8 +47,7 @@ public class EnemyGeneratorScript : MonoBehaviour
 
 	private Transform getRandomEnemy()
 	{
-		int num = UnityEngine.Random.Range(0, 3);
-		switch (num)
+		switch (UnityEngine.Random.Range(0, 3))
 		{
 		case 0:
 			return enemy;
@@ -64,26 +62,26 @@ public class EnemyGeneratorScript : MonoBehaviour
 
 	private void generatePatrolPoints()
 	{
-		float num = default(float);
-		float num2 = default(float);
+		float x = default(float);
+		float z = default(float);
 		for (int i = 0; i < N_PPOINTS; i++)
 		{
-			num = UnityEngine.Random.Range(0f - terrain.localScale.x / 2f, terrain.localScale.x / 2f);
-			num2 = UnityEngine.Random.Range(0f - terrain.localScale.z / 2f, terrain.localScale.z / 2f);
-			num += terrain.position.x;
-			num2 += terrain.position.z;
-			patrolpoints[i] = (Transform)Instantiate(patrolpoint, new Vector3(num, 0f, num2), Quaternion.identity);
-			((Component)patrolpoints[i]).transform.parent = ((Component)this).transform;
+			x = UnityEngine.Random.Range(-terrain.localScale.x / 2f, terrain.localScale.x / 2f);
+			z = UnityEngine.Random.Range(-terrain.localScale.z / 2f, terrain.localScale.z / 2f);
+			x += terrain.position.x;
+			z += terrain.position.z;
+			patrolpoints[i] = (Transform)Instantiate(patrolpoint, new Vector3(x, 0f, z), Quaternion.identity);
+			patrolpoints[i].transform.parent = transform;
 		}
 	}
 
 	private Vector3 generatePosition()
 	{
-		float num = default(float);
-		float num2 = default(float);
-		num = UnityEngine.Random.Range(0f - terrain.localScale.x / 2f, terrain.localScale.x / 2f);
-		num2 = UnityEngine.Random.Range(0f - terrain.localScale.z / 2f, terrain.localScale.z / 2f);
-		return new Vector3(num + terrain.position.x, 0f, num2 + terrain.position.z);
+		float x = default(float);
+		float z = default(float);
+		x = UnityEngine.Random.Range(-terrain.localScale.x / 2f, terrain.localScale.x / 2f);
+		z = UnityEngine.Random.Range(-terrain.localScale.z / 2f, terrain.localScale.z / 2f);
+		return new Vector3(x + terrain.position.x, 0f, z + terrain.position.z);
 	}
 
 	public virtual Transform getPlayer()
@@ -93,17 +91,16 @@ public class EnemyGeneratorScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		EnemyGeneratorScript enemyGeneratorScript = this;
 		tparam += Time.deltaTime;
 		if (!(tparam <= check_rate))
 		{
-			for (int num = 0; num < N_ENEMIES; num++)
+			for (int i = 0; i < N_ENEMIES; i++)
 			{
-				if (enemies[num] == null)
+				if (enemies[i] == null)
 				{
-					Vector3 position = enemyGeneratorScript.generatePosition();
-					enemies[num] = (Transform)Instantiate(enemyGeneratorScript.getRandomEnemy(), position, Quaternion.identity);
-					((Component)enemies[num]).transform.parent = ((Component)this).transform;
+					Vector3 position = generatePosition();
+					enemies[i] = (Transform)Instantiate(getRandomEnemy(), position, Quaternion.identity);
+					enemies[i].transform.parent = transform;
 				}
 				tparam = 0f;
 			}

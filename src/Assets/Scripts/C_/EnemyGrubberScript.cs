@@ -12,11 +12,11 @@ public class EnemyGrubberScript : MonoBehaviour
 	{
 		int num2 = default(int);
 		num2 = UnityEngine.Random.Range(MIN_SPAWN, MAX_SPAWN + 1);
-		if (!((float)((EnemyStatsScript)((Component)this).GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
+		if (!(((EnemyStatsScript)GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
 		{
 			for (int i = 0; num2 > i; i++)
 			{
-				Instantiate(grub, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+				Instantiate(grub, transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
 			}
 		}
 	}

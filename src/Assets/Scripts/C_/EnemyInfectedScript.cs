@@ -8,11 +8,11 @@ public class EnemyInfectedScript : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if (!((float)((EnemyStatsScript)((Component)this).GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
+		if (!(((EnemyStatsScript)GetComponent(typeof(EnemyStatsScript))).getHealth() > 0f))
 		{
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
-			Instantiate(enemyrunner, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
+			Instantiate(enemyrunner, transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), 0f, UnityEngine.Random.Range(-2f, 2f)), Quaternion.identity);
 		}
 	}
 

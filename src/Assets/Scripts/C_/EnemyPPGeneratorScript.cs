@@ -16,10 +16,9 @@ public class EnemyPPGeneratorScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		EnemyPPGeneratorScript enemyPPGeneratorScript = this;
 		patrolpoints = new Transform[N_PPOINTS];
-		terrain = ((Component)this).transform.parent;
-		enemyPPGeneratorScript.generatePatrolPoints();
+		terrain = transform.parent;
+		generatePatrolPoints();
 	}
 
 	public virtual int getPatrolPointLength()
@@ -34,16 +33,16 @@ public class EnemyPPGeneratorScript : MonoBehaviour
 
 	private void generatePatrolPoints()
 	{
-		float num = default(float);
-		float num2 = default(float);
+		float x = default(float);
+		float z = default(float);
 		for (int i = 0; i < N_PPOINTS; i++)
 		{
-			num = UnityEngine.Random.Range(0f - terrain.localScale.x / 2f, terrain.localScale.x / 2f);
-			num2 = UnityEngine.Random.Range(0f - terrain.localScale.z / 2f, terrain.localScale.z / 2f);
-			num += terrain.position.x;
-			num2 += terrain.position.z;
-			patrolpoints[i] = (Transform)Instantiate(patrolpoint, new Vector3(num, 0f, num2), Quaternion.identity);
-			((Component)patrolpoints[i]).transform.parent = ((Component)this).transform;
+			x = UnityEngine.Random.Range(-terrain.localScale.x / 2f, terrain.localScale.x / 2f);
+			z = UnityEngine.Random.Range(-terrain.localScale.z / 2f, terrain.localScale.z / 2f);
+			x += terrain.position.x;
+			z += terrain.position.z;
+			patrolpoints[i] = (Transform)Instantiate(patrolpoint, new Vector3(x, 0f, z), Quaternion.identity);
+			patrolpoints[i].transform.parent = transform;
 		}
 	}
 

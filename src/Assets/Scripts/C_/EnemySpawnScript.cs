@@ -57,15 +57,15 @@ public class EnemySpawnScript : MonoBehaviour
 		int count = UnityEngine.Random.Range(10, 20);
 		for (int i = 0; i < count; i++)
 		{
-			Transform dot = Instantiate(pocketdot, ((Component)this).transform.position + new Vector3(0f, 1f, 0f), Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1)))) as Transform;
-			Rigidbody body = (Rigidbody)((Component)dot).GetComponent(typeof(Rigidbody));
+			Transform dot = Instantiate(pocketdot, transform.position + new Vector3(0f, 1f, 0f), Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), new Vector3(UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1), UnityEngine.Random.Range(-1, 1)))) as Transform;
+			Rigidbody body = (Rigidbody)dot.GetComponent(typeof(Rigidbody));
 			body.velocity = body.velocity + new Vector3(UnityEngine.Random.Range(-6, 6), UnityEngine.Random.Range(-6, 6), UnityEngine.Random.Range(-6, 6));
 		}
 	}
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if (((Component)other).tag.Equals("nitrogen"))
+		if (other.tag.Equals("nitrogen"))
 		{
 			tfreeze += Time.deltaTime;
 			if (tfreeze > FREEZE_RATE)
@@ -74,17 +74,16 @@ public class EnemySpawnScript : MonoBehaviour
 				this.setAlphaInRenderers();
 				if (freeze_status == 0)
 				{
-					int num = 0;
-					for (ParticleSystem[] array = freezePS; num < array.Length; num++)
+					for (int i = 0; i < freezePS.Length; i++)
 					{
-						array[num].Play();
+						freezePS[i].Play();
 					}
 
 					((SpawnManagerScript)GameObject.Find("SpawnManager").GetComponent(typeof(SpawnManagerScript))).removeSpawn();
-					AudioSource.PlayClipAtPoint(spawnfreezeclip, ((Component)this).transform.position);
-					((MiniMapScript)((Component)GameObject.Find("MiniMap").transform.FindChild("Map")).GetComponent(typeof(MiniMapScript))).renderClearSpawnPointAt(((Component)this).transform.position);
+					AudioSource.PlayClipAtPoint(spawnfreezeclip, transform.position);
+					((MiniMapScript)GameObject.Find("MiniMap").transform.FindChild("Map").GetComponent(typeof(MiniMapScript))).renderClearSpawnPointAt(transform.position);
 					this.spawnReward();
-					((Behaviour)(EnemySpawnScript)((Component)this).GetComponent(typeof(EnemySpawnScript))).enabled = false;
+					((EnemySpawnScript)GetComponent(typeof(EnemySpawnScript))).enabled = false;
 				}
 				tfreeze = 0f;
 			}
@@ -93,8 +92,7 @@ public class EnemySpawnScript : MonoBehaviour
 
 	private Transform getRandomEnemy()
 	{
-		int num = UnityEngine.Random.Range(0, 8);
-		switch (num)
+		switch (UnityEngine.Random.Range(0, 8))
 		{
 		case 0:
 			return enemy;
@@ -119,31 +117,29 @@ public class EnemySpawnScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		EnemySpawnScript enemySpawnScript = this;
 		check_rate = UnityEngine.Random.Range(MIN_CHECKRATETIME, MAX_CHECKRATETIME);
 		N_ENEMIES = UnityEngine.Random.Range(3, 7);
 		enemies = new Transform[N_ENEMIES];
 		freeze_status = 4;
 		tfreeze = 0f;
-		((MiniMapScript)((Component)GameObject.Find("MiniMap").transform.FindChild("Map")).GetComponent(typeof(MiniMapScript))).renderSpawnPointAt(((Component)this).transform.position);
+		((MiniMapScript)GameObject.Find("MiniMap").transform.FindChild("Map").GetComponent(typeof(MiniMapScript))).renderSpawnPointAt(transform.position);
 		spawnmanager = GameObject.Find("SpawnManager").transform;
-		((SpawnManagerScript)((Component)spawnmanager).GetComponent(typeof(SpawnManagerScript))).addSpawn();
-		enemySpawnScript.setAlphaInRenderers();
+		((SpawnManagerScript)spawnmanager.GetComponent(typeof(SpawnManagerScript))).addSpawn();
+		setAlphaInRenderers();
 	}
 
 	public virtual void Update()
 	{
-		EnemySpawnScript enemySpawnScript = this;
 		tparam += Time.deltaTime;
-		if (tparam > check_rate && ((SpawnManagerScript)((Component)spawnmanager).GetComponent(typeof(SpawnManagerScript))).canSpawnEnemy())
+		if (tparam > check_rate && ((SpawnManagerScript)spawnmanager.GetComponent(typeof(SpawnManagerScript))).canSpawnEnemy())
 		{
-			for (int num = 0; num < N_ENEMIES; num++)
+			for (int i = 0; i < N_ENEMIES; i++)
 			{
-				if (enemies[num] == null)
+				if (enemies[i] == null)
 				{
-					enemies[num] = (Transform)Instantiate(enemySpawnScript.getRandomEnemy(), ((Component)this).transform.position, Quaternion.identity);
-					((Component)enemies[num]).transform.parent = ((Component)this).transform;
-					num = N_ENEMIES;
+					enemies[i] = (Transform)Instantiate(getRandomEnemy(), transform.position, Quaternion.identity);
+					enemies[i].transform.parent = transform;
+					i = N_ENEMIES;
 				}
 				tparam = 0f;
 			}

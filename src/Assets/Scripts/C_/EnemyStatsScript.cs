@@ -42,22 +42,22 @@ public class EnemyStatsScript : MonoBehaviour
 	{
 		if (hbar)
 		{
-			((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).callDestroy();
+			((GameHealthBarScript)hbar.GetComponent(typeof(GameHealthBarScript))).callDestroy();
 		}
 		if (playdestructionsound)
 		{
-			AudioSource.PlayClipAtPoint(destructionclip, ((Component)this).transform.position);
+			AudioSource.PlayClipAtPoint(destructionclip, transform.position);
 		}
-		((StatisticsScript)((Component)statistics).GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(0, 1);
+		((StatisticsScript)statistics.GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(0, 1);
 	}
 
 	public virtual void makeLimbDecal()
 	{
 		for (int i = 0; i < limbs.Length * 2; i++)
 		{
-			Transform transform = Instantiate(limbs[i % limbs.Length], ((Component)this).transform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity) as Transform;
-			Destroy(((Component)transform).gameObject, 7f);
-			((ScaleLerpScript)((Component)transform).GetComponent(typeof(ScaleLerpScript))).scaleLerp(5f);
+			Transform limb = Instantiate(limbs[i % limbs.Length], transform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity) as Transform;
+			Destroy(limb.gameObject, 7f);
+			((ScaleLerpScript)limb.GetComponent(typeof(ScaleLerpScript))).scaleLerp(5f);
 		}
 	}
 
@@ -68,12 +68,12 @@ public class EnemyStatsScript : MonoBehaviour
 		canBeDamaged = true;
 		canBeDamagedTime = 0f;
 		health = maxhealth;
-		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.Euler(90f, 0f, 0f)) as Transform;
-		((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).setTarget(((Component)this).transform);
+		hbar = Instantiate(healthbar, transform.position, Quaternion.Euler(90f, 0f, 0f)) as Transform;
+		((GameHealthBarScript)hbar.GetComponent(typeof(GameHealthBarScript))).setTarget(transform);
 		hbar.SetParent(GameObject.Find("SpawnManager").transform);
 		spawnPS.Play();
-		Destroy(((Component)spawnPS).gameObject, 1.5f);
-		AudioSource.PlayClipAtPoint(enemyspawnclip, ((Component)this).transform.position);
+		Destroy(spawnPS.gameObject, 1.5f);
+		AudioSource.PlayClipAtPoint(enemyspawnclip, transform.position);
 		statistics = GameObject.Find("StatisticsSystem").transform;
 	}
 
@@ -81,9 +81,9 @@ public class EnemyStatsScript : MonoBehaviour
 	{
 		if (p <= HEALTH_PROBABILITY)
 		{
-			Transform transform = Instantiate(healthSphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
-			transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
+			Transform sphere = Instantiate(healthSphere, transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
+			sphere.localRotation = Quaternion.Euler(90f, 0f, 0f);
+			Rigidbody rigidbody = (Rigidbody)sphere.GetComponent(typeof(Rigidbody));
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}
 	}
@@ -92,63 +92,62 @@ public class EnemyStatsScript : MonoBehaviour
 	{
 		if (p <= ENERGY_PROBABILITY)
 		{
-			Transform transform = Instantiate(energySphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
-			transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
+			Transform sphere = Instantiate(energySphere, transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.identity) as Transform;
+			sphere.localRotation = Quaternion.Euler(90f, 0f, 0f);
+			Rigidbody rigidbody = (Rigidbody)sphere.GetComponent(typeof(Rigidbody));
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}
 	}
 
 	private void makeDecal(int i)
 	{
-		Vector3 position = ((Component)this).transform.position;
+		Vector3 position = transform.position;
 		position.y = 0.02f;
 		if (UnityEngine.Random.Range(0, 100) < DECAL_PROBABILITY)
 		{
-			Transform transform = Instantiate(blooddecal, position, Quaternion.identity) as Transform;
-			((Component)transform.transform).Rotate(90f, 0f, 0f);
-			Destroy(((Component)((Component)transform.transform).gameObject).gameObject, 30f);
+			Transform decal = Instantiate(blooddecal, position, Quaternion.identity) as Transform;
+			decal.Rotate(90f, 0f, 0f);
+			Destroy(decal.gameObject, 30f);
 		}
 		if (i == 2)
 		{
-			Transform transform2 = Instantiate(blooddecal2, position, Quaternion.identity) as Transform;
-			((Component)transform2.transform).Rotate(90f, 0f, 0f);
-			Destroy(((Component)((Component)transform2.transform).gameObject).gameObject, 30f);
+			Transform decal2 = Instantiate(blooddecal2, position, Quaternion.identity) as Transform;
+			decal2.Rotate(90f, 0f, 0f);
+			Destroy(decal2.gameObject, 30f);
 		}
 	}
 
 	public virtual void doDamage(float h)
 	{
-		EnemyStatsScript enemyStatsScript = this;
 		if (canBeDamaged)
 		{
-			((StatisticsScript)((Component)statistics).GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(2, 1);
-			((StatisticsScript)((Component)statistics).GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(6, Mathf.RoundToInt(h));
+			((StatisticsScript)statistics.GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(2, 1);
+			((StatisticsScript)statistics.GetComponent(typeof(StatisticsScript))).increaseStatisticByIndex(6, Mathf.RoundToInt(h));
 			canBeDamaged = false;
-			if (100f <= h && (float)(health - h) <= 0f)
+			if (100f <= h && health - h <= 0f)
 			{
 				playdestructionsound = false;
 			}
 			health -= h;
-			((Rigidbody)((Component)this).GetComponent(typeof(Rigidbody))).velocity = new Vector3(0f, 0f, 0f);
-			if (((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))) != null)
+			((Rigidbody)GetComponent(typeof(Rigidbody))).velocity = Vector3.zero;
+			if (((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))) != null)
 			{
-				if (enemycanflee && (float)health < fleehealth)
+				if (enemycanflee && health < fleehealth)
 				{
-					((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))).setGoalPlayer();
-					((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))).setState(4);
+					((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))).setGoalPlayer();
+					((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))).setState(4);
 				}
 				else
 				{
-					((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))).setGoalPlayer();
-					((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))).setState(2);
+					((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))).setGoalPlayer();
+					((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))).setState(2);
 				}
-				((AIEnhancedScript)((Component)this).GetComponent(typeof(AIEnhancedScript))).doBrake();
+				((AIEnhancedScript)GetComponent(typeof(AIEnhancedScript))).doBrake();
 			}
-			enemyStatsScript.makeDecal(1);
+			makeDecal(1);
 			if (!(health > 0f))
 			{
-				enemyStatsScript.makeDecal(2);
+				makeDecal(2);
 			}
 		}
 	}
@@ -165,22 +164,21 @@ public class EnemyStatsScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		EnemyStatsScript enemyStatsScript = this;
-		if ((float)health <= 0f && !dead)
+		if (health <= 0f && !dead)
 		{
-			enemyStatsScript.generateEnergySphere(UnityEngine.Random.Range(0f, 100f));
-			enemyStatsScript.generateHealthSphere(UnityEngine.Random.Range(0f, 100f));
+			generateEnergySphere(UnityEngine.Random.Range(0f, 100f));
+			generateHealthSphere(UnityEngine.Random.Range(0f, 100f));
 			dead = true;
-			ParticleSystem particleSystem = Instantiate(destructionPS, ((Component)this).transform.position, Quaternion.identity) as ParticleSystem;
+			ParticleSystem particleSystem = Instantiate(destructionPS, transform.position, Quaternion.identity) as ParticleSystem;
 			particleSystem.Play();
 			makeLimbDecal();
 			if (lightcore != null)
 			{
-				((LightOffScript)((Component)lightcore).GetComponent(typeof(LightOffScript))).offLight();
-				((Component)lightcore).transform.parent = null;
+				((LightOffScript)lightcore.GetComponent(typeof(LightOffScript))).offLight();
+				lightcore.transform.parent = null;
 			}
-			Destroy(((Component)particleSystem).gameObject, 5f);
-			Destroy(((Component)((Component)this).transform).gameObject);
+			Destroy(particleSystem.gameObject, 5f);
+			Destroy(gameObject);
 		}
 		if (!canBeDamaged)
 		{

@@ -27,11 +27,11 @@ public class EnemyTurretStatsScript : MonoBehaviour
 	{
 		if (hbar)
 		{
-			((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).callDestroy();
+			((GameHealthBarScript)hbar.GetComponent(typeof(GameHealthBarScript))).callDestroy();
 		}
 		if (playdestructionsound)
 		{
-			AudioSource.PlayClipAtPoint(destructionclip, ((Component)this).transform.position);
+			AudioSource.PlayClipAtPoint(destructionclip, transform.position);
 		}
 	}
 
@@ -42,8 +42,8 @@ public class EnemyTurretStatsScript : MonoBehaviour
 		canBeDamaged = true;
 		canBeDamagedTime = 0f;
 		health = maxhealth;
-		hbar = Instantiate(healthbar, ((Component)this).transform.position, Quaternion.Euler(-90f, 0f, 0f)) as Transform;
-		((GameHealthBarScript)((Component)hbar).GetComponent(typeof(GameHealthBarScript))).setTarget(((Component)this).transform);
+		hbar = Instantiate(healthbar, transform.position, Quaternion.Euler(-90f, 0f, 0f)) as Transform;
+		((GameHealthBarScript)hbar.GetComponent(typeof(GameHealthBarScript))).setTarget(transform);
 		hbar.SetParent(GameObject.Find("SpawnManager").transform);
 	}
 
@@ -51,8 +51,8 @@ public class EnemyTurretStatsScript : MonoBehaviour
 	{
 		if (p <= 60f)
 		{
-			Transform transform = Instantiate(energySphere, ((Component)this).transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.Euler(90f, 0f, 0f)) as Transform;
-			Rigidbody rigidbody = ((Component)transform).GetComponent(typeof(Rigidbody)) as Rigidbody;
+			Transform sphere = Instantiate(energySphere, transform.position + new Vector3(0f, 0.2f, 0f), Quaternion.Euler(90f, 0f, 0f)) as Transform;
+			Rigidbody rigidbody = (Rigidbody)sphere.GetComponent(typeof(Rigidbody));
 			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 		}
 	}
@@ -63,7 +63,7 @@ public class EnemyTurretStatsScript : MonoBehaviour
 		{
 			canBeDamaged = false;
 			health -= h;
-			((AIScript_EnemyTurret)((Component)this).GetComponent(typeof(AIScript_EnemyTurret))).setChase(true);
+			((AIScript_EnemyTurret)GetComponent(typeof(AIScript_EnemyTurret))).setChase(true);
 		}
 	}
 
@@ -79,17 +79,16 @@ public class EnemyTurretStatsScript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		EnemyTurretStatsScript enemyTurretStatsScript = this;
-		if ((float)health <= 0f && !dead)
+		if (health <= 0f && !dead)
 		{
-			enemyTurretStatsScript.generateEnergySphere(UnityEngine.Random.Range(0f, 100f));
+			generateEnergySphere(UnityEngine.Random.Range(0f, 100f));
 			dead = true;
-			ParticleSystem particleSystem = Instantiate(destructionPS, ((Component)this).transform.position, Quaternion.identity) as ParticleSystem;
+			ParticleSystem particleSystem = Instantiate(destructionPS, transform.position, Quaternion.identity) as ParticleSystem;
 			particleSystem.Play();
-			((LightOffScript)((Component)lightcore).GetComponent(typeof(LightOffScript))).offLight();
-			((Component)lightcore).transform.parent = null;
-			Destroy(((Component)particleSystem).gameObject, 5f);
-			Destroy(((Component)((Component)this).transform).gameObject);
+			((LightOffScript)lightcore.GetComponent(typeof(LightOffScript))).offLight();
+			lightcore.transform.parent = null;
+			Destroy(particleSystem.gameObject, 5f);
+			Destroy(gameObject);
 		}
 		if (!canBeDamaged)
 		{
