@@ -341,7 +341,6 @@ public class WeaponControllerScript : MonoBehaviour {
 	
 	
 	private void checkRMB(){
-		WeaponControllerScript v = this;
 		if(Input.GetMouseButtonDown(1))
 		{
 			//PLACE
@@ -377,20 +376,20 @@ public class WeaponControllerScript : MonoBehaviour {
 			}
 			else if(selectedweapon2 == WEAPON_ALLY && ammo[selectedweapon2]==0 && spawnedally){
 
-				Transform target = v.getTransformAtClickPosition();
+				Transform target = getTransformAtClickPosition();
 				if(target != null && target.tag.Contains("Enemy")){
-					(spawnedally.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).attackTo(v.getTransformAtClickPosition());
+					(spawnedally.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).attackTo(getTransformAtClickPosition());
 					foreach(Transform t in spawnedallies){
 						if(t){
-							(t.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).attackTo(v.getTransformAtClickPosition());
+							(t.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).attackTo(getTransformAtClickPosition());
 						}
 					}
 				}
 				else{
-					StartCoroutine((spawnedally.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).moveTo(v.getClickPosition()));
+					StartCoroutine((spawnedally.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).moveTo(getClickPosition()));
 					foreach(Transform t in spawnedallies){
 						if(t){
-							StartCoroutine((t.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).moveTo(v.getClickPosition()));
+							StartCoroutine((t.GetComponent(typeof(AIPlayerAllyScript)) as AIPlayerAllyScript).moveTo(getClickPosition()));
 						}
 					}
 				}
@@ -420,7 +419,7 @@ public class WeaponControllerScript : MonoBehaviour {
 			//MISSILE
 			else if(selectedweapon2 == WEAPON_MISSILE && ammo[selectedweapon2]>0 && !(cooldown[WEAPON_MISSILE]<=firerate[WEAPON_MISSILE])){
 				clone = (Transform)Instantiate(weapons[selectedweapon2], head.transform.position, weapons[selectedweapon2].rotation);
-				(clone.GetComponent(typeof(MissileScript)) as MissileScript).setDirection(v.getClickPosition());
+				(clone.GetComponent(typeof(MissileScript)) as MissileScript).setDirection(getClickPosition());
 				(clone.GetComponent(typeof(MissileScript)) as MissileScript).setDamage(damage[selectedweapon2]);
 				ammo[selectedweapon2]--;
 				cooldown[WEAPON_MISSILE] = 0;
@@ -437,7 +436,6 @@ public class WeaponControllerScript : MonoBehaviour {
 	
 	
 	private void checkCMB(){
-		WeaponControllerScript v = this;
 		if(Input.GetMouseButtonDown(2))
 		{
 			
@@ -451,19 +449,19 @@ public class WeaponControllerScript : MonoBehaviour {
 			//DART
 			else if(selectedweapon3 == SPECIAL_DART && !(cooldown[SPECIAL_DART]<=firerate[SPECIAL_DART])){
 				clone = (Transform)Instantiate(weapons[SPECIAL_DART], head.transform.position, weapons[selectedweapon3].rotation);
-				(clone.GetComponent(typeof(DartScript)) as DartScript).setDirection(v.getClickPosition());
+				(clone.GetComponent(typeof(DartScript)) as DartScript).setDirection(getClickPosition());
 				cooldown[SPECIAL_DART] = 0;
 			}
 			//TELEPORT
 			else if(selectedweapon3 == SPECIAL_TELEPORT && !(cooldown[SPECIAL_TELEPORT]<=firerate[SPECIAL_TELEPORT]) && energy>=energycost[SPECIAL_TELEPORT]){
-				v.doTeleport(v.getClickPosition());
+				doTeleport(getClickPosition());
 				removeEnergy(energycost[SPECIAL_TELEPORT]);
 				cooldown[SPECIAL_TELEPORT] = 0;
 			}
 			//HOOK
 			else if(selectedweapon3 == SPECIAL_HOOK && !(cooldown[SPECIAL_HOOK]<=firerate[SPECIAL_HOOK]) && ammo[selectedweapon3]>0){
 				clone = (Transform)Instantiate(weapons[selectedweapon3], head.transform.position, weapons[selectedweapon3].rotation);
-				(clone.GetComponent(typeof(HookScriptv2)) as HookScriptv2).setDirection(v.getClickPosition());
+				(clone.GetComponent(typeof(HookScriptv2)) as HookScriptv2).setDirection(getClickPosition());
 				ammo[selectedweapon3]--;
 				cooldown[SPECIAL_HOOK] = 0;
 			}
@@ -493,15 +491,14 @@ public class WeaponControllerScript : MonoBehaviour {
 	}
 	
 	private void increaseCooldown(){
-		WeaponControllerScript v = this;
 		int i;
 		int[] result = null;
 		result = primaryselection;
-		result = v.removeDuplicates(result);
+		result = removeDuplicates(result);
 		for(i=0;i<result.Length;i++)
 			cooldown[result[i]] += Time.deltaTime;
 		result = secondaryselection;
-		result = v.removeDuplicates(result);
+		result = removeDuplicates(result);
 		for(i=0;i<result.Length;i++)
 			cooldown[result[i]] += Time.deltaTime;
 		cooldown[specialselection] += Time.deltaTime;
@@ -578,15 +575,14 @@ public class WeaponControllerScript : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		WeaponControllerScript v = this;
 		tfire+=Time.deltaTime;
 		checkTime+=Time.deltaTime;
 		if(checkTime>=CHECKFORMESSAGES_TIME)
 		{
-			v.checkForMessages();
+			checkForMessages();
 			checkTime = 0;
 		}
-		(v).increaseCooldown();
+		increaseCooldown();
 
 		if(!audiomanager && GameObject.Find("AudioUIManager")) 
 			audiomanager = GameObject.Find("AudioUIManager").transform;
@@ -596,9 +592,9 @@ public class WeaponControllerScript : MonoBehaviour {
 
 		if(!weaponslocked)
 		{
-			v.checkLMB();
-			v.checkRMB();
-			v.checkCMB();
+			checkLMB();
+			checkRMB();
+			checkCMB();
 		}
 
 		if(Input.GetKey(KeyCode.F) && !(tfire <= NITROGEN_DECAL_FIRERATE) && nnitrogen>0) {

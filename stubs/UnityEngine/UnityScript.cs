@@ -3,12 +3,6 @@
 using System;
 using System.Collections;
 
-namespace Boo.Lang
-{
-    // The scripts name this namespace; they use nothing in it but the runtime below.
-    public static class Builtins { }
-}
-
 namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class MissileScript : MonoBehaviour
+public class MissileScript : MonoBehaviour
 {
     public Vector3 direction;
     public ParticleSystem destructionPS;
@@ -36,7 +36,7 @@ public partial class MissileScript : MonoBehaviour
 
     public virtual void spawnExplosion()
     {
-        Transform explosionTransform = (Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) this.explosion, this.transform.position, Quaternion.identity);
+        Transform explosionTransform = (Transform) UnityEngine.Object.Instantiate(this.explosion, this.transform.position, Quaternion.identity);
         ((ExplosionScript) explosionTransform.GetComponent(typeof (ExplosionScript))).setDamage((int) this.damage);
         ((ExplosionScript) explosionTransform.GetComponent(typeof (ExplosionScript))).setExplosionRadius(2.5f);
         this.Destruction();

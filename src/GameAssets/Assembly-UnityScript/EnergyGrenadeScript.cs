@@ -24,11 +24,8 @@ public class EnergyGrenadeScript : MonoBehaviour
 		}
 		((MeshRenderer)GetComponent(typeof(MeshRenderer))).enabled = false;
 		var components = GetComponentsInChildren(typeof(Light));
-		Component component;
-		var enumerator = components.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Component component in components)
 		{
-			component = ((Component)enumerator.Current);
 			UnityEngine.Object.Destroy(component);
 		}
 		AudioSource.PlayClipAtPoint(destructionsound, transform.position);
@@ -37,8 +34,8 @@ public class EnergyGrenadeScript : MonoBehaviour
 
 	public virtual void spawnExplosion()
 	{
-		var transform = (Transform)UnityEngine.Object.Instantiate(explosion, this.transform.position, Quaternion.identity);
-		((ExplosionScript)transform.GetComponent(typeof(ExplosionScript))).setDamage((int)damage);
+		var explosionTransform = (Transform)UnityEngine.Object.Instantiate(explosion, this.transform.position, Quaternion.identity);
+		((ExplosionScript)explosionTransform.GetComponent(typeof(ExplosionScript))).setDamage((int)damage);
 		Destruction();
 	}
 

@@ -22,14 +22,14 @@ public class EnergyShieldScript : MonoBehaviour
 
 	public virtual void restartEmission()
 	{
-		((ParticleSystem)((Component)transform.FindChild("CoreEmitter")).GetComponent(typeof(ParticleSystem))).emissionRate = emissionrate_min;
+		((ParticleSystem)transform.FindChild("CoreEmitter").GetComponent(typeof(ParticleSystem))).emissionRate = emissionrate_min;
 	}
 
 	public virtual void OnCollisionEnter(Collision other)
 	{
 		((ParticleSystem)GetComponent(typeof(ParticleSystem))).startColor = new Color(1f, 1f, 1f, 1f);
 		TTL -= 0.1f;
-		((ParticleSystem)((Component)transform.FindChild("CoreEmitter")).GetComponent(typeof(ParticleSystem))).emissionRate = emissionrate_max;
+		((ParticleSystem)transform.FindChild("CoreEmitter").GetComponent(typeof(ParticleSystem))).emissionRate = emissionrate_max;
 		Invoke("restartEmission", 0.2f);
 	}
 
@@ -52,13 +52,9 @@ public class EnergyShieldScript : MonoBehaviour
 		if (!player.Equals(null))
 		{
 			transform.position = player.transform.position;
-			var num = 0.5f;
 			Vector3 position = transform.position;
-			float num2;
-			Vector3 vector;
-			position.y = (num2 = num);
-			Vector3 vector2;
-			transform.position = (vector2 = position);
+			position.y = 0.5f;
+			transform.position = position;
 		}
 		tparam += Time.deltaTime;
 		if (!(tparam <= TTL))

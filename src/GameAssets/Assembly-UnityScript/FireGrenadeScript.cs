@@ -41,28 +41,22 @@ public class FireGrenadeScript : MonoBehaviour
 		}
 		((MeshRenderer)GetComponent(typeof(MeshRenderer))).enabled = false;
 		var components = GetComponentsInChildren(typeof(Light));
-		Component component;
-		var enumerator = components.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Component component in components)
 		{
-			component = ((Component)enumerator.Current);
 			UnityEngine.Object.Destroy(component);
 		}
 		AudioSource.PlayClipAtPoint(destructionsound, transform.position);
 		destructionPS.Play();
-		UnityEngine.Object.Destroy(((Component)destructionPS).gameObject, destructionPS.duration);
+		UnityEngine.Object.Destroy(destructionPS.gameObject, destructionPS.duration);
 	}
 
 	private void makeFlames()
 	{
-		int num = 0;
-		var num2 = UnityEngine.Random.Range(MIN_FIRE_EMISSION, MAX_FIRE_EMISSION);
-		int i;
-		for (num = 0, i = num2; num < i; num++)
+		int n = UnityEngine.Random.Range(MIN_FIRE_EMISSION, MAX_FIRE_EMISSION);
+		for (int i = 0; i < n; i++)
 		{
-			var obj = UnityEngine.Object.Instantiate(fire, transform.position + new Vector3(UnityEngine.Random.Range(-1.2f, 1.2f), 0, UnityEngine.Random.Range(-1.2f, 1.2f)), Quaternion.identity);
-			var tr = (Transform)(obj as Transform);
-			((FireScript)tr.GetComponent(typeof(FireScript))).invokeExtinguishFire(EXTINGUISH_FIRE_TIME);
+			var flame = (Transform)UnityEngine.Object.Instantiate(fire, transform.position + new Vector3(UnityEngine.Random.Range(-1.2f, 1.2f), 0, UnityEngine.Random.Range(-1.2f, 1.2f)), Quaternion.identity);
+			((FireScript)flame.GetComponent(typeof(FireScript))).invokeExtinguishFire(EXTINGUISH_FIRE_TIME);
 		}
 	}
 

@@ -111,7 +111,6 @@ public class PlayerControllerScript : MonoBehaviour {
 	
 	// Update is called once per frame 
 	public virtual void  Update (  ){
-		PlayerControllerScript rg = this;
 		if ( ! minimap ) minimap = GameObject.Find ("MiniMap").transform.FindChild ("Map");
 		 
 		
@@ -121,7 +120,7 @@ public class PlayerControllerScript : MonoBehaviour {
 		maxspeed = MAXSPEED_WALKING;
 		if ( Input.GetKey (KeyCode.LeftShift) && ! ( resistance <= 0 )  ){
 			maxspeed += maxspeedrunning;
-			rg.removeResistance ( 10 * Time.deltaTime );
+			removeResistance ( 10 * Time.deltaTime );
 			trail.enabled = true;
 		}
 		else {
@@ -198,7 +197,7 @@ public class PlayerControllerScript : MonoBehaviour {
 		}
 		if ( Input.GetKeyDown (KeyCode.E)  ){
 			flashlight_on = ! flashlight_on;
-			rg.playFlashlightSound ( flashlight_on );
+			playFlashlightSound ( flashlight_on );
 			flashlight_trigger.active =  flashlight_on;
 		}
 		if ( flashlight_on  ){
@@ -216,12 +215,12 @@ public class PlayerControllerScript : MonoBehaviour {
 					p[i].velocity = new Vector3 ( Random.Range ( -0.5f , 0.5f ) , 0.4f , 0 );
 				}
 				PSCoreEdge.SetParticles ( p , numOfParticles );
-				rg.removeResistance ( 12.5f * Time.deltaTime );
+				removeResistance ( 12.5f * Time.deltaTime );
 				flashlight.intensity = 6;
 			}
 			else {
 				flashlight_on = ! flashlight_on;
-				rg.playFlashlightSound ( flashlight_on );
+				playFlashlightSound ( flashlight_on );
 				flashlight_trigger.active =  flashlight_on;
 			}
 		}
