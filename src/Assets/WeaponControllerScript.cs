@@ -505,24 +505,23 @@ public class WeaponControllerScript : MonoBehaviour {
 	}
 	
 	private void checkForMessages(){
-		WeaponControllerScript wcs = this; 
 		if(energy<=0.2f*maxenergy)
-			StartCoroutine(wcs.showmsg("Low Energy!",2,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("Low Energy!",MessageSystemScript.ICON_ENERGY,MessageSystemScript.TOP,MESSAGE_TIME));
 
 		if(nnitrogen<=0.15f*MAX_NITROGEN)
-			StartCoroutine(wcs.showmsg("Nitrogen level critical!",7,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("Nitrogen level critical!",MessageSystemScript.ICON_NITROGEN,MessageSystemScript.TOP,MESSAGE_TIME));
 
 		if((GetComponent(typeof(PlayerStatsScript)) as PlayerStatsScript).getFood()<=5)
-			StartCoroutine(wcs.showmsg("You are running out of Food!",5,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("You are running out of Food!",MessageSystemScript.ICON_FOOD,MessageSystemScript.TOP,MESSAGE_TIME));
 
 		if((GetComponent(typeof(PlayerStatsScript)) as PlayerStatsScript).getHealth()<=0.25f*(GetComponent(typeof(PlayerStatsScript)) as PlayerStatsScript).getMaxHealth())
-			StartCoroutine(wcs.showmsg("Low Health!",3,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("Low Health!",MessageSystemScript.ICON_HEALTH,MessageSystemScript.TOP,MESSAGE_TIME));
 
 		if((GetComponent(typeof(PlayerStatsScript)) as PlayerStatsScript).getPocketDots()>100)
-			StartCoroutine(wcs.showmsg("Save your PocketDots at Bank!",11,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("Save your PocketDots at Bank!",MessageSystemScript.ICON_BANK,MessageSystemScript.TOP,MESSAGE_TIME));
 
 		if((GetComponent(typeof(PlayerControllerScript)) as PlayerControllerScript).getResistance()<20)
-			StartCoroutine(wcs.showmsg("You feel exhausted!",4,0,MESSAGE_TIME));
+			StartCoroutine(showmsg("You feel exhausted!",MessageSystemScript.ICON_RESISTANCE,MessageSystemScript.TOP,MESSAGE_TIME));
 	}
 	
 	//For Testing and Debugging
