@@ -248,7 +248,7 @@ public class PlayerStatsScript : MonoBehaviour {
 
 			dead = true;
 			AudioSource.PlayClipAtPoint(playerdeadclip, transform.position);
-			var psClone = (ParticleSystem)Instantiate (destructionPS, transform.position, Quaternion.identity) as ParticleSystem;
+			var psClone = (ParticleSystem)Instantiate (destructionPS, transform.position, Quaternion.identity);
 			psClone.Play ();
 			((LightOffScript)lightcore.GetComponent(typeof(LightOffScript))).offLight();
 			lightcore.transform.parent = null;
